@@ -1,0 +1,10 @@
+namespace Game
+{
+	/// <summary>
+	/// The two axis names.
+	/// </summary>
+	public enum AxisNames
+	{
+		X, Y
+	}
+}

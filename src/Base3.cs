@@ -1,0 +1,839 @@
+using System;
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Game
+{
+    /// <summary>
+    /// World-space text that waits waitStartTime, drifts for travelTime, lingers waitEndTime, then
+    /// removes itself. The total lifetime with the defaults is 0 + 2 + 0.5 = 2.5 seconds.
+    /// </summary>
+    public class BaseFloatingText : MonoBehaviour
+    {
+
+        /// <summary>
+        /// Must be assigned before the first Update; the billboarding reads it every frame.
+        /// </summary>
+        public Camera cam;
+
+        public bool useScaledTime = true;
+
+        public string text = "";
+        public int fontSize = 10;
+        public Color color = Color.white;
+
+        public float speedY = 3;
+        public float speedX = 0;
+        public float speedZ = 0;
+
+        public float waitStartTime = 0;
+        public float waitEndTime = 0.5f;
+
+        public float travelTime = 2;
+        protected bool traveling = false;
+
+        protected float currentTime = 0;
+
+        protected virtual void Start()
+        {
+            // Initialize the text.
+            TextMeshPro t = GetComponent <TextMeshPro>();
+            t.text = this.text;
+            t.fontSize = this.fontSize;
+            t.color = this.color;
+        }
+
+        protected virtual void Update()
+        {
+            // Unscaled time keeps the text moving while the game is paused with timeScale 0.
+            this.currentTime += this.useScaledTime?Time.deltaTime:Time.unscaledDeltaTime;
+            // The traveling flag makes the move start only once. If one frame's delta carries
+            // currentTime past the whole travel window, the text never moves and only waits to be
+            // removed.
+            if (this.currentTime >= this.waitStartTime && this.currentTime <= this.waitStartTime + this.travelTime && !traveling)
+            {
+                traveling = true;
+                // The speed vector is split into direction and magnitude. For example, speedX 3
+                // and speedY 4 travel along (0.6, 0.8) at 5 units per second. A zero vector
+                // normalizes to zero, so the text then stays put.
+                BaseTravel.WithSpeedInTime(gameObject, new Vector3 (this.speedX, this.speedY, this.speedZ).normalized, new Vector3(this.speedX, this.speedY, this.speedZ).magnitude, this.travelTime);
+            }
+            else if (this.currentTime > this.waitStartTime + this.travelTime + this.waitEndTime)
+            {
+                // Removal goes through a transition instead of an instant Destroy. Update keeps
+                // running until the object is gone, so this call can repeat on later frames.
+                gameObject.RemoveWithTransition(true, true);
+            }
+            // Copies the camera's local rotation so the text faces the view. This matches a world
+            // rotation only while the camera has no rotated parent.
+            this.transform.localRotation = this.cam.transform.localRotation;
+        }
+
+    }
+
+    /// <summary>
+    /// 2D counterpart with the same timeline, but it has no camera facing and ends with an
+    /// immediate Destroy.
+    /// </summary>
+    public class BaseFloatingText2D : MonoBehaviour
+    {
+
+        public bool useScaledTime = true;
+        public string text = "";
+        public int fontSize = 10;
+        public Color color = Color.white;
+
+        public float speedY = 3;
+        public float speedX = 0;
+
+        public float waitStartTime = 0;
+        public float waitEndTime = 0.5f;
+
+        public float travelTime = 2;
+        protected bool traveling = false;
+
+        protected float currentTime = 0;
+
+        protected virtual void Start()
+        {
+            // Initialize the text.
+            TextMeshPro t = GetComponent<TextMeshPro>();
+            t.text = this.text;
+            t.fontSize = this.fontSize;
+            t.color = this.color;
+        }
+
+        protected virtual void Update()
+        {
+            this.currentTime += this.useScaledTime?Time.deltaTime:Time.unscaledDeltaTime;
+            if (this.currentTime >= this.waitStartTime && this.currentTime <= this.waitStartTime + this.travelTime && !traveling)
+            {
+                this.traveling = true;
+                // Same direction-and-magnitude split as the 3D version, but only in the XY plane.
+                BaseTravel2D.WithSpeedInTime(this.gameObject, new Vector2(this.speedX, this.speedY).normalized, new Vector2(this.speedX, this.speedY).magnitude, this.travelTime);
+            }
+            else if (this.currentTime > this.waitStartTime + this.travelTime + this.waitEndTime)
+            {
+                Destroy(this.gameObject);
+            }
+        }
+    }
+
+
+
+    /// <summary>
+    /// Shows lives as a fixed row of images. The first CurrentLives images get the active sprite
+    /// and the rest get the inactive one.
+    /// </summary>
+    public class BaseLivesCounterUI : MonoBehaviour
+    {
+
+
+        public Sprite activeLife;
+        public Sprite inactiveLife;
+        public List<Image> lifeImages;
+
+        /// <summary>
+        /// Setting CurrentLives refreshes the images at once. The value is not clamped: a negative
+        /// value shows all lives inactive, and a value above the image count shows all of them
+        /// active.
+        /// </summary>
+        protected int _currentLives = 3;
+        public int CurrentLives
+        {
+            get
+            {
+                return _currentLives;
+            }
+            set
+            {
+                _currentLives = value;
+                UpdateLives();
+            }
+        }
+
+        protected virtual void Start()
+        {
+            // Start repaints so the initial value shows even if the setter was never called.
+            UpdateLives();
+        }
+
+        protected virtual void UpdateLives()
+        {
+            for (int i = 0; i < lifeImages.Count; i++)
+            {
+                lifeImages[i].sprite = i < CurrentLives ? activeLife : inactiveLife;
+            }
+        }
+
+    }
+
+    /// <summary>
+    /// Runs one effect at a time on a 3D object. A count of 0 means it repeats forever. When an
+    /// effect ends, the touched property is restored and the optional callback runs.
+    /// </summary>
+    public class BaseSimpleEffects : MonoBehaviour
+    {
+        public bool useScaledTime = true;
+
+
+        public enum EffectType
+        {
+            fadeout, fadein, flash, pulse, spinX, spinY, spinZ, shake
+        }
+
+        public bool autoStart = false;
+        public EffectType autoStartEffect;
+        public int autoStartCount = 1;
+        public float autoStartTime = 1;
+
+        protected Vector3 originalAngle = Vector3.zero;
+        protected Vector3 originalPos = Vector3.zero;
+        protected Vector3 originalScale = Vector3.one;
+        protected float originalAlpha = 1;
+
+        protected int count = 0;
+        protected bool infinite = false;
+        protected bool first = false;
+        protected float remainingTime = 0;
+        protected float time = 0;
+        protected Action endFunc = null;
+
+        protected bool onEffect = false;
+        protected EffectType effectType;
+
+        protected bool posChange = false;
+        protected bool alphaChange = false;
+        protected bool angleChange = false;
+        protected bool scaleChange = false;
+
+
+        protected virtual void Start()
+        {
+            if (this.autoStart)
+            {
+                StartEffect(this.autoStartEffect, this.autoStartCount, this.autoStartTime);
+            }
+        }
+
+        /// <summary>
+        /// Reuses an existing component so that a second effect on the same object stops the first
+        /// one and restores its state instead of stacking.
+        /// </summary>
+        public static BaseSimpleEffects StartEffect(GameObject g, EffectType type, int count, float time, Action endFunction= null)
+        {
+            if (!g.TryGetComponent<BaseSimpleEffects>(out BaseSimpleEffects sE))
+            {
+                sE = g.AddComponent<BaseSimpleEffects>();
+            }
+            sE.StartEffect(type, count, time, endFunction);
+            return sE;
+        }
+        public virtual void StartEffect(EffectType type, int count, float time, Action endFunction = null)
+        {
+            // Stop has to run before SaveOriginal. Otherwise the snapshot would capture a
+            // half-finished effect, such as a mid-spin angle, as the new baseline.
+            this.Stop();
+            this.SaveOriginal();
+            this.onEffect = true;
+
+            this.effectType = type;
+            this.count = count;
+            this.time = time;
+            // A count of 0 turns on infinite mode. A negative count is not infinite and behaves
+            // like a single run.
+            this.infinite = count == 0;
+            this.first = true;
+            this.endFunc = endFunction;
+
+            // Only the property an effect changes is restored on Stop; the flags are cleared first
+            // so leftovers from the previous effect do not apply.
+            alphaChange=posChange = scaleChange = angleChange = false;
+
+            switch (this.effectType)
+            {
+                case EffectType.fadein:
+                    alphaChange = true;
+                    remainingTime = time;
+                    // A fade-in starts from fully transparent. The original alpha saved just
+                    // before this is the target it climbs back to.
+                    gameObject.SetMeshColorAlpha(0);
+                    break;
+                case EffectType.fadeout:
+                    alphaChange = true;
+                    remainingTime = time;
+
+                    break;
+                case EffectType.flash:
+                    alphaChange = true;
+                    // Flash and pulse split each cycle into two half-phases. With time 1, the
+                    // object dims for 0.5 seconds, then recovers for 0.5 seconds.
+                    remainingTime = time / 2;
+
+                    break;
+                case EffectType.pulse:
+                    scaleChange = true;
+                    remainingTime = time / 2;
+
+                    break;
+                case EffectType.shake:
+                    posChange = true;
+
+                    // Shake lasts count times time in total, so count 3 with time 0.2 shakes for
+                    // 0.6 seconds. With count 0 it is infinite, and the remaining time starts at 0
+                    // and never matters.
+                    remainingTime = time * count;
+
+                    break;
+                case EffectType.spinX:
+                    angleChange = true;
+                    remainingTime = time;
+
+                    break;
+                case EffectType.spinY:
+                    angleChange = true;
+                    remainingTime = time;
+
+                    break;
+                case EffectType.spinZ:
+                    angleChange = true;
+                    remainingTime = time;
+
+                    break;
+
+                default:
+                    break;
+            }
+        }
+
+        protected virtual void Update()
+        {
+            if (onEffect)
+            {
+                float dt = useScaledTime?Time.deltaTime:Time.unscaledDeltaTime;
+
+                this.remainingTime -= dt;
+                switch (this.effectType)
+                {
+                    case EffectType.fadein:
+                        if (this.remainingTime > 0)
+                        {
+                            // Alpha rises linearly, originalAlpha / time per second, so it reaches
+                            // the saved alpha when the timer runs out.
+                            this.gameObject.SetMeshColorAlpha(this.gameObject.GetMeshColor().a + (dt * (this.originalAlpha / this.time)));
+                        }
+                        else 
+                        {
+                            // Overwriting the saved alpha before Stop makes the restore land on
+                            // fully opaque, which ends the fade exactly visible.
+                            this.originalAlpha = 1;
+                            this.Stop();
+                            this.endFunc?.Invoke();
+                        }
+                        break;
+                    case EffectType.fadeout:
+                        if (this.remainingTime > 0)
+                        {
+                            this.gameObject.SetMeshColorAlpha(this.gameObject.GetMeshColor().a - (dt * (this.originalAlpha / this.time)));
+                        }
+                        else
+                        {
+                            // A saved alpha of 0 makes the restore in Stop leave the object fully
+                            // transparent, instead of snapping it back to where it started.
+                            this.originalAlpha = 0;
+                            this.Stop();
+                            this.endFunc?.Invoke();
+                        }
+                        break;
+                    case EffectType.flash:
+                        
+                        if (this.remainingTime <= 0)
+                        {
+                            if (this.first)
+                            {
+                                // The snap at each phase boundary absorbs the rounding drift from
+                                // the per-frame steps. Only the recovery half-phase counts as a
+                                // finished flash.
+                                this.gameObject.SetMeshColorAlpha(this.originalAlpha / 2);
+                            }
+                            else
+                            {
+                                this.gameObject.SetMeshColorAlpha(this.originalAlpha);
+                                this.count--;
+                            }
+                            if (this.count > 0 || this.infinite)
+                            {
+                                this.first = !this.first;
+                                this.remainingTime = this.time / 2;
+                            }
+                            else
+                            {
+                                this.Stop();
+                                this.endFunc?.Invoke();
+                            }
+                        } else 
+                        {
+                            // Moves half the original alpha per half-phase. With alpha 1 and time
+                            // 1, that is 1 unit per second, down while first is true and up
+                            // otherwise.
+                            float t = dt * (this.originalAlpha / 2 / (this.time / 2));
+                            this.gameObject.SetMeshColorAlpha(this.gameObject.GetMeshColor().a + (first ? -t : t));
+                        
+                        }
+                        break;
+                    case EffectType.pulse:
+                        if (this.remainingTime <= 0)
+                        {
+                            if (this.first)
+                            {
+                                // A pulse grows to 9/8 of the original scale, then returns. The
+                                // per-frame step in the else branch adds one eighth over each
+                                // half-phase.
+                                this.transform.SetLocalScale(this.originalScale * 9 / 8);
+                            }
+                            else
+                            {
+                                this.transform.SetLocalScale(this.originalScale);
+                                this.count--;
+                            }
+                            if (this.count > 0 || this.infinite)
+                            {
+                                this.first = !this.first;
+                                this.remainingTime = this.time / 2;
+                            }
+                            else
+                            {
+                                this.Stop();
+                                this.endFunc?.Invoke();
+                            }
+                        }
+                        else
+                        {
+                            Vector3 t = dt * (this.originalScale/8f / (this.time / 2));
+                            this.transform.SetLocalScale(this.first ? t : -t, true);
+                        }
+                        break;
+                    case EffectType.shake:
+                        if (this.remainingTime > 0 || this.infinite) 
+                        {
+                            // Jitters all three axes by the same random amount within ±0.01 units
+                            // around the world position saved at the start.
+                            this.transform.SetPos(this.originalPos + Vector3.one * ((UnityEngine.Random.value * 0.02f) - 0.01f));
+                        }
+                        else
+                        {
+                            this.Stop();
+                            this.endFunc?.Invoke();
+                        }
+                        break;
+                    case EffectType.spinX:
+                        if (this.remainingTime <= 0)
+                        {
+                            // At the end of each cycle the rotation resets to the saved angles, so
+                            // each new cycle starts clean.
+                            this.transform.SetLocalRotation(this.originalAngle);
+                            this.count--;
+                            if (this.count > 0 || this.infinite)
+                            {
+                                this.remainingTime = this.time;
+                            }
+                            else
+                            {
+                                this.Stop();
+                                this.endFunc?.Invoke();
+                            }
+                        }
+                        else
+                        {
+                            // The angle grows from 0 to 360 degrees over one cycle. It starts at
+                            // 0, not at the saved X angle, while the other two axes stay fixed.
+                            this.transform.SetLocalRotation((this.time - this.remainingTime) * 360 / this.time, this.originalAngle.y, this.originalAngle.z );
+                        }
+                        break;
+                    case EffectType.spinY:
+                        if (this.remainingTime <= 0)
+                        {
+                            this.transform.SetLocalRotation(this.originalAngle);
+                            this.count--;
+                            if (this.count > 0 || this.infinite)
+                            {
+                                this.remainingTime = this.time;
+                            }
+                            else
+                            {
+                                this.Stop();
+                                this.endFunc?.Invoke();
+                            }
+                        }
+                        else
+                        {
+                            this.transform.SetLocalRotation(this.originalAngle.x, (this.time - this.remainingTime) * 360 / this.time, this.originalAngle.z);
+                        }
+                        break;
+                    case EffectType.spinZ:
+                        if (this.remainingTime <= 0)
+                        {
+                            this.transform.SetLocalRotation(this.originalAngle);
+                            this.count--;
+                            if (this.count > 0 || this.infinite)
+                            {
+                                this.remainingTime = this.time;
+                            }
+                            else
+                            {
+                                this.Stop();
+                                this.endFunc?.Invoke();
+                            }
+                        }
+                        else
+                        {
+                            this.transform.SetLocalRotation(this.originalAngle.x, this.originalAngle.y, (this.time - this.remainingTime) * 360 / this.time);
+                        }
+                        break;
+
+
+                    default:
+                        break;
+                }
+            }
+
+        }
+
+        protected virtual void SaveOriginal()
+        {
+            // Multiplying by 1f only rebuilds the same vector; a Vector3 is a value type and is
+            // already copied.
+            this.originalAngle = 1f*this.transform.localEulerAngles;
+            // The world position is captured, so the shake and its restore work in world space.
+            this.originalPos = 1f*this.transform.position;
+            this.originalScale = 1f * this.transform.localScale;
+            this.originalAlpha = this.gameObject.GetMeshColor().a;
+
+        }
+        protected virtual void RestoreOriginal()
+        {
+            if (angleChange) this.transform.SetLocalRotation(this.originalAngle);
+            if (posChange) this.transform.SetPos(this.originalPos);
+            if (scaleChange) this.transform.SetLocalScale(this.originalScale);
+            if (alphaChange) this.gameObject.SetMeshColorAlpha(this.originalAlpha);
+
+        }
+
+        /// <summary>
+        /// Safe to call repeatedly; the restore runs only while an effect is active. Stop never
+        /// invokes the callback.
+        /// </summary>
+        public virtual void Stop()
+        {
+            if (onEffect)
+            {
+                this.RestoreOriginal();
+                this.onEffect = false;
+            }
+        }
+
+    }
+
+    /// <summary>
+    /// 2D variant that works on the SpriteRenderer's alpha and on the XY plane of position and
+    /// scale. Spin rotates only about Z.
+    /// </summary>
+    public class BaseSimpleEffects2D : MonoBehaviour
+    {
+        public bool useScaledTime = true;
+
+
+
+
+        public enum EffectType
+        {
+            fadeout, fadein, flash, pulse, spin, shake
+        }
+        public bool autoStart = false;
+        public EffectType autoStartEffect;
+        public int autoStartCount = 1;
+        public float autoStartTime = 1;
+
+        private SpriteRenderer spriteRenderer;
+        protected float originalAngle = 0;
+        protected Vector2 originalPos = Vector2.zero;
+        protected Vector2 originalScale = Vector2.one;
+        protected float originalAlpha = 1;
+
+
+        protected int count = 0;
+        protected bool infinite = false;
+        protected bool first = false;
+        protected float remainingTime = 0;
+        protected float time = 0;
+        protected Action endFunc = null;
+
+        protected bool onEffect = false;
+        protected EffectType effectType;
+
+        protected bool posChange = false;
+        protected bool alphaChange = false;
+        protected bool angleChange = false;
+        protected bool scaleChange = false;
+
+
+
+        /// <summary>
+        /// Finds the renderer lazily, on the first StartEffect, so effects can be started before
+        /// Awake or Start has run. Without a SpriteRenderer, all alpha effects do nothing, but
+        /// their timing still runs.
+        /// </summary>
+        protected void Init()
+        {
+            if (this.spriteRenderer == null)
+            {
+                this.spriteRenderer = this.GetComponent<SpriteRenderer>();
+            }
+        }
+
+        protected virtual void Start()
+        {
+            if (this.autoStart)
+            {
+                StartEffect(this.autoStartEffect, this.autoStartCount, this.autoStartTime);
+            }
+        }
+
+        public static BaseSimpleEffects2D StartEffect(GameObject g, EffectType type, int count, float time, Action endFunction = null)
+        {
+            if (!g.TryGetComponent<BaseSimpleEffects2D>(out BaseSimpleEffects2D sE))
+            {
+                sE = g.AddComponent<BaseSimpleEffects2D>();
+            }
+            sE.StartEffect(type, count, time, endFunction);
+            return sE;
+        }
+        public virtual void StartEffect(EffectType type, int count, float time, Action endFunction = null)
+        {
+            // Init has to run before SaveOriginal. Otherwise the first snapshot would see no
+            // renderer and record an alpha of 1.
+            Init();
+            this.Stop();
+            this.SaveOriginal();
+            this.onEffect = true;
+
+            this.effectType = type;
+            this.count = count;
+            this.time = time;
+            this.infinite = count == 0;
+            this.first = true;
+            this.endFunc = endFunction;
+
+            alphaChange=posChange = scaleChange = angleChange = false;
+
+            switch (this.effectType)
+            {
+                case EffectType.fadein:
+                    alphaChange = true;
+                    remainingTime = time;
+                    if (this.spriteRenderer != null) this.spriteRenderer.color = this.spriteRenderer.color.ColorSwapA(0);
+                    break;
+                case EffectType.fadeout:
+                    alphaChange = true;
+                    remainingTime = time;
+
+                    break;
+                case EffectType.flash:
+                    alphaChange = true;
+                    remainingTime = time / 2;
+
+                    break;
+                case EffectType.pulse:
+                    scaleChange = true;
+                    remainingTime = time / 2;
+
+                    break;
+                case EffectType.shake:
+                    posChange = true;
+
+                    remainingTime = time * count;
+
+                    break;
+                case EffectType.spin:
+                    angleChange = true;
+                    remainingTime = time;
+
+                    break;
+
+
+                default:
+                    break;
+            }
+        }
+
+        protected virtual void Update()
+        {
+            if (onEffect)
+            {
+                float dt = useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime;
+
+                this.remainingTime -= dt;
+                switch (this.effectType)
+                {
+                    case EffectType.fadein:
+                        if (this.remainingTime > 0)
+                        {
+                            if (spriteRenderer != null) this.spriteRenderer.color = this.spriteRenderer.color.ColorSwapA(this.spriteRenderer.color.a + (dt * (this.originalAlpha / this.time)));
+                        }
+                        else
+                        {
+                            this.originalAlpha = 1;
+                            this.Stop();
+                            this.endFunc?.Invoke();
+                        }
+                        break;
+                    case EffectType.fadeout:
+                        if (this.remainingTime > 0)
+                        {
+                            if (spriteRenderer != null) this.spriteRenderer.color = this.spriteRenderer.color.ColorSwapA(this.spriteRenderer.color.a - (dt * (this.originalAlpha / this.time)));
+                        }
+                        else
+                        {
+                            this.originalAlpha = 0;
+                            this.Stop();
+                            this.endFunc?.Invoke();
+                        }
+                        break;
+                    case EffectType.flash:
+
+                        if (this.remainingTime <= 0)
+                        {
+                            if (this.first)
+                            {
+
+                                if (spriteRenderer != null) this.spriteRenderer.color = this.spriteRenderer.color.ColorSwapA(this.originalAlpha / 2);
+                            }
+                            else
+                            {
+
+                                if (spriteRenderer != null) this.spriteRenderer.color = this.spriteRenderer.color.ColorSwapA(this.originalAlpha);
+                                this.count--;
+                            }
+                            if (this.count > 0 || this.infinite)
+                            {
+                                this.first = !this.first;
+                                this.remainingTime = this.time / 2;
+                            }
+                            else
+                            {
+                                this.Stop();
+                                this.endFunc?.Invoke();
+                            }
+                        }
+                        else
+                        {
+                            float t = dt * (this.originalAlpha / 2 / (this.time / 2));
+                            if (spriteRenderer != null) this.spriteRenderer.color = this.spriteRenderer.color.ColorSwapA(this.spriteRenderer.color.a + (first ? -t : t));
+
+                        }
+                        break;
+                    case EffectType.pulse:
+                        if (this.remainingTime <= 0)
+                        {
+                            if (this.first)
+                            {
+                                this.transform.SetLocalScaleXY(this.originalScale * 9 / 8);
+                            }
+                            else
+                            {
+                                this.transform.SetLocalScaleXY(this.originalScale);
+                                this.count--;
+                            }
+                            if (this.count > 0 || this.infinite)
+                            {
+                                this.first = !this.first;
+                                this.remainingTime = this.time / 2;
+                            }
+                            else
+                            {
+                                this.Stop();
+                                this.endFunc?.Invoke();
+                            }
+                        }
+                        else
+                        {
+                            Vector2 t = dt * (this.originalScale / 8f / (this.time / 2));
+                            this.transform.SetLocalScaleXY(this.first ? t : -t, true);
+                        }
+                        break;
+                    case EffectType.shake:
+                        if (this.remainingTime > 0 || this.infinite)
+                        {
+                            this.transform.SetPosXY(this.originalPos + Vector2.one * ((UnityEngine.Random.value * 0.02f) - 0.01f));
+                        }
+                        else
+                        {
+                            this.Stop();
+                            this.endFunc?.Invoke();
+                        }
+                        break;
+                    case EffectType.spin:
+                        if (this.remainingTime <= 0)
+                        {
+                            this.transform.SetLocalRotationZ(this.originalAngle);
+                            this.count--;
+                            if (this.count > 0 || this.infinite)
+                            {
+                                this.remainingTime = this.time;
+                            }
+                            else
+                            {
+                                this.Stop();
+                                this.endFunc?.Invoke();
+                            }
+                        }
+                        else
+                        {
+                            // Spin advances from the current Z angle by 360 / time degrees per
+                            // second, relative and not absolute. Each cycle still resets to the
+                            // saved angle when it ends.
+                            this.transform.SetLocalRotationZ(this.transform.localEulerAngles.z + (dt * 360 / this.time));
+                        }
+                        break;
+
+
+                    default:
+                        break;
+                }
+            }
+
+        }
+
+        protected virtual void SaveOriginal()
+        {
+            this.originalAngle = this.transform.localEulerAngles.z;
+            // Only X and Y are stored. The restore and the shake keep the object's current Z.
+            this.originalPos = 1f * this.transform.position;
+            this.originalScale = 1f * this.transform.localScale;
+            // With no renderer, 1 is used as the saved alpha.
+            this.originalAlpha = spriteRenderer != null ? this.spriteRenderer.color.a : 1;
+
+        }
+        protected virtual void RestoreOriginal()
+        {
+            // The restore writes the saved Z angle and zeroes the X and Y angles.
+            if (angleChange) this.transform.localEulerAngles = new Vector3(0, 0, this.originalAngle);
+            if (posChange) this.transform.SetPosXY(this.originalPos);
+            if (scaleChange) this.transform.SetLocalScaleXY(this.originalScale);
+            if (alphaChange && spriteRenderer != null) this.spriteRenderer.color = this.spriteRenderer.color.ColorSwapA(this.originalAlpha);
+
+        }
+
+        public virtual void Stop()
+        {
+            if (onEffect)
+            {
+                this.RestoreOriginal();
+                this.onEffect = false;
+            }
+        }
+
+    }
+}

@@ -1,0 +1,10 @@
+namespace Game
+{
+	/// <summary>
+	/// Controller family, used to choose button prompts.
+	/// </summary>
+	public enum BaseInputBrand
+	{
+		pc, xbox, nintendo, playstation
+	}
+}

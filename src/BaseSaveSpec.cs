@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Game
+{
+    public abstract class BaseSaveSpec : BaseSpec
+    {
+        public abstract string GetDefaultValueString();
+    }
+}

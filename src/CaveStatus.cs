@@ -1,0 +1,10 @@
+namespace Game
+{
+	/// <summary>
+	/// Progress state of a cave.
+	/// </summary>
+	public enum CaveStatus
+	{
+		LOCKED, UNLOCKED, EXPLORED
+	}
+}

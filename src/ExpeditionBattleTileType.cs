@@ -1,0 +1,10 @@
+namespace Game
+{
+	/// <summary>
+	/// Role of a tile on the battle grid.
+	/// </summary>
+	public enum ExpeditionBattleTileType
+	{
+		workerStart, empty, obstacle, enemyStart, bench
+	}
+}

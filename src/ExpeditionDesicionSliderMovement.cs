@@ -1,0 +1,10 @@
+namespace Game
+{
+	/// <summary>
+	/// How a decision slider's marker moves.
+	/// </summary>
+	public enum ExpeditionDesicionSliderMovement
+	{
+		continuous, sideToSide
+	}
+}

@@ -1,0 +1,10 @@
+namespace Game
+{
+	/// <summary>
+	/// Path shape of a decision slider.
+	/// </summary>
+	public enum ExpeditionDesicionSliderShape
+	{
+		line, zigzag
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Game
+{
+    /// <summary>
+    /// Empty component, kept as a scene marker.
+    /// </summary>
+    public class ExpeditionDuelActionButton : MonoBehaviour
+    {
+
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Game
+{
+    /// <summary>
+    /// Empty component, kept as a scene marker.
+    /// </summary>
+    public class ExpeditionDuelActionGroup : MonoBehaviour
+    {
+    }
+}

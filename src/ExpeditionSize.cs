@@ -1,0 +1,10 @@
+namespace Game
+{
+	/// <summary>
+	/// Expedition length.
+	/// </summary>
+	public enum ExpeditionSize
+    {
+		SHORT, MEDIUM, LONG
+    }
+}

@@ -1,0 +1,10 @@
+namespace Game
+{
+	/// <summary>
+	/// Kinds of forge.
+	/// </summary>
+	public enum ForgeType
+	{
+		normal, item, farm
+	}
+}

@@ -1,0 +1,11 @@
+namespace Game
+{
+	/// <summary>
+	/// Lets an element swap the gamepad cursor.
+	/// </summary>
+	public interface IBaseGamepadCursorFiller
+	{
+		bool ShouldChangeGamepadCursor();
+		BaseGamepadCursorSpec GetGamepadCursorToShow();
+	}
+}

@@ -1,0 +1,11 @@
+namespace Game
+{
+	/// <summary>
+	/// Lets an element swap the mouse cursor.
+	/// </summary>
+	public interface IBaseMouseCursorFiller
+	{
+		bool ShouldChangeMouseCursor();
+		BaseMouseCursorSpec GetMouseCursorToShow();
+	}
+}

@@ -1,0 +1,14 @@
+namespace LitJson
+{
+	/// <summary>
+	/// States used while writing JSON.
+	/// </summary>
+	internal enum Condition
+	{
+		InArray,
+		InObject,
+		NotAProperty,
+		Property,
+		Value
+	}
+}

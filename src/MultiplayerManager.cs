@@ -1,0 +1,11 @@
+namespace Game
+{
+	using UnityEngine;
+
+	/// <summary>
+	/// Game-specific subclass; all behaviour comes from the base class.
+	/// </summary>
+	public class MultiplayerManager : BaseMultiplayerManager
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Game
+{
+	/// <summary>
+	/// Weapon kinds; none means unarmed.
+	/// </summary>
+	public enum WeaponType
+	{
+		none, sword, bow, staff
+	}
+}
