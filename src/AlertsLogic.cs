@@ -16,7 +16,7 @@ namespace Game
             // Text alerts are only logged.
             Debug.Log("Alert:" + text);
         }
-        public AlertVisual SpawnVisualAlert(AlertVisual alertPrefab, AlertPosition alertPosition, GameObject follow, AlertTime alertType, string description, bool destroyOnStop)
+        public AlertVisual SpawnVisualAlert(AlertVisual alertPrefab, AlertPosition alertPosition, GameObject follow, AlertTime alertType, string description = "", bool destroyOnStop = true)
         {
             // Picks the parent layer: world, HUD, or front for any other value.
             var alertTransform = alertPosition switch

@@ -29,7 +29,7 @@ namespace Game {
         private LevelHub Hub => LevelHub.Instance;
         private GlobalHub GHub => GlobalHub.Instance;
 
-        public void Show(bool show, Area area) {
+        public void Show(bool show, Area area = null) {
             // Cancels a pending resize from an earlier Show so it cannot apply an out-of-date
             // height.
             StopAllCoroutines();

@@ -30,7 +30,7 @@ namespace Game {
     /// Opening always resets to the forest element and an empty queue, so an earlier unlaunched
     /// queue never carries over.
     /// </summary>
-    public void Show(bool show, AssaultMarker assaultMarker) {
+    public void Show(bool show, AssaultMarker assaultMarker = null) {
       if (show) {
         this.selected = assaultMarker;
         selectedSpec = Hub.assaultSpecs.forest;
@@ -51,8 +51,8 @@ namespace Game {
 
     private void Update() {
       // Shoulder-button switching and its hints only appear on gamepad once the region flag is
-      // past NON_COMPLETED.
-      if (GHub.IsGamepad && Hub.configRegionPack.regionSpec.regionFlag > RegionFlags.NON_COMPLETED) {
+      // past none.
+      if (GHub.IsGamepad && Hub.configRegionPack.regionSpec.regionFlag > RegionFlags.none) {
         gamepadLeftButton.gameObject.SetActive(true);
         gamepadRightButton.gameObject.SetActive(true);
 

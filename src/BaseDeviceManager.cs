@@ -76,7 +76,7 @@ namespace Game
             {
                 this.currentInputDevice = BaseInputDevice.gamepad;
                 // On Switch the PS brand is used.
-                this.currentInputBrand = GHub.IsSwitch ? BaseInputBrand.ps : BaseInputBrand.xbox;
+                this.currentInputBrand = GHub.IsSwitch ? BaseInputBrand.playstation : BaseInputBrand.xbox;
             }
             else
             {

@@ -11,7 +11,7 @@ namespace Game
         /// Children are visited from last to first, so any change to the child list made by the
         /// immediate path cannot shift indexes that are still to be visited.
         /// </summary>
-        public static void RemoveChilds(this GameObject g, bool immediate)
+        public static void RemoveChilds(this GameObject g, bool immediate = false)
         {
             int childCount = g.transform.childCount;
             // Destroy only takes effect later in the frame, so childCount stays the same during

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Pool;
 
 namespace Game
 {
@@ -158,7 +157,7 @@ namespace Game
             return color;
         }
 
-        public static Color ColorSwapA(Color color, float a)
+        public static Color ColorSwapA(this Color color, float a)
         {
             color = new Color(color.r, color.g, color.b, a);
             return color;
@@ -193,7 +192,7 @@ namespace Game
                 // Phones get at least a 15 pixel margin on each side, even where the system safe
                 // area reaches the edge.
                 var phoneSafeArea = 15;
-                var safeArea = Device.Screen.safeArea;
+                var safeArea = UnityEngine.Device.Screen.safeArea;
                 var mSafeArea = new Rect { x = safeArea.x, y = safeArea.y, width = safeArea.width, height = safeArea.height };
 
                 if (mSafeArea.x < phoneSafeArea)
@@ -227,7 +226,7 @@ namespace Game
             }
             else
             {
-                return Device.Screen.safeArea;
+                return UnityEngine.Device.Screen.safeArea;
             }
         }
 
@@ -293,7 +292,7 @@ namespace Game
             return "#" + ColorUtility.ToHtmlStringRGB(color);
         }
 
-        public static Vector2 GetCenertRectPos(RectTransform rt)
+        public static Vector2 GetCenertRectPos(this RectTransform rt)
         {
             if (rt != null)
             {
@@ -307,7 +306,7 @@ namespace Game
             return Vector2.zero;
         }
 
-        public static void LogError(Exception e, string message)
+        public static void LogError(this Exception e, string message)
         {
             Debug.LogError(message);
             Debug.LogError(e.Message);
@@ -335,7 +334,7 @@ namespace Game
             return list;
         }
 
-        public static string CleanString(string s)
+        public static string CleanString(this string s)
         {
 
             if (s == null)

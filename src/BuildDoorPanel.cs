@@ -1,4 +1,3 @@
-using CielaSpike;
 using UnityEngine;
 
 namespace Game {
@@ -14,7 +13,7 @@ public class BuildDoorPanel : MonoBehaviour {
     /// <summary>
     /// With auto-build on, showing the panel buys the door at once without opening it.
     /// </summary>
-    public void Show(bool show, Door door) {
+    public void Show(bool show, Door door = null) {
         if(show && door != null) {
             this.door = door;
             cost = door.cost;

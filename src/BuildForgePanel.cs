@@ -33,7 +33,7 @@ namespace Game
 		[SerializeField] TextMeshProUGUI descriptionDetailText;
 		[SerializeField] InputListener confirmButtonListener;
 
-		public void Show(bool show, ForgeMarker forgeMarker)
+		public void Show(bool show, ForgeMarker forgeMarker = null)
 		{
 			// Stops a pending resize from a previous opening so it cannot apply to the newly shown
 			// panel.

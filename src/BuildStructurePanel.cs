@@ -14,7 +14,7 @@ namespace Game {
         private ResourceSet cost;
         private LevelHub Hub { get { return BaseSingleton<LevelHub>.Instance; } }
 
-        public void Show(bool show, Structure structure) {
+        public void Show(bool show, Structure structure = null) {
             if(show && structure != null) {
                 this.structure = structure;
                 cost = structure.GetBuildCost();

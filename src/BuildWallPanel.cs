@@ -37,7 +37,7 @@ namespace Game {
         private bool bottomLeftBuild;
         private bool bottomRightBuild;
 
-        public void Show(bool show, Tile tile, bool doublePress) {
+        public void Show(bool show, Tile tile = null, bool doublePress = false) {
             if (show && tile != null) {
                 activeTile = tile;
                 InitPanel();

@@ -383,7 +383,7 @@ namespace Game
         /// Returns 2 if checkCave itself produces the resource, 1 if any explored friendly cave
         /// does, and 0 if none does or the spec is null.
         /// </summary>
-        public int IsProducingResource(ResourceSpec resourceSpec, Cave checkCave)
+        public int IsProducingResource(ResourceSpec resourceSpec, Cave checkCave = null)
         {
             if (resourceSpec != null)
             {

@@ -10,7 +10,7 @@ namespace Game {
 
         private LevelHub Hub => LevelHub.Instance;
 
-        public void Show(bool show, Tile tile, bool doublePress) {
+        public void Show(bool show, Tile tile = null, bool doublePress = false) {
             if (show && tile != null) {
                 gameObject.TransitionIn();
                 activeTile = tile;

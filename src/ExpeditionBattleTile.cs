@@ -53,13 +53,13 @@ namespace Game {
         }
 
         /// <summary>
-        /// Tiles can only be used before the battle starts and with no potion selected. Only battle
-        /// and bench tiles qualify, and only when there is something to pick or a pick is already
-        /// held.
+        /// Tiles can only be used before the battle starts and with no potion selected. Only
+        /// workerStart and bench tiles qualify, and only when there is something to pick or a pick
+        /// is already held.
         /// </summary>
         public bool IsSelectable() {
             return !expeditionBattle.battleStarted && !expeditionBattle.battleEnded && (expeditionBattle.battleGrid.selectedTile != null || currentUnit != null) &&
-                  (type == ExpeditionBattleTileType.battle || type == ExpeditionBattleTileType.bench) && expeditionBattle.selectedPotion == null;
+                  (type == ExpeditionBattleTileType.workerStart || type == ExpeditionBattleTileType.bench) && expeditionBattle.selectedPotion == null;
         }
 
         public bool IsSelected() {

@@ -1,4 +1,3 @@
-using BaseCore;
 using UnityEngine;
 
 namespace Game

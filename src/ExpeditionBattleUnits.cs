@@ -1,4 +1,3 @@
-using BaseCore;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -83,7 +83,7 @@ namespace Game
                 this.goingRight = false;
             }
 
-            this.maskImage.sprite = roomSpec.values.sliderShape == ExpeditionDesicionSliderMask.square ? this.squareMask : this.zigzagMask;
+            this.maskImage.sprite = roomSpec.values.sliderShape == ExpeditionDesicionSliderShape.line ? this.squareMask : this.zigzagMask;
             this.UpdatePosition();
         }
 

@@ -1,4 +1,3 @@
-using BaseUI;
 using UnityEngine;
 
 namespace Game

@@ -83,7 +83,7 @@ namespace Game
 				r.Init(renderTextureImage);
 				r.gameObject.SetActive(true);
 			}
-			Hub.particlesLogic.SetParticleSpeed(gameObject, deltaTime: true, speed: 1);
+			Hub.particlesLogic.SetParticleSpeed(gameObject, useUnscaledTime: true, speed: 1);
 		}
 
 		/// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using BaseUI;
 using Steamworks;
 
 namespace Game
@@ -40,7 +39,7 @@ namespace Game
         private LevelHub Hub => BaseSingleton<LevelHub>.Instance;
         private GlobalHub GHub => BaseSingleton<GlobalHub>.Instance;
 
-        public void Show(bool show, Expedition expedition)
+        public void Show(bool show, Expedition expedition = null)
         {
             if (show)
             {
@@ -225,7 +224,7 @@ namespace Game
 
                 switch (mapData.currentRoom.data.roomSpec.info.roomType)
                 {
-                    case ExpeditionRoomType.nothing:
+                    case ExpeditionRoomType.empty:
                         ChooseNewDestination();
                         break;
                     case ExpeditionRoomType.end:

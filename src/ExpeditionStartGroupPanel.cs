@@ -72,7 +72,7 @@ namespace Game
         /// </summary>
         public void Init()
         {
-            ExpeditionPointData expeditionPointData = expeditionPanel.expedition;
+            Expedition expeditionPointData = expeditionPanel.expedition;
             if (expeditionPointData != null && expeditionPointData.expeditionSpec != null)
             {
                 ExpeditionSpec expeditionSpec = expeditionPointData.expeditionSpec;
@@ -132,7 +132,7 @@ namespace Game
 
         public void UpdatePanel()
         {
-            ExpeditionPointData expeditionPointData = expeditionPanel.expedition;
+            Expedition expeditionPointData = expeditionPanel.expedition;
             if (expeditionPointData != null && expeditionPointData.expeditionSpec != null)
             {
                 startButtonListener.SetInteractable(CanSelectStart());

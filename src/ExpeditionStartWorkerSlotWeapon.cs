@@ -1,6 +1,4 @@
 using UnityEngine;
-using BaseEditor;
-using BaseMisc;
 using UnityEngine.UI;
 
 namespace Game

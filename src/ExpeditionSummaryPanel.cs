@@ -1,4 +1,3 @@
-using BaseUI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

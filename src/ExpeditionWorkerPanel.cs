@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using BaseUI;
-using VInspector;
 
 namespace Game
 {

@@ -1,4 +1,3 @@
-using BaseMisc;
 using UnityEngine;
 
 namespace Game

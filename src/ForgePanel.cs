@@ -35,7 +35,7 @@ namespace Game
 
 		bool showDefault;
 
-		public void Show(bool show, Forge forge, bool showDefault)
+		public void Show(bool show, Forge forge = null, bool showDefault = false)
 		{
 			StopAllCoroutines();
 

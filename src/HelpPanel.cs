@@ -39,7 +39,7 @@ namespace Game
         /// keyboard, button 1 for gamepad, button 2 otherwise. The buttons list must therefore hold
         /// at least three entries.
         /// </summary>
-        public void Show(bool show, HelpSpec helpSpec, bool immediate)
+        public void Show(bool show, HelpSpec helpSpec = null, bool immediate = false)
         {
             if (show)
             {

@@ -21,7 +21,7 @@ namespace Game
         private ItemSpec selectedSpec;       
         private LevelHub Hub => BaseSingleton<LevelHub>.Instance;
 
-        public void Show(bool show, bool immediate)
+        public void Show(bool show, bool immediate = false)
         {
             if(show)
             {

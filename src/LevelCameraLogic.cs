@@ -53,7 +53,7 @@ namespace Game
 
         // Actions
 
-        public void GoToCavePos(Cave cave, Vector2 pos, float zoom, bool force)
+        public void GoToCavePos(Cave cave, Vector2 pos, float zoom = 0f, bool force = false)
         {
             // Only explored caves can be entered; for any other status the call does nothing.
             if (cave.data.status == CaveStatus.EXPLORED)
@@ -93,7 +93,7 @@ namespace Game
             }
         }
 
-        public void GoToMapPos(Vector2 pos, bool force)
+        public void GoToMapPos(Vector2 pos, bool force = false)
         {
             // Acts when a cave is open, when the point is off screen, or when forced. Otherwise
             // the camera stays still.

@@ -392,7 +392,7 @@ namespace Game
         /// producing 0 gives the not-producing colour, 1 gives the normal colour or the other-caves
         /// colour, and 2 or more (including negatives) gives the local colour.
         /// </summary>
-        public Color GetMarkerColor(int producing, bool alphaOne, bool warnOtherCaves)
+        public Color GetMarkerColor(int producing, bool alphaOne = false, bool warnOtherCaves = false)
         {
             var fillColor = producing switch
             {

@@ -35,6 +35,6 @@ namespace Game
         /// <summary>
         /// World clicks are blocked while world input is off or the pointer is over UI.
         /// </summary>
-        protected override bool IsRayBlocked() => !this.GHub.inputLogic.IsWorldInputEnabled() || this.GHub.inputLogic.GetPointerState().IsHoveringOverUI();
+        protected override bool IsRayBlocked() => !this.GHub.inputLogic.IsWorldInputEnabled() || this.GHub.inputLogic.GetPointerState().IsHoveringOverAnyUI();
     }
 }

@@ -12,7 +12,7 @@ public class MaterialSheetPanel : MonoBehaviour {
 
     private LevelHub Hub => BaseSingleton<LevelHub>.Instance;
 
-    public void Show(bool show, bool immediate) {
+    public void Show(bool show, bool immediate = false) {
         if(show) {
             // The immediate path leaves the camera state alone; it is used when switching tabs
             // between menus that already disabled it.

@@ -9,7 +9,7 @@ namespace Game
     {
         private LevelHub Hub { get { return LevelHub.Instance; } }
 
-        public ParticleElement SpawnFollowParticle(Transform parent, ParticleElement particlePrefab, bool insideCave, Transform follow, Vector2 offset)
+        public ParticleElement SpawnFollowParticle(Transform parent, ParticleElement particlePrefab, bool insideCave, Transform follow, Vector2 offset = default)
         {
             return (ParticleElement)SpawnFollowParticle(parent, particlePrefab, GetScale(insideCave), follow, offset);
         }

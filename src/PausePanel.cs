@@ -1,4 +1,3 @@
-using CielaSpike;
 using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
@@ -31,7 +30,7 @@ public class PausePanel : MonoBehaviour {
     /// The confirm dialog is always reset when the menu opens so a previous restart prompt does not
     /// reappear.
     /// </summary>
-    public void Show(bool show, bool immediate) {
+    public void Show(bool show, bool immediate = false) {
         if(show) {
             confirmPanel.gameObject.SetActive(false);
             if(immediate) gameObject.SetActive(true);

@@ -29,7 +29,7 @@ namespace Game
 
         // Getters
 
-        public override string GetDescription(bool full)
+        public override string GetDescription(bool full = true)
         {
             // Potions show no plus sign, so boosts and reductions display with their own sign.
             var desc = "";

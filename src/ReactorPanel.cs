@@ -30,7 +30,7 @@ namespace Game
 		/// <summary>
 		/// No coroutines are stopped or started here, since the panel has no resize step.
 		/// </summary>
-		public void Show(bool show, Reactor reactor, bool showDefault)
+		public void Show(bool show, Reactor reactor = null, bool showDefault = false)
 		{
 			if (show)
 			{

@@ -67,9 +67,9 @@ namespace Game {
         private void UpdateProducing() {
             if(checkProducing) {
                 borderImage.gameObject.SetActive(true);
-                // Singular or non-tile-counted resources are judged on stock alone; with no check
+                // Unproduced or non-tile-counted resources are judged on stock alone; with no check
                 // set they count as fine.
-                if(currentSetElement.ResourceSpec.production == ResourceSpec.Production.Singular || !currentSetElement.ResourceSpec.countOnTiles) {
+                if(currentSetElement.ResourceSpec.production == ResourceProduction.none || !currentSetElement.ResourceSpec.countOnTiles) {
                     if(checkAvailable != null) {
                         if(currentSetElement.Quantity <= checkAvailable.Quantity) {
                             warningImage.gameObject.SetActive(false);
@@ -136,7 +136,7 @@ namespace Game {
                 }
 
                 //About space
-                if(currentSetElement.ResourceSpec.production != ResourceSpec.Production.Singular && currentSetElement.ResourceSpec.countOnTiles && warnSpace) {
+                if(currentSetElement.ResourceSpec.production != ResourceProduction.none && currentSetElement.ResourceSpec.countOnTiles && warnSpace) {
                     if(currentSetElement.Quantity > Hub.cavesLogic.GetContainersForResource(currentSetElement.ResourceSpec).Count) {
                         text += "\n" + Hub.configText.resource_materialsNoSpaceTran.GetText() + " " + Hub.cavesLogic.GetContainersForResource(currentSetElement.ResourceSpec).Count.ToString() + "/" + currentSetElement.Quantity.ToString();
                     }

@@ -34,7 +34,7 @@ namespace Game {
         /// When showZeros is false, zero entries are trimmed from a copy, so the caller's set is
         /// never altered.
         /// </summary>
-        public void SetResources(string title, ResourceSet set, ResourceSet checkAvailable, bool showZeros, bool checkProducing, Cave checkCave) {
+        public void SetResources(string title, ResourceSet set = null, ResourceSet checkAvailable = null, bool showZeros = false, bool checkProducing = false, Cave checkCave = null) {
             if(set != null) {
                 set = set.Copy();
                 if(!showZeros) {

@@ -74,7 +74,7 @@ namespace Game
         /// <summary>
         /// Unlike the Quantity setter, a negative amount is clamped to 0 here and the spec is kept.
         /// </summary>
-        public void PlaceResource(ResourceSpec resourceSpec, int quantity)
+        public void PlaceResource(ResourceSpec resourceSpec, int quantity = 1)
         {
             if (quantity < 0)
                 quantity = 0;

@@ -26,7 +26,7 @@ namespace Game
             resourceText.text = Hub.State.resourceSet.GetQuantity(resourceSpec).ToString();
 
             // Manual resources never show the border; others show it while no cave produces them.
-            if (resourceSpec.production == ResourceSpec.ResourceProductionLogic.manual || Hub.cavesLogic.IsProducingResource(resourceSpec) > 0)
+            if (resourceSpec.production == ResourceProduction.none || Hub.cavesLogic.IsProducingResource(resourceSpec) > 0)
             {
                 borderImage.gameObject.SetActive(false);
             }
@@ -68,7 +68,7 @@ namespace Game
 
             // Non-manual resources show amount over container capacity, for example "Stone
             // 40/100".
-            if (resourceSpec.production != ResourceSpec.ResourceProductionLogic.manual) text = "<b>" + resourceSpec.GetLabel() + " " + Hub.State.resourceSet.GetQuantity(resourceSpec) + "/" + Hub.resourceLogic.contaniersForResources.GetQuantity(resourceSpec) + "</b>";
+            if (resourceSpec.production != ResourceProduction.none) text = "<b>" + resourceSpec.GetLabel() + " " + Hub.State.resourceSet.GetQuantity(resourceSpec) + "/" + Hub.resourceLogic.contaniersForResources.GetQuantity(resourceSpec) + "</b>";
             else text = "<b>" + resourceSpec.GetLabel() + "</b>";
 
             int producingAmount = Hub.cavesLogic.IsProducingResource(resourceSpec);

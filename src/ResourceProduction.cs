@@ -5,6 +5,6 @@ namespace Game
 	/// </summary>
 	public enum ResourceProduction
 	{
-		none, mined, combined, forged
+		none, mined, combined, forged, expeditions
 	}
 }

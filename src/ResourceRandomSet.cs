@@ -1,4 +1,3 @@
-using prilalin;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -47,7 +46,7 @@ namespace Game
             return this;
         }
 
-        public ResourceSet GetRandom(bool allowEmpty)
+        public ResourceSet GetRandom(bool allowEmpty = false)
         {
             if (HasSomething())
             {

@@ -1,4 +1,3 @@
-using prilalin;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -85,7 +84,7 @@ namespace Game
             return copy;
         }
 
-        public ResourceSetElement Add(ResourceSpec toAdd, int quantity)
+        public ResourceSetElement Add(ResourceSpec toAdd, int quantity = 1)
         {
             var r = Get(toAdd);
             if (r != null)
@@ -107,7 +106,7 @@ namespace Game
             return this;
         }
 
-        public ResourceSetElement Substract(ResourceSpec toSubstract, int quantity)
+        public ResourceSetElement Substract(ResourceSpec toSubstract, int quantity = 1)
         {
             var r = Get(toSubstract);
             if (r != null)
@@ -215,7 +214,7 @@ namespace Game
             return true;
         }
 
-        public string GetResourceString(bool showZeros, ResourceSet checkAvailable)
+        public string GetResourceString(bool showZeros = false, ResourceSet checkAvailable = null)
         {
             string s = "";
             foreach (var r in resources)

@@ -31,7 +31,7 @@ namespace Game {
 
 
 
-		public string GetString(bool showZeros, ResourceSetElement checkAvailable) {
+		public string GetString(bool showZeros, ResourceSetElement checkAvailable = null) {
 			string toReturn = "";
 
 			// Non-short-circuit OR; both sides are plain bools, so it behaves like || here. Zero

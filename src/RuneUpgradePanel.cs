@@ -1,4 +1,3 @@
-using CielaSpike;
 using UnityEngine;
 
 namespace Game {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
-using ChunkStore;
 using System;
 
 namespace Game
@@ -96,7 +95,7 @@ namespace Game
         // ==== MATERIALS ====
 
         public string GetResourceProducingText(ResourceSpec resourceSpec, bool checkProducing, int producing,
-            Cave checkCave)
+            Cave checkCave = null)
         {
             if (resourceSpec != null)
             {

@@ -30,9 +30,9 @@ namespace Game {
 
             for (int i = 0; i < cave.data.tileMapSize.x; i++) {
                 for (int j = 0; j < cave.data.tileMapSize.y; j++) {
-                    // Null or air cells stay null in caveTiles, so readers of the grid must expect
+                    // Null or nil cells stay null in caveTiles, so readers of the grid must expect
                     // holes.
-                    if (layer[i, j] == null || layer[i, j].tileType == TileType.air) {
+                    if (layer[i, j] == null || layer[i, j].tileType == TileType.nil) {
                         continue;
                     }
 

@@ -33,7 +33,7 @@ namespace Game
         private LevelHub Hub => BaseSingleton<LevelHub>.Instance;
         private GlobalHub GHub => BaseSingleton<GlobalHub>.Instance;
 
-        public void Show(bool show, Turret turret, bool showDefault)
+        public void Show(bool show, Turret turret = null, bool showDefault = false)
         {
             // Drops a pending resize from an earlier open so it cannot resize after a hide or a
             // reopen.

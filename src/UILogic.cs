@@ -881,7 +881,7 @@ namespace Game
 		/// Every Show method calls HidePanels first, so at most one of these panels is open at a
 		/// time and any previous context panel is closed.
 		/// </summary>
-		public void ShowUpgradePanel(UpgradeSpec upgradeSpec)
+		public void ShowUpgradePanel(UpgradeSpec upgradeSpec = null)
 		{
 			HidePanels();
 			activeCanvas.upgradePanel.Show(true, upgradeSpec);
@@ -899,7 +899,7 @@ namespace Game
 			activeCanvas.pausePanel.Show(true);
 		}
 
-		public void ShowHelpPanel(HelpSpec helpSpec)
+		public void ShowHelpPanel(HelpSpec helpSpec = null)
 		{
 			HidePanels();
 			activeCanvas.helpPanel.Show(true, helpSpec);
@@ -947,19 +947,19 @@ namespace Game
 			activeCanvas.buildDoorPanel.Show(true, door);
 		}
 
-		public void ShowTurretPanel(Turret turret, bool showDefault)
+		public void ShowTurretPanel(Turret turret, bool showDefault = false)
 		{
 			HidePanels();
 			activeCanvas.turretPanel.Show(true, turret, showDefault);
 		}
 
-		public void ShowForgePanel(Forge forge, bool showDefault)
+		public void ShowForgePanel(Forge forge, bool showDefault = false)
 		{
 			HidePanels();
 			activeCanvas.forgePanel.Show(true, forge, showDefault);
 		}
 
-		public void ShowReactorPanel(Reactor reactor, bool showDefault)
+		public void ShowReactorPanel(Reactor reactor, bool showDefault = false)
 		{
 			HidePanels();
 			activeCanvas.reactorPanel.Show(true, reactor, showDefault);

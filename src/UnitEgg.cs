@@ -27,7 +27,7 @@ namespace Game
         //Properties
         private LevelHub Hub => LevelHub.Instance;
 
-        public void Init(Tile tile, bool spawnRobber)
+        public void Init(Tile tile, bool spawnRobber = false)
         {
             this.tile = tile;
             this.spawnRobber = spawnRobber;
@@ -84,7 +84,7 @@ namespace Game
             // Egg doesn't need to update its movement
         }
 
-        public override void Kill(bool playSound)
+        public override void Kill(bool playSound = true)
         {
             // The tile's egg link is cleared and the cave is flagged for an update before the base
             // kill runs.

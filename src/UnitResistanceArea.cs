@@ -19,8 +19,7 @@ namespace Game
         public void Init(UnitSieger unitSieger)
         {
             this.unitSieger = unitSieger;
-            // Starts hidden; nothing in this method sets it true, so Show keeps the marker off.
-            this.canShow = false;
+            this.canShow = true;
             if (unitSieger != null && !unitSieger.data.dead)
             {
                 if(unitSieger.data.elementalTypeSpec == Hub.elementalTypeSpecs.forest)

@@ -36,7 +36,7 @@ namespace Game
 
 
 
-    public void Show(bool show, UpgradeSpec upgradeSpec, bool immediate)
+    public void Show(bool show, UpgradeSpec upgradeSpec = null, bool immediate = false)
     {
       if (show)
       {

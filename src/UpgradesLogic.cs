@@ -19,7 +19,7 @@ namespace Game
                 }
             }
         }
-        public bool IsUpgradeUnlocked(UpgradeSpec upgradeSpec, int level)
+        public bool IsUpgradeUnlocked(UpgradeSpec upgradeSpec, int level = 1)
         {
             if(upgradeSpec != null)
             {
@@ -35,7 +35,7 @@ namespace Game
             // An upgrade without a spec counts as always unlocked.
             return true;
         }
-        public void UnlockUpgrade(UpgradeSpec upgradeSpec, int level)
+        public void UnlockUpgrade(UpgradeSpec upgradeSpec, int level = 1)
         {
             if(upgradeSpec != null)
             {

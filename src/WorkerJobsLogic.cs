@@ -677,7 +677,7 @@ namespace Game
             return false;
         }
         
-        bool Available(List<ResourceContainer> containers, int importance)
+        bool Available(List<ResourceContainer> containers, int importance = 0)
         {
             if (containers != null)
             {
