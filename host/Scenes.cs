@@ -1,0 +1,126 @@
+// The scenes the code loads, built in code as the scene files and their prefabs would hold them.
+using System.Collections.Generic;
+using System.Linq;
+using Game;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using static Host.Wiring;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        public static readonly string[] RegionNames = { "forest", "ice", "desert", "lava", "dark" };
+
+        public static void Register()
+        {
+            SceneManager.RegisterScene("MainMenu", MainMenu);
+            SceneManager.RegisterScene("Loading", () => { });
+            SceneManager.RegisterScene("Intro", () => { });
+            SceneManager.RegisterScene("Ending", () => { });
+            SceneManager.RegisterScene("Credits", () => { });
+            foreach (var region in RegionNames) SceneManager.RegisterScene("Level_" + region, Level);
+        }
+
+        // The assets every scene shares, made once as the project's asset files are.
+        public static SaveSpecs SaveSpecs()
+        {
+            var specs = Asset<SaveSpecs>("saveSpecs");
+            Set(specs.settings_musicVolume, "defaultValue", 0.5f);
+            Set(specs.settings_soundVolume, "defaultValue", 0.5f);
+            return specs;
+        }
+
+        public static RegionSpecs RegionSpecs()
+        {
+            var specs = Asset<RegionSpecs>("regionSpecs");
+            var save = SaveSpecs();
+            RegionSpec previous = null;
+            for (int i = 0; i < RegionNames.Length; i++)
+            {
+                var spec = (RegionSpec)typeof(RegionSpecs).GetField(RegionNames[i]).GetValue(specs);
+                spec.sceneName = "Level_" + RegionNames[i];
+                spec.requiredRegionSpec = previous;
+                if (previous != null) previous.nextRegion = spec;
+                spec.regionFlag = (RegionFlags)(1 << i);
+                spec.completedSpec = (BaseSaveBoolSpec)typeof(SaveSpecs).GetField("levelCompleted_" + (i + 1)).GetValue(save);
+                for (int p = 1; p <= 3; p++)
+                    Set(spec, "postcardSpec_" + p, typeof(SaveSpecs).GetField($"postacard_{i + 1}_{p}").GetValue(save));
+                previous = spec;
+            }
+            return specs;
+        }
+
+        public static AchievementSpecs AchievementSpecs()
+        {
+            var specs = Asset<AchievementSpecs>("achievementSpecs");
+            var save = SaveSpecs();
+            var progress = new Dictionary<string, BaseSaveBoolSpec> {
+                { "welcome", save.progress_welcome }, { "light_beacon", save.progress_lightBeacon }, { "open_door", save.progress_openDoor },
+                { "shoot_cannon", save.progress_shootCannon }, { "equip_rune", save.progress_equipRune },
+                { "complete_expedition", save.progress_completeExpedition }, { "send_golem", save.progress_sendGolem } };
+            foreach (var spec in specs.GetList())
+            {
+                string name = spec.Id.Substring(spec.Id.IndexOf('.') + 1);
+                spec.steamId = name;
+                if (spec.required.Count == 0)
+                    spec.required.Add(progress.TryGetValue(name, out var flag) ? flag : Asset<BaseSaveBoolSpec>("progress." + name));
+            }
+            return specs;
+        }
+
+        // The GlobalHub and the input logic of a scene, with its camera, event system, canvas and cursor.
+        static GameObject Global<TInput>(out TInput input, out Camera cam) where TInput : BaseInputLogic
+        {
+            NewScene();
+            var camObj = new GameObject("Main Camera") { tag = "MainCamera" };
+            cam = camObj.AddComponent<Camera>();
+            var canvas = new GameObject("Canvas", typeof(RectTransform));
+            canvas.AddComponent<Canvas>();
+            var hub = new GameObject("GlobalHub").AddComponent<GlobalHub>();
+            hub.configGlobal = Asset<ConfigGlobal>("configGlobal");
+            hub.configInput = Asset<ConfigInput>("configInput");
+            hub.saveSpecs = SaveSpecs();
+            hub.achievementSpecs = AchievementSpecs();
+            Set(hub, "canvas", canvas);
+            input = new GameObject("InputLogic").AddComponent<TInput>();
+            Set(input, "cam", cam);
+            Set(input, "eventSystem", new GameObject("EventSystem").AddComponent<EventSystem>());
+            Set(input, "tooltipsPanel", Add<BaseTooltipsPanel>(canvas, "TooltipsPanel", true));
+            var cursor = Add<BaseGamepadCursorVisual>(canvas, "GamepadCursor", true);
+            Fill(cursor);
+            Set(input, "gamepadCursorVisual", cursor);
+            hub.inputLogic = input;
+            Fill(hub);
+            return canvas;
+        }
+
+        static void MainMenu()
+        {
+            var canvas = Global<InputLogic_MainMenu>(out var input, out var cam);
+            var hub = new GameObject("MainMenuHub").AddComponent<MainMenuHub>();
+            hub.configMainMenu = Asset<ConfigMainMenu>("configMainMenu");
+            hub.postcardSpecs = Asset<PostcardSpecs>("postcardSpecs");
+            hub.regionSpec = RegionSpecs();
+            var save = SaveSpecs();
+            foreach (var postcard in hub.postcardSpecs.GetList())
+            {
+                string n = postcard.Id.Substring(postcard.Id.IndexOf('.') + 1);
+                var flag = n.StartsWith("postcard_") ? typeof(SaveSpecs).GetField("postacard_" + n.Substring(9)).GetValue(save) : typeof(SaveSpecs).GetField("postcard_" + n).GetValue(save);
+                postcard.unlockedSpec = (BaseSaveBoolSpec)flag;
+            }
+            hub.cam = cam;
+            hub.cameraLogic = cam.gameObject.AddComponent<MainMenuCameraLogic>();
+            Set(hub.cameraLogic, "cam", cam);
+            var logic = new GameObject("MainMenuLogic").AddComponent<MainMenuLogic>();
+            hub.mainMenuLogic = logic;
+            Set(logic, "canvas", canvas.GetComponent<Canvas>());
+            logic.tooltipsPanel = GlobalHub.FindFirstObjectByType<BaseTooltipsPanel>();
+
+            MenuPanels(canvas, logic, hub);
+            Fill(logic);
+            Fill(hub.cameraLogic);
+        }
+    }
+}
