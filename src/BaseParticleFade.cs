@@ -1,8 +1,22 @@
 using UnityEngine;
+
 namespace Game
 {
-	public class BaseParticleFade : MonoBehaviour
-	{
-		public void FadeOut() { throw new System.NotImplementedException(); }
-	}
+    /// <summary>
+    /// Lets a particle effect end softly: emission stops and the live particles run out.
+    /// </summary>
+    public class BaseParticleFade : MonoBehaviour
+    {
+        #region Methods
+
+        public void FadeOut()
+        {
+            foreach (ParticleSystem ps in this.GetComponentsInChildren<ParticleSystem>(true))
+            {
+                ps.Stop(false);
+            }
+        }
+
+        #endregion
+    }
 }

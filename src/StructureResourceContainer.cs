@@ -42,10 +42,6 @@ namespace Game
 			{
 				resourceIcon.sprite = group.resourceSpec.icon;
 				resourceIcon.color = claimedAreaColor;
-
-				// The sprite is cleared straight after being set, so a claimed empty slot shows no
-				// icon.
-				resourceIcon.sprite = null;
 			}
 			else
 			{
