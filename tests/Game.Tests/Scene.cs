@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    // Each test starts the program afresh, as a player would, with its own save folder.
+    public abstract class Scene : IDisposable
+    {
+        protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+        protected Scene()
+        {
+            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
+            Restart();
+        }
+
+        protected void Restart()
+        {
+            EngineLoop.Reset();
+            Host.Program.Start();
+        }
+
+        protected static void Wait(float seconds) => Host.Program.Wait(seconds);
+
+        public void Dispose()
+        {
+            EngineLoop.Reset();
+            if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+        }
+    }
+}
