@@ -1,14 +1,130 @@
-// The level scene: not built yet.
+// The level scene (one serves every region, each with its own region pack): the GlobalHub and level input, the LevelHub with its configs, specs and logics, the camera, the world map with its caves and expedition, the render views of expeditions and the canvas.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using System.Text;
+using Game;
 using UnityEngine;
+using UnityEngine.Rendering.PostProcessing;
 using UnityEngine.SceneManagement;
+using static Host.Wiring;
+using Object = UnityEngine.Object;
 
 namespace Host
 {
     public static partial class Scenes
     {
-        static void Level() => Debug.LogError($"Scene '{SceneManager.GetActiveScene().name}' is not built yet");
+        static void Level()
+        {
+            string region = SceneManager.GetActiveScene().name.Substring("Level_".Length);
+            var levelPrefabs = Prefabs();
+            var canvas = Global<InputLogic_Level>(out var input, out var cam);
+            var topRight = Child(canvas, "GamepadMarginTopRight", true).transform;
+            topRight.position = new Vector3(1820f, 980f, 0f);
+            Set(input, "gamepadCursorMarginTopRight", topRight);
+            var bottomLeft = Child(canvas, "GamepadMarginBottomLeft", true).transform;
+            bottomLeft.position = new Vector3(100f, 100f, 0f);
+            Set(input, "gamepadCursorMarginBottomLeft", bottomLeft);
 
-        public static void ShowLevel(StringBuilder sb) { }
+            var hub = new GameObject("LevelHub").AddComponent<LevelHub>();
+            var logics = hub.gameObject;
+            hub.levelLogic = Add<LevelLogic>(logics, "LevelLogic");
+            hub.textLogic = Add<TextLogic>(logics, "TextLogic");
+            hub.particlesLogic = Add<ParticlesLogic>(logics, "ParticlesLogic");
+            hub.alertsLogic = Add<AlertsLogic>(logics, "AlertsLogic");
+            hub.audioLogic = Add<AudioLogic>(logics, "AudioLogic");
+            hub.resourceLogic = Add<ResourceLogic>(logics, "ResourceLogic");
+            hub.upgradesLogic = Add<UpgradesLogic>(logics, "UpgradesLogic");
+            hub.cavesLogic = Add<CavesLogic>(logics, "CavesLogic");
+            hub.unitsLogic = Add<UnitsLogic>(logics, "UnitsLogic");
+            hub.expeditionsLogic = Add<ExpeditionsLogic>(logics, "ExpeditionsLogic");
+            hub.situationsLogic = Add<SituationsLogic>(logics, "SituationsLogic");
+            hub.workersLogic = Add<WorkersLogic>(logics, "WorkersLogic");
+            hub.workerJobsLogic = Add<WorkerJobsLogic>(logics, "WorkerJobsLogic");
+            Add<SideScrollLogic>(logics, "SideScrollLogic");
+            LevelAssets(hub, levelPrefabs, region);
+
+            // The camera starts over the world map; its post-process volume takes the region pack's profiles.
+            var cameraLogic = cam.gameObject.AddComponent<LevelCameraLogic>();
+            cameraLogic.cam = cam;
+            cameraLogic.canMove = cameraLogic.canDrag = cameraLogic.canZoom = cameraLogic.canWheel = cameraLogic.canPinch = cameraLogic.canPress = cameraLogic.canDoublePress = true;
+            cameraLogic.boundX = cameraLogic.boundY = cameraLogic.boundZoom = true;
+            cameraLogic.doublePressTime = 0.3f;
+            Set(cameraLogic, "postProcessVolume", Add<PostProcessVolume>(cam.gameObject, "PostProcessVolume"));
+            foreach (var profile in new[] { "worldProfile", "caveProfile", "bossProfile" })
+                typeof(ConfigRegionPack).GetField(profile).SetValue(hub.configRegionPack, Asset<PostProcessProfile>("postProcess." + profile));
+
+            // The world map: the outer map hidden inside caves, the fog shown in transitions, the caves and the expedition.
+            var mapLogic = new GameObject("Map").AddComponent<MapLogic>();
+            hub.mapLogic = mapLogic;
+            mapLogic.outerMap = Child(mapLogic.gameObject, "OuterMap");
+            mapLogic.innerMap = Child(mapLogic.gameObject, "InnerMap");
+            mapLogic.mapFog = Child(mapLogic.gameObject, "MapFog");
+            mapLogic.shake = Add<MapShake>(mapLogic.gameObject, "MapShake");
+            Map(hub, mapLogic.innerMap);
+            var parallax = new GameObject("ParallaxManager").AddComponent<ParallaxManager>();
+            Set(parallax, "parallaxCamera", cam);
+            Fill(parallax);
+
+            // The expeditions' map and battle are drawn by their own cameras into the panels' images.
+            var ui = new GameObject("UILogic").AddComponent<UILogic>();
+            hub.uiLogic = ui;
+            ui.cameraLogic = cameraLogic;
+            foreach (var view in new[] { "Map", "Battle", "Duel" })
+            {
+                var container = new GameObject("Expedition" + view + "Container");
+                container.transform.position = new Vector3(view == "Map" ? 200f : view == "Battle" ? 300f : 400f, 0f, 0f);
+                var renderCamera = Add<RenderTextureCamera>(container, "RenderCamera");
+                Set(renderCamera, "cam", renderCamera.gameObject.AddComponent<Camera>());
+                typeof(UILogic).GetField($"expedition{view}Container").SetValue(ui, container);
+                typeof(UILogic).GetField($"expedition{view}RenderCamera").SetValue(ui, renderCamera);
+            }
+            ui.activeCanvas = LevelCanvas(canvas, hub, ui, region);
+            Fill(hub);
+            foreach (var c in Object.FindObjectsByType<MonoBehaviour>(FindObjectsInactive.Include, FindObjectsSortMode.None).Where(c => c.gameObject.scene.name != "DontDestroyOnLoad"))
+                Loaded(c);
+        }
+
+        // As the engine loads a scene or prefab: a null list, array or serializable class in a serialized field is made empty, at any depth.
+        static void Loaded(object target, int depth = 0)
+        {
+            if (depth > 7) return;
+            for (var t = target.GetType(); t != null && t.Assembly == typeof(GlobalHub).Assembly; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    var type = f.FieldType;
+                    if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || type.IsValueType || type == typeof(string) || typeof(Object).IsAssignableFrom(type)) continue;
+                    bool list = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>);
+                    bool plain = !type.IsArray && !type.IsGenericType && !type.IsAbstract && type.IsSerializable && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
+                    var value = f.GetValue(target);
+                    if (value == null)
+                    {
+                        if (type.IsArray && type.GetArrayRank() == 1) value = Array.CreateInstance(type.GetElementType(), 0);
+                        else if (list || plain) value = Activator.CreateInstance(type, true);
+                        else continue;
+                        f.SetValue(target, value);
+                    }
+                    if (plain) Loaded(value, depth + 1);
+                }
+        }
+
+        // The level's state: game time and speed, resources, workers with their job and action, caves with their status, open panels.
+        public static void ShowLevel(StringBuilder sb)
+        {
+            if (!LevelHub.HasInstace()) return;
+            var hub = LevelHub.Instance;
+            var state = hub.State;
+            sb.AppendLine($"level: time {state.gameTime:0.0}s, speed {state.speedFactor}, started {state.gameStarted}, paused {StateManager.Instance.IsPaused()}");
+            sb.AppendLine("resources: " + string.Join(", ", state.resourceSet.GetAll().Where(e => e.Quantity > 0).Select(e => $"{Short(e.ResourceSpec)} {e.Quantity}")));
+            foreach (var worker in hub.workersLogic.fieldWorkers.Concat(hub.workersLogic.expeditionWorkers))
+                sb.AppendLine($"worker {worker.name}: job {(worker.data.job != null ? Short(worker.data.job) : "-")}, action {worker.data.action}, cave {worker.data.cave?.name}");
+            foreach (var cave in hub.cavesLogic.caves)
+                sb.AppendLine($"cave {cave.name}: {cave.data.status}{(cave.data.hasBeaconFilled ? ", beacon lit" : "")}{(hub.cavesLogic.selectedCave == cave ? ", selected" : "")}");
+            var canvas = hub.uiLogic.activeCanvas;
+            var open = typeof(CanvasLogic).GetFields().Where(f => typeof(MonoBehaviour).IsAssignableFrom(f.FieldType) && f.FieldType.Name.EndsWith("Panel"))
+                .Select(f => (MonoBehaviour)f.GetValue(canvas)).Where(p => p != null && p.gameObject.activeInHierarchy).Select(p => p.name).Distinct();
+            sb.AppendLine("open panels: " + string.Join(", ", open));
+        }
     }
 }

@@ -1,0 +1,419 @@
+// The level's configs and spec lists, as the project's asset files would hold them: every spec the code reads by name exists (Asset fills the lists), the specs point at each other by name, and the plainest content that lets each job run is set here.
+using System.Collections.Generic;
+using System.Linq;
+using Game;
+using UnityEngine;
+using static Host.Wiring;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        // Resources kept in the inventory; every other one lies on tiles and containers.
+        static readonly string[] InventoryResources = { "worker", "scroll", "relic", "rareScroll", "monsterJunk", "fangs", "workerCore" };
+
+        static string Short(BaseSpec spec) => spec.Id.Substring(spec.Id.LastIndexOf('.') + 1);
+
+        static T Named<T>(object list, string name) where T : class => list.GetType().GetField(name)?.GetValue(list) as T;
+
+        static string Upper(string s) => char.ToUpper(s[0]) + s.Substring(1);
+
+        static ResourceSet Cost(params (ResourceSpec spec, int quantity)[] items)
+        {
+            var set = new ResourceSet();
+            foreach (var (spec, quantity) in items) set.Add(spec, quantity);
+            return set;
+        }
+
+        static UpgradeValue Value(float start)
+        {
+            var value = new UpgradeValue();
+            Set(value, "start", start);
+            return value;
+        }
+
+        static UpgradeValueInt ValueInt(int start)
+        {
+            var value = new UpgradeValueInt();
+            Set(value, "start", start);
+            return value;
+        }
+
+        static BaseRange Range(float min, float max) => new BaseRange { min = min, max = max };
+
+        static BaseRangeInt RangeInt(int min, int max) => new BaseRangeInt { min = min, max = max };
+
+        static DifficultyValue Factor(float value) => new DifficultyValue { easy = value, normal = value, hard = value };
+
+        // The hub's configs and specs, with the prefabs they name.
+        static void LevelAssets(LevelHub hub, LevelPrefabs prefabs, string region)
+        {
+            hub.resourceSpecs = Asset<ResourceSpecs>("resourceSpecs");
+            hub.areaTaskSpecs = Asset<AreaTaskSpecs>("areaTaskSpecs");
+            hub.workerJobSpecs = Asset<WorkerJobSpecs>("workerJobSpecs");
+            hub.upgradeSpecs = Asset<UpgradeSpecs>("upgradeSpecs");
+            hub.structureSpecs = Asset<StructureSpecs>("structureSpecs");
+            hub.forgeSpecs = Asset<ForgeSpecs>("forgeSpecs");
+            hub.turretSpecs = Asset<TurretSpecs>("turretSpecs");
+            hub.reactorSpecs = Asset<ReactorSpecs>("reactorSpecs");
+            hub.runeSpecs = Asset<RuneSpecs>("runeSpecs");
+            hub.elementalTypeSpecs = Asset<ElementalTypeSpecs>("elementalTypeSpecs");
+            hub.unitSpecs = Asset<UnitSpecs>("unitSpecs");
+            hub.situationSpecs = Asset<SituationSpecs>("situationSpecs");
+            hub.assaultSpecs = Asset<AssaultSpecs>("assaultSpecs");
+            hub.caveSpecs = Asset<CaveSpecs>("caveSpecs");
+            hub.expeditionSpecs = Asset<ExpeditionSpecs>("expeditionSpecs");
+            hub.expeditionBattleUnitSpecs = Asset<ExpeditionBattleUnitSpecs>("expeditionBattleUnitSpecs");
+            hub.notificationSpecs = Asset<NotificationSpecs>("notificationSpecs");
+            hub.helpSpecs = Asset<HelpSpecs>("helpSpecs");
+            hub.weaponSpecs = Asset<WeaponSpecs>("weaponSpecs");
+            hub.armorSpecs = Asset<ArmorSpecs>("armorSpecs");
+            hub.potionSpecs = Asset<PotionSpecs>("potionSpecs");
+            hub.configLevel = Asset<ConfigLevel>("configLevel");
+            hub.configUI = Asset<ConfigUI>("configUI");
+            hub.configText = Asset<ConfigText>("configText");
+            hub.configAudio = Asset<ConfigAudio>("configAudio");
+            hub.configParticles = Asset<ConfigParticles>("configParticles");
+            var camera = Asset<ConfigCamera>("configCamera");
+            Set(hub, "configCamera_pc", camera);
+            Set(hub, "configCamera_mobile", camera);
+            hub.configRegionPack = Asset<ConfigRegionPack>("configRegionPack_" + region);
+
+            ResourceAssets(hub);
+            StructureAssets(hub, prefabs);
+            UnitAssets(hub, prefabs);
+            ConfigAssets(hub, prefabs, camera);
+            CaveAssets(hub, prefabs);
+            ExpeditionAssets(hub, prefabs);
+
+            var pack = hub.configRegionPack;
+            pack.regionSpec = Named<RegionSpec>(RegionSpecs(), region);
+            pack.allowTremors = pack.allowHeists = pack.allowSiegers = pack.allowFires = true;
+            pack.startItems = Cost((hub.resourceSpecs.workerCore, 1), (hub.resourceSpecs.scroll, 2));
+            pack.tilePrefab = prefabs.tile;
+            pack.robber_specs = new List<UnitSpec> { hub.unitSpecs.robber0 };
+            pack.sieger_specs = new List<UnitSpec> { hub.unitSpecs.sieger0 };
+            pack.sieger_elementalTypes = new List<ElementalTypeSpec> { hub.elementalTypeSpecs.forest };
+        }
+
+        // Resources, area tasks, worker jobs and upgrades: a task, job or upgrade names its resource, and the resource its task, job and upgrade ("resource" + name).
+        static void ResourceAssets(LevelHub hub)
+        {
+            var r = hub.resourceSpecs;
+            var upgrades = hub.upgradeSpecs;
+            foreach (var spec in r.GetList())
+            {
+                string name = Short(spec);
+                spec.areaTaskSpec = Named<AreaTaskSpec>(hub.areaTaskSpecs, name == "tool" ? "tools" : name);
+                spec.workerJobSpec = Named<WorkerJobSpec>(hub.workerJobSpecs, name);
+                spec.upgradeSpec = Named<UpgradeSpec>(upgrades, "resource" + Upper(name));
+                spec.emojiName = name;
+                spec.level = 1;
+                spec.countOnTiles = !InventoryResources.Contains(name) && r.GetList().IndexOf(spec) < r.GetList().IndexOf(r.scroll);
+                spec.keepAfterExpedition = !spec.countOnTiles;
+                spec.lowThreshold = 0.5f;
+                spec.produceTime = 2f;
+                spec.useTime = 1f;
+                spec.materials = new ResourceSet();
+                spec.production = name.StartsWith("raw") ? ResourceProduction.mined : ResourceProduction.none;
+                if (name.StartsWith("raw")) spec.resourcePerMineStart = 10;
+            }
+            foreach (var name in new[] { "crystal", "stone", "wood", "iron", "coal" })
+            {
+                var spec = Named<ResourceSpec>(r, name);
+                spec.production = ResourceProduction.mined;
+                spec.materials = Cost((Named<ResourceSpec>(r, "raw" + Upper(name)), 1));
+            }
+            foreach (var spec in new[] { r.research, r.energy, r.ammo, r.part, r.bomb, r.supply, r.tool, r.iceBomb, r.bullet, r.fertilizer, r.flamethrower, r.cannonBall, r.advancedResearch, r.laser })
+            {
+                spec.production = ResourceProduction.combined;
+                spec.materials = Cost((r.crystal, 1));
+            }
+            r.ammo.materials = Cost((r.stone, 1));
+            r.tool.materials = Cost((r.stone, 1));
+            r.part.materials = Cost((r.crystal, 1), (r.stone, 1));
+            r.bomb.materials = Cost((r.crystal, 1), (r.stone, 1));
+            foreach (var spec in new[] { r.steel, r.golemForest, r.golemFire, r.golemIce, r.golemDesert, r.golemDark, r.water, r.oil, r.uranium, r.darkCrystal,
+                r.flowerYellow, r.flowerBlue, r.flowerOrange, r.fruitYellow, r.fruitBlue, r.fruitOrange, r.magicDustYellow, r.magicDustBlue, r.magicDustOrange })
+            {
+                spec.production = ResourceProduction.forged;
+                spec.materials = Cost((r.stone, 1));
+            }
+            foreach (var spec in new[] { r.scroll, r.relic, r.rareScroll, r.monsterJunk, r.fangs, r.workerCore })
+                spec.production = ResourceProduction.expeditions;
+
+            foreach (var task in hub.areaTaskSpecs.GetList())
+            {
+                string name = Short(task);
+                task.resourceSpec = Named<ResourceSpec>(r, name == "tools" ? "tool" : name);
+                task.workerJobSpec = task.resourceSpec?.workerJobSpec;
+                task.upgradeSpec = task.resourceSpec?.upgradeSpec;
+            }
+            foreach (var job in hub.workerJobSpecs.GetList())
+            {
+                job.resourceSpec = Named<ResourceSpec>(r, Short(job));
+                job.areaTaskSpec = job.resourceSpec?.areaTaskSpec;
+                job.upgradeSpec = job.resourceSpec?.upgradeSpec;
+            }
+            var jobs = hub.workerJobSpecs;
+            foreach (var job in new[] { jobs.idle, jobs.rechargingLow, jobs.rechargingVeryLow, jobs.expedition })
+                job.isActiveWork = false;
+
+            // Each upgrade has one level, bought with a scroll.
+            foreach (var upgrade in upgrades.GetList())
+            {
+                upgrade.regionFlags = RegionFlags.forest;
+                upgrade.costs = new List<ResourceSet> { Cost((r.scroll, 1)) };
+            }
+
+            var text = hub.configText;
+            text.emoji_plusSign = "plusSign";
+            text.spriteAsset.spriteCharacterTable = r.GetList().Select(s => s.emojiName).Append("plusSign")
+                .Select((name, i) => new TMPro.TMP_SpriteCharacter { name = name, unicode = (uint)(0xE000 + i) }).ToList();
+        }
+
+        // Structures, forges, turrets and reactors: costs, what each produces or shoots, and their prefabs.
+        static void StructureAssets(LevelHub hub, LevelPrefabs prefabs)
+        {
+            var r = hub.resourceSpecs;
+            var s = hub.structureSpecs;
+            var f = hub.forgeSpecs;
+            var forest = hub.elementalTypeSpecs.forest;
+            foreach (var spec in s.GetList())
+            {
+                spec.upgradeSpec = null;
+                spec.buildCost = Cost((r.stone, 2));
+                spec.upgradeCosts = new List<ResourceSet> { Cost((r.crystal, 2)) };
+                spec.structurePrefab = prefabs.forges.TryGetValue(spec, out var forge) ? forge : null;
+            }
+            s.turret.buildCost = Cost((r.stone, 1));
+            s.turret.defaultSpec = hub.turretSpecs.ammo;
+            s.reactor.buildCost = Cost((r.crystal, 2));
+            s.reactor.defaultSpec = hub.reactorSpecs.energy;
+            s.empty.buildCost = new ResourceSet();
+
+            // A forge spec makes its resources (by name) on its structure.
+            var structureOf = new Dictionary<string, StructureSpec> {
+                { "steel", s.forgeSteel }, { "water", s.forgeWater }, { "oil", s.forgeOil }, { "uranium", s.forgeUranium }, { "darkCrystal", s.forgeDarkCrystal },
+                { "flowers", s.farmFlower }, { "fruits", s.farmFruit }, { "magicDust", s.farmMagicDust } };
+            foreach (var spec in f.GetList())
+            {
+                string name = Short(spec);
+                spec.required = null;
+                spec.upgradeSpec = Named<UpgradeSpec>(hub.upgradeSpecs, "structure" + Upper(name));
+                spec.structureSpec = structureOf.TryGetValue(name, out var structure) ? structure
+                    : name.StartsWith("golem") ? s.forgeGolem : name.StartsWith("Potion") ? s.smithPotions : name == "empty" ? null : s.smithWeapons;
+                var made = Named<ResourceSpec>(r, char.ToLower(name[0]) + name.Substring(1));
+                spec.resourceSpecs = made != null ? new List<ResourceSpec> { made }
+                    : name == "empty" ? new List<ResourceSpec>()
+                    : new[] { "Yellow", "Blue", "Orange" }.Select(c => Named<ResourceSpec>(r, name.TrimEnd('s') + c)).ToList();
+            }
+            var defaults = new Dictionary<StructureSpec, ForgeSpec> {
+                { s.forgeSteel, f.steel }, { s.forgeGolem, f.golemForest }, { s.forgeWater, f.water }, { s.forgeOil, f.oil }, { s.forgeUranium, f.uranium },
+                { s.forgeDarkCrystal, f.darkCrystal }, { s.farmFlower, f.flowers }, { s.farmFruit, f.fruits }, { s.farmMagicDust, f.magicDust },
+                { s.smithPotions, f.PotionReplenishHealth_1 }, { s.smithWeapons, f.WeaponSword_2 } };
+            foreach (var pair in defaults) pair.Key.defaultSpec = pair.Value;
+
+            foreach (var spec in hub.turretSpecs.GetList())
+            {
+                spec.resourceSpec = Named<ResourceSpec>(r, Short(spec));
+                spec.upgradeSpec = spec.resourceSpec?.upgradeSpec;
+                spec.allowOnBigTurret = spec.allowOnSmallTurret = true;
+                spec.ammoPerResource = 3;
+                spec.ammoReloadTime = 1f;
+                spec.bullet_elementalTypeSpec = forest;
+                spec.bullet_speed = 10f;
+                spec.bullet_range = 6f;
+                spec.bullet_cooldown = 1f;
+                spec.bullet_damage = 10f;
+                spec.bulletPrefab = prefabs.turretBullet;
+            }
+            foreach (var spec in hub.reactorSpecs.GetList())
+            {
+                spec.resourceSpec = Named<ResourceSpec>(r, Short(spec));
+                spec.upgradeSpec = spec.resourceSpec?.upgradeSpec;
+                spec.consumeTime = 10f;
+                spec.bullet_elementalTypeSpec = forest;
+                spec.bullet_speed = 10f;
+                spec.bullet_damage = 30f;
+                spec.bullet_rechargeTime = 5f;
+                spec.bullet_range = 10f;
+                spec.bulletPrefab = prefabs.reactorBullet;
+            }
+            foreach (var spec in hub.runeSpecs.GetList()) spec.resourceSpec = Named<ResourceSpec>(r, "rune" + Upper(Short(spec)));
+            foreach (var spec in hub.weaponSpecs.GetList()) spec.resourceSpec = Named<ResourceSpec>(r, "weapon" + Upper(Short(spec)));
+            foreach (var spec in hub.armorSpecs.GetList()) spec.resourceSpec = Named<ResourceSpec>(r, "armor" + Upper(Short(spec)));
+            foreach (var spec in hub.potionSpecs.GetList()) spec.resourceSpec = Named<ResourceSpec>(r, "potion" + Upper(Short(spec)));
+            foreach (var spec in hub.assaultSpecs.GetList())
+            {
+                spec.elementalType = Named<ElementalTypeSpec>(hub.elementalTypeSpecs, Short(spec));
+                spec.resourceSpec = Named<ResourceSpec>(r, "golem" + Upper(Short(spec)));
+                spec.upgradeSpec = spec.resourceSpec?.upgradeSpec;
+            }
+        }
+
+        // Units: eggs, robbers, siegers and golems, each with its forest prefab and plain stats; the situations' times.
+        static void UnitAssets(LevelHub hub, LevelPrefabs prefabs)
+        {
+            var u = hub.unitSpecs;
+            var forest = hub.elementalTypeSpecs.forest;
+            foreach (var spec in u.GetList())
+            {
+                string name = Short(spec);
+                var prefab = name == "egg" ? prefabs.egg : name.StartsWith("robber") ? prefabs.robber : name.StartsWith("sieger") ? prefabs.sieger : prefabs.golem;
+                spec.unitPrefabs = hub.elementalTypeSpecs.GetList().Select(e => new UnitSpec.ElementalUnit { elementalTypeSpec = e, unitPrefab = prefab }).ToList();
+                spec.stats = new UnitStats { health = 20f, power = 5f, defense = 0f, speed = 1f };
+                spec.difficulty = 1f;
+                spec.siege = name.StartsWith("sieger") || name.StartsWith("golem");
+                spec.friendly = name.StartsWith("golem");
+                spec.stealResourceCount = name.StartsWith("robber") ? 1 : 0;
+                spec.spawnEggs = name.StartsWith("robber");
+                spec.cost = 1;
+            }
+            u.egg.stats.speed = 0f;
+            foreach (var spec in hub.situationSpecs.GetList())
+            {
+                spec.waitForFirst = 300f;
+                spec.timeBetween = Range(300f, 600f);
+                spec.calmTime = 60f;
+                spec.difficulty = Range(1f, 3f);
+                spec.difficultyLapse = 600f;
+                spec.unit_timeBetween = Range(1f, 2f);
+                spec.unit_quantity = RangeInt(1, 3);
+            }
+        }
+
+        // ConfigLevel (distances, tiles, workers, enemies, expeditions, difficulty), the camera and the particles.
+        static void ConfigAssets(LevelHub hub, LevelPrefabs prefabs, ConfigCamera camera)
+        {
+            var r = hub.resourceSpecs;
+            var level = hub.configLevel;
+            var cave = level.caveParams;
+            cave.resource_boostTime = 30f;
+            cave.turret_bigTurretsUnlocked = ValueInt(1);
+            cave.turret_overchargeTime = 5f;
+            cave.turret_overchargeCooldown = 30f;
+            cave.turret_overchargeSpeedFactor = 2f;
+            cave.turret_overchargePowerFactor = 2f;
+            cave.reactor_health = 100f;
+            cave.reactor_regeneratePerSecond = 1f;
+            cave.elementalType_burnDamage = 1f;
+            cave.elementalType_frostSlow = 0.5f;
+            cave.elementalType_knockbackSpeed = 1f;
+            cave.elementalType_darkDamageFactor = 2f;
+            cave.elementalType_resistanceShareDistance = 2f;
+            cave.elementalType_resistancePercent = 0.5f;
+            cave.assault_spawnCooldown = 1f;
+            cave.assault_spawnMaxCount = 10;
+            cave.golem_healthFactor = Value(1f);
+            cave.golem_speedFactor = Value(1f);
+            cave.golem_damageFactor = Value(1f);
+
+            // Tiles are 1 unit; a cave is 20 by 20 units and the world map 100 by 100.
+            var distance = level.distanceParams;
+            distance.mapSize = new Vector2(100f, 100f);
+            distance.caveSize = new Vector2(20f, 20f);
+            distance.tileSize = Vector2.one;
+            distance.tileSpriteSize = Vector2.one;
+
+            var tile = level.tileParams;
+            tile.markerPrefab = prefabs.areaMarker;
+            tile.doorPrefab = prefabs.door;
+            tile.wallStrength = Value(1f);
+            tile.wallMaterials = Cost((r.stone, 1));
+            tile.freeWallResourceTime = 10f;
+
+            var lava = level.lavaParams;
+            lava.prefab = prefabs.lava;
+            lava.spreadTime = RangeInt(2, 4);
+            lava.stopTime = RangeInt(20, 30);
+            lava.spreadProbability = 0.5f;
+            lava.maxExpandTimes = 3;
+
+            var worker = level.workerParams;
+            worker.prefab = prefabs.worker;
+            worker.orderStart = 100;
+            worker.orderEnd = 200;
+            worker.orderPerWorker = 2;
+            worker.workerMax = ValueInt(10);
+            worker.workerBaseCost = Cost((r.crystal, 1));
+            worker.workerCostFactorPerWorker = 0.25f;
+            worker.speed = Value(2f);
+            worker.workerActionFactor = Value(1f);
+            worker.buildTime = 1f;
+            worker.demolishTime = 1f;
+            worker.pickTime = 0.5f;
+            worker.deliverTime = 0.5f;
+            worker.idleTime = 1f;
+            worker.flipTime = 0.2f;
+            worker.animationSalt = Range(0.9f, 1.1f);
+            worker.energyIdleUseSpeed = 0.1f;
+            worker.energyMoveUseSpeed = 0.2f;
+            worker.energyWorkUseSpeed = 0.3f;
+            worker.energyBorn = 100f;
+            worker.energyRecharged = 100f;
+            worker.energyLow = 30f;
+            worker.energyLowSpeedFactor = 0.75f;
+            worker.energyVeryLow = 10f;
+            worker.energyVeryLowSpeedFactor = 0.5f;
+            worker.energyCritical = 5f;
+            worker.energyCriticalSpeedFactor = 0.25f;
+            worker.energyDead = 0f;
+
+            var enemy = level.enemyParams;
+            enemy.orderStart = 300;
+            enemy.orderEnd = 400;
+            enemy.orderGroups = 5;
+            enemy.orderPerEnemy = 2;
+            enemy.robber_maxIdleTime = 5f;
+            enemy.robber_grabResourceTime = 1f;
+            enemy.robber_eggChance = 0.2f;
+            enemy.robber_eggTime = 30f;
+            enemy.robber_eggCount = 2f;
+            enemy.robber_destroyChance = 0.2f;
+
+            var expedition = level.expeditionParams;
+            expedition.minimunWorkers = 1;
+            expedition.workers = ValueInt(3);
+            expedition.recommendedFactor = Range(0.8f, 1.2f);
+            expedition.minimunSupply = 1;
+            expedition.supply = ValueInt(10);
+            expedition.tools = ValueInt(3);
+            expedition.potions = ValueInt(2);
+
+            var difficulty = level.difficultyParams;
+            foreach (var field in typeof(DifficultyParams).GetFields()) field.SetValue(difficulty, Factor(1f));
+
+            var cameraParams = camera.cameraParams;
+            cameraParams.dragTolerance = 10f;
+            cameraParams.pressMoveTolerance = 10f;
+            cameraParams.inner_zoomMin = 3f;
+            cameraParams.inner_zoomMax = 10f;
+            cameraParams.inner_zoomClose = 5f;
+            cameraParams.inner_zoomFar = 8f;
+            cameraParams.inner_zoomStep = 1f;
+            cameraParams.inner_pinchStep = 0.1f;
+            cameraParams.inner_adjustSpeed = 0.3f;
+            cameraParams.inner_interactiveSpeed = 0.5f;
+            cameraParams.inner_interactiveSpeedZoom = 1f;
+            cameraParams.outer_zoomMin = 10f;
+            cameraParams.outer_zoomMax = 50f;
+            cameraParams.outer_zoomClose = 20f;
+            cameraParams.outer_zoomFar = 40f;
+            cameraParams.outer_zoomStep = 5f;
+            cameraParams.outer_pinchStep = 0.5f;
+            cameraParams.outer_adjustSpeed = 0.3f;
+            cameraParams.outer_interactiveSpeed = 0.5f;
+            cameraParams.outer_interactiveSpeedZoom = 1f;
+
+            var particles = hub.configParticles;
+            particles.cave_debrisEffect = prefabs.particle;
+            particles.worker_useBomb = prefabs.particle;
+            particles.worker_useIceBomb = prefabs.particle;
+            particles.worker_useEnergy = prefabs.particle;
+            hub.configAudio.enemy_steal = new List<BaseAudioElement> { Asset<BaseAudioElement>("configAudio.enemy_steal") };
+            var alerts = hub.configUI.alertParamas;
+            alerts.arrowsAlertPrefab = alerts.radialAlert_smallPrefab = alerts.radialAlert_mediumPrefab = alerts.radialAlert_largePrefab = prefabs.alert;
+        }
+    }
+}

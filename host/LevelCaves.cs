@@ -1,0 +1,182 @@
+// The world map: the caves (the first, its neighbour behind its entrance and the boss cave), each with its spec, layout and small tile map, and one expedition with its spec.
+using System.Collections.Generic;
+using System.Linq;
+using Game;
+using UnityEngine;
+using static Host.Wiring;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        const int CaveWidth = 8;
+
+        // The caves' tile maps, top row first: c rock, . floor, L light (the portal), B beacon, W metal wall, C crystal, S stone, D door.
+        static readonly string[] CaveMap = {
+            "cccccccc",
+            "c....B.c",
+            "c.C....c",
+            "c.C..W.c",
+            "c....S.c",
+            "c..L.SDc",
+            "cccccccc" };
+
+        static readonly Dictionary<char, TiledTileType> TileTypes = new Dictionary<char, TiledTileType> {
+            { 'c', TiledTileType.cave }, { '.', TiledTileType.empty }, { 'L', TiledTileType.light }, { 'B', TiledTileType.beacon }, { 'W', TiledTileType.wall },
+            { 'C', TiledTileType.crystal }, { 'S', TiledTileType.stone }, { 'D', TiledTileType.door } };
+
+        static TiledMapDataLayer DataLayer(string name)
+        {
+            var values = new TiledTileType[CaveWidth, CaveMap.Length];
+            for (int y = 0; y < CaveMap.Length; y++)
+                for (int x = 0; x < CaveWidth; x++) values[x, y] = TileTypes[CaveMap[CaveMap.Length - 1 - y][x]];
+            var layer = new TiledMapDataLayer { name = name };
+            layer.FromArray(values);
+            return layer;
+        }
+
+        // The caves' specs: the first gives the starting workers and a shortcut; the boss cave holds the dark reactor.
+        static void CaveAssets(LevelHub hub, LevelPrefabs prefabs)
+        {
+            var r = hub.resourceSpecs;
+            var c = hub.caveSpecs;
+            foreach (var spec in c.GetList())
+            {
+                spec.caveLayoutSpec.dataLayer = DataLayer(Short(spec));
+                spec.caveLayoutSpec.layoutPrefab = prefabs.layouts.TryGetValue(spec, out var layout) ? layout : prefabs.layouts[c.cave_2];
+                spec.doorCosts = new List<ResourceSet> { Cost((r.crystal, 1)) };
+                spec.mines = new List<ResourceSpec> { r.rawCrystal, r.rawStone };
+                spec.friendly = true;
+                spec.hasShortcut = true;
+                spec.newWorkers = 0;
+                spec.hasHeist = spec.hasSiege = spec.hasLava = spec.damageWalls = false;
+                spec.hasDarkReactor = spec.hasFriendlyReactor = spec.friendlyReactorBuilt = false;
+                spec.darkReactorFactor = 1f;
+            }
+            c.cave_1.newWorkers = 4;
+            c.cave_2.newWorkers = 1;
+            c.cave_2.hasHeist = true;
+            c.cave_boss.friendly = false;
+            c.cave_boss.hasDarkReactor = c.cave_boss.hasFriendlyReactor = c.cave_boss.hasSiege = true;
+            var dark = c.cave_boss.darkReactorSpec;
+            dark.reactor_level = 0;
+            dark.reactor_health = 200f;
+            dark.reactor_regenerate = 1f;
+            dark.reactor_damageFactor = 1f;
+            dark.reactor_chargeFactor = 1f;
+            dark.reactor_reactorSpec = hub.reactorSpecs.energy;
+            dark.turret_level = 0;
+            dark.turret_unlocked = 1;
+            dark.turret_damageFactor = 1f;
+            dark.turret_reloadTimeFactor = 1f;
+            dark.turret_turretSpecs = new List<TurretSpec> { hub.turretSpecs.ammo };
+        }
+
+        // The expeditions' specs: lengths, one room of each kind, rewards, the map and battle prefabs and the battle units.
+        static void ExpeditionAssets(LevelHub hub, LevelPrefabs prefabs)
+        {
+            var r = hub.resourceSpecs;
+            var types = new Dictionary<string, ExpeditionRoomType> { { "battle", ExpeditionRoomType.battle }, { "chest", ExpeditionRoomType.chest }, { "risk", ExpeditionRoomType.risk }, { "trap", ExpeditionRoomType.trap }, { "store", ExpeditionRoomType.store } };
+            foreach (var spec in hub.expeditionSpecs.GetList())
+            {
+                string id = spec.Id;
+                spec.map = prefabs.expeditionMap;
+                spec.battle = prefabs.expeditionBattle;
+                spec.shortLength = 3;
+                spec.mediumLength = 5;
+                spec.longLength = 7;
+                spec.rooms_empty.info.roomType = ExpeditionRoomType.empty;
+                spec.rooms_start.info.roomType = ExpeditionRoomType.start;
+                spec.rooms_end.info.roomType = ExpeditionRoomType.end;
+                foreach (var kind in types)
+                {
+                    var room = Asset<ExpeditionRoomSpec>($"{id}.rooms_{kind.Key}");
+                    room.info.roomType = kind.Value;
+                    room.values.winPercent = 0.5f;
+                    typeof(ExpeditionSpec).GetField("rooms_" + kind.Key).SetValue(spec, new List<ExpeditionRoomSpec> { room });
+                }
+                spec.difficulty = Range(1f, 2f);
+                spec.battleDifficulty = Range(1f, 2f);
+                spec.unitCount = RangeInt(1, 3);
+                spec.duelDifficulty = Range(1f, 2f);
+                spec.enemyWeaponSpecs = new List<WeaponSpec> { hub.weaponSpecs.fiendMelee_1 };
+                spec.enemyBattleWeaponSpecs = new List<WeaponSpec> { hub.weaponSpecs.fiendMelee_1 };
+                spec.enemyDuelWeaponSpecs = new List<WeaponSpec> { hub.weaponSpecs.fiendMelee_1 };
+                spec.shortReward = Cost((r.scroll, 1));
+                spec.mediumReward = Cost((r.scroll, 2));
+                spec.longReward = Cost((r.scroll, 3), (r.workerCore, 1));
+            }
+            foreach (var spec in hub.expeditionBattleUnitSpecs.GetList())
+            {
+                spec.friendly = Short(spec).StartsWith("worker");
+                spec.unitPrefab = prefabs.battleUnit;
+                spec.projectilePrefab = prefabs.projectile;
+            }
+            foreach (var spec in hub.weaponSpecs.GetList())
+            {
+                string name = Short(spec);
+                spec.battleUnitSpec = Named<ExpeditionBattleUnitSpec>(hub.expeditionBattleUnitSpecs, name.StartsWith("fiend") ? name : "worker_" + name.Split('_')[0]);
+                spec.stats = new ExpeditionBattleStats { health = 10f, power = 2f, defense = 0f, speed = 1f, range = 1 };
+                spec.maxPerBattle = 3f;
+                spec.difficulty = 1f;
+            }
+        }
+
+        // A cave on the map: its tile map, mask and panels, entrance, inner cave (the back panel the camera hits) and its listener.
+        static Cave Cave(GameObject map, CaveSpec spec, string name, Vector2 position)
+        {
+            var cave = Add<Cave>(map, name);
+            cave.transform.position = position;
+            cave.caveSpec = spec;
+            cave.tileMap = Add<TileMap>(cave.gameObject, "TileMap");
+            cave.squareMask = Child(cave.gameObject, "SquareMask");
+            cave.blackPanel = Child(cave.gameObject, "BlackPanel");
+            cave.panPosition = Child(cave.gameObject, "PanPosition");
+            cave.heistSpawnPos = new List<Transform> { Child(cave.gameObject, "HeistSpawn_1").transform, Child(cave.gameObject, "HeistSpawn_2").transform };
+            cave.heistSpawnPos[0].localPosition = TilePos(1, 3);
+            cave.heistSpawnPos[1].localPosition = TilePos(6, 4);
+            var inner = Child(cave.gameObject, "InnerCave");
+            var back = Child(inner, "BackPanel");
+            back.tag = "BackPanel";
+            back.AddComponent<BoxCollider2D>().size = new Vector2(20f, 20f);
+            Set(cave, "innerCave", inner);
+            Set(cave, "topGradient", Child(cave.gameObject, "TopGradient"));
+            cave.entrance = Entrance(cave.gameObject);
+            Set(cave, "inputListener", Clickable(cave.gameObject, cave.Press));
+            return cave;
+        }
+
+        static Entrance Entrance(GameObject parent)
+        {
+            var entrance = Add<Entrance>(parent, "Entrance");
+            entrance.cover = Add<EntranceCover>(entrance.gameObject, "Cover");
+            entrance.cover.paths = new List<PathGenerator>();
+            Fill(entrance.cover);
+            entrance.connectedCaves = new List<Cave>();
+            entrance.connectedExpeditions = new List<Expedition>();
+            return entrance;
+        }
+
+        // The map: the first cave, its neighbour and the expedition behind its entrance, the boss cave behind the neighbour's.
+        static void Map(LevelHub hub, GameObject map)
+        {
+            var caves = hub.cavesLogic;
+            var c = hub.caveSpecs;
+            var first = Cave(map, c.cave_1, "Cave_1", new Vector2(-20f, 0f));
+            var second = Cave(map, c.cave_2, "Cave_2", new Vector2(10f, 0f));
+            var boss = Cave(map, c.cave_boss, "Cave_Boss", new Vector2(10f, 30f));
+            caves.firstCave = first;
+            caves.caves = new List<Cave> { first, second, boss };
+            first.entrance.connectedCaves.Add(second);
+            second.entrance.connectedCaves.Add(boss);
+
+            var expedition = Add<Expedition>(map, "Expedition_1");
+            expedition.transform.position = new Vector2(-20f, 30f);
+            expedition.expeditionSpec = hub.expeditionSpecs.expedition_1;
+            expedition.entrance = Entrance(expedition.gameObject);
+            Set(expedition, "inputListener", Clickable(expedition.gameObject, expedition.Press));
+            hub.expeditionsLogic.expeditions = new List<Expedition> { expedition };
+            first.entrance.connectedExpeditions.Add(expedition);
+        }
+    }
+}

@@ -1,0 +1,339 @@
+// The level's prefabs: GameObjects under one inactive holder kept across scenes and built once, so Instantiate clones active copies and the prefabs themselves never wake.
+using System.Collections.Generic;
+using System.Linq;
+using Game;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using static Host.Wiring;
+
+namespace Host
+{
+    public class LevelPrefabs
+    {
+        public GameObject holder;
+        public Tile tile;
+        public GameObject worker, areaMarker, door, lava, egg, robber, sieger, golem, turretBullet, reactorBullet, shortcutButton, helpSegment, listener;
+        public Dictionary<StructureSpec, GameObject> forges = new Dictionary<StructureSpec, GameObject>();
+        public Dictionary<CaveSpec, CaveLayout> layouts = new Dictionary<CaveSpec, CaveLayout>();
+        public ParticleElement particle;
+        public AlertVisual alert;
+        public ResourceBoardItem boardItem;
+        public AssaultQueueUnit queueUnit;
+        public ExpeditionMap expeditionMap;
+        public ExpeditionBattle expeditionBattle;
+        public ExpeditionBattleUnit battleUnit;
+        public ExpeditionBattleProjectile projectile;
+    }
+
+    // The engine's event call with a bool argument, kept in the tile prefab so that each clone calls its own guide layer.
+    public class GuidePress : MonoBehaviour
+    {
+        public LayerGuide guide;
+        public void Press() => guide.Press(false);
+        public void DoublePress() => guide.Press(true);
+    }
+
+    public static partial class Scenes
+    {
+        static LevelPrefabs prefabs;
+        static readonly Sprite Blank = new Sprite { name = "blank" };
+
+        static LevelPrefabs Prefabs()
+        {
+            if (prefabs != null && prefabs.holder != null) return prefabs;
+            prefabs = new LevelPrefabs { holder = new GameObject("LevelPrefabs") };
+            prefabs.holder.SetActive(false);
+            Object.DontDestroyOnLoad(prefabs.holder);
+            var p = prefabs;
+
+            p.particle = Prefab("Particle").AddComponent<ParticleElement>();
+            p.listener = Prefab("Listener", true);
+            Set(UIListener(p.listener), "hasEventFiller", true);
+            p.alert = Complete(Prefab("Alert", true).AddComponent<AlertVisual>());
+            p.boardItem = Complete(Prefab("BoardItem", true).AddComponent<ResourceBoardItem>());
+            Set(p.boardItem, "inputListener", UIListener(p.boardItem.gameObject));
+            p.shortcutButton = Prefab("ShortcutButton", true);
+            var shortcut = p.shortcutButton.AddComponent<ShortcutButton>();
+            OnPress(UIListener(p.shortcutButton)).AddListener(shortcut.Select);
+            Complete(shortcut);
+            p.helpSegment = Complete(Prefab("HelpSegment", true).AddComponent<HelpSegment>()).gameObject;
+            p.queueUnit = Complete(Prefab("QueueUnit", true).AddComponent<AssaultQueueUnit>());
+
+            TilePrefab(p);
+            p.worker = Complete(Prefab("Worker").AddComponent<Worker>()).gameObject;
+            var marker = Prefab("AreaMarker").AddComponent<AreaMarker>();
+            Set(marker, "inputListener", Clickable(marker.gameObject, marker.Press));
+            p.areaMarker = Complete(marker).gameObject;
+            var door = Prefab("Door").AddComponent<Door>();
+            door.gameObject.AddComponent<Animator>();
+            Set(door, "inputListener", Clickable(door.gameObject, door.Press));
+            p.door = Complete(door).gameObject;
+            p.lava = Complete(Prefab("Lava").AddComponent<TileLava>()).gameObject;
+            p.turretBullet = Complete(Prefab("TurretBullet").AddComponent<TurretBullet>()).gameObject;
+            p.reactorBullet = Complete(Prefab("ReactorBullet").AddComponent<ReactorBullet>()).gameObject;
+            p.egg = Complete(Prefab("Egg").AddComponent<UnitEgg>()).gameObject;
+            p.robber = Complete(Prefab("Robber").AddComponent<UnitRobber>()).gameObject;
+            p.sieger = Sieger("Sieger");
+            p.golem = Sieger("Golem");
+
+            var structures = Asset<StructureSpecs>("structureSpecs");
+            foreach (var spec in structures.GetList().Where(s => s != structures.empty && s != structures.turret && s != structures.reactor))
+                p.forges[spec] = ForgePrefab(spec);
+            var caves = Asset<CaveSpecs>("caveSpecs");
+            foreach (var spec in new[] { caves.cave_1, caves.cave_2, caves.cave_boss })
+                p.layouts[spec] = LayoutPrefab(spec, spec == caves.cave_boss);
+            ExpeditionPrefabs(p);
+            foreach (var c in p.holder.GetComponentsInChildren<MonoBehaviour>(true)) Loaded(c);
+            return p;
+        }
+
+        static GameObject Prefab(string name, bool ui = false) => Child(prefabs.holder, name, ui);
+
+        // The prefab's null references: engine objects and parts made inside it, game scripts looked up inside it.
+        static T Complete<T>(T component) where T : Component
+        {
+            var root = component.transform;
+            while (root.parent != prefabs.holder.transform) root = root.parent;
+            foreach (var c in component.GetComponentsInChildren<MonoBehaviour>(true).Where(c => !(c is BaseInputListenerAdvanced)))
+                Fill(c, 0, root.gameObject);
+            return component;
+        }
+
+        // A world object's own listener: a collider the camera hits (tagged for LevelCameraLogic) calling the handler.
+        static InputListener Clickable(GameObject go, UnityAction onPress)
+        {
+            go.tag = "InputListener";
+            go.AddComponent<BoxCollider2D>();
+            var listener = go.AddComponent<InputListener>();
+            Set(listener, "physicCollider", go.GetComponent<BoxCollider2D>());
+            if (onPress != null) OnPress(listener).AddListener(onPress);
+            if (go.GetComponent<IBaseInputEventFiller>() != null)
+            {
+                Set(listener, "hasEventFiller", true);
+                Set(listener, "filler", go);
+            }
+            return listener;
+        }
+
+        static InputListener UIListener(GameObject go)
+        {
+            var image = go.GetComponent<Image>() ?? go.AddComponent<Image>();
+            var listener = go.AddComponent<InputListener>();
+            Set(listener, "imageCollider", image);
+            return listener;
+        }
+
+        static List<Sprite> Sprites() => new List<Sprite> { Blank };
+
+        // A tile: its resource container and the six layers, the guide layer's listener pressing the tile.
+        static void TilePrefab(LevelPrefabs p)
+        {
+            var tile = Prefab("Tile").AddComponent<Tile>();
+            tile.container = tile.gameObject.AddComponent<TileResourceContainer>();
+            tile.container.tile = tile;
+            var build = Add<LayerBuild>(tile.gameObject, "LayerBuild");
+            Set(build, "debrisSprites", Sprites());
+            var cave = Add<LayerCave>(tile.gameObject, "LayerCave");
+            foreach (var list in new[] { "sides1", "sides2", "sides3", "sides4", "innerCorners", "outerCorners" }) Set(cave, list, Sprites());
+            var wall = Add<LayerWall>(tile.gameObject, "LayerWall");
+            foreach (var list in new[] { "cornerSprites", "lineSprites", "teeSprites", "crossSprites" }) Set(wall, list, Sprites());
+            Add<LayerResource>(tile.gameObject, "LayerResource");
+            Add<LayerTool>(tile.gameObject, "LayerTool");
+            var guide = Add<LayerGuide>(tile.gameObject, "LayerGuide");
+            var call = guide.gameObject.AddComponent<GuidePress>();
+            call.guide = guide;
+            var listener = Clickable(guide.gameObject, call.Press);
+            OnDoublePress(listener).AddListener(call.DoublePress);
+            Set(guide, "inputListener", listener);
+            p.tile = Complete(tile);
+        }
+
+        // A sieger or golem: the unit, its listener (potions are used by pressing it), buffs and resistance area.
+        static GameObject Sieger(string name)
+        {
+            var unit = Prefab(name).AddComponent<UnitSieger>();
+            Set(unit, "inputListener", Clickable(unit.gameObject, unit.Press));
+            return Complete(unit).gameObject;
+        }
+
+        // Resource containers in groups, as structures hold them.
+        static List<StructureResourceContainerGroup> Groups(GameObject parent, string name, int groups, int containers)
+        {
+            var list = new List<StructureResourceContainerGroup>();
+            for (int g = 0; g < groups; g++)
+            {
+                var group = Add<StructureResourceContainerGroup>(parent, name + g);
+                group.containers = new List<StructureResourceContainer>();
+                for (int c = 0; c < containers; c++)
+                {
+                    var container = Add<StructureResourceContainer>(group.gameObject, "Container" + c);
+                    container.transform.localPosition = new Vector3(c * 0.3f, g * 0.3f, 0f);
+                    container.group = group;
+                    group.containers.Add(container);
+                }
+                list.Add(group);
+            }
+            return list;
+        }
+
+        static List<T> Levels<T>(GameObject parent, string name, int count) where T : Component =>
+            Enumerable.Range(0, count).Select(i => Add<T>(parent, name + i)).ToList();
+
+        static GameObject ForgePrefab(StructureSpec spec)
+        {
+            var forge = Prefab("Forge_" + Short(spec)).AddComponent<Forge>();
+            string name = Short(spec);
+            forge.structureSpec = spec;
+            forge.friendly = true;
+            forge.forgeType = name.StartsWith("smith") ? ForgeType.item : name.StartsWith("farm") ? ForgeType.farm : ForgeType.normal;
+            Set(forge, "inputListener", Clickable(forge.gameObject, forge.Press));
+            forge.inputGroups = Groups(forge.gameObject, "Input", 2, 2);
+            forge.outputGroups = Groups(forge.gameObject, "Output", 3, 2);
+            Set(forge, "forgeLevel", Levels<ForgeGroup>(forge.gameObject, "Level", 2));
+            return Complete(forge).gameObject;
+        }
+
+        static Turret TurretPart(GameObject parent, string name, bool friendly, bool big)
+        {
+            var turret = Add<Turret>(parent, name);
+            turret.structureSpec = Asset<StructureSpecs>("structureSpecs").turret;
+            turret.friendly = friendly;
+            turret.bigTurret = big;
+            turret.turretNumber = 1;
+            Set(turret, "inputListener", Clickable(turret.gameObject, turret.Press));
+            turret.inputGroups = Groups(turret.gameObject, "Input", 1, 3);
+            turret.outputGroups = new List<StructureResourceContainerGroup>();
+            var levels = Levels<TurretGroup>(turret.gameObject, "Level", 2);
+            foreach (var level in levels) level.gameObject.AddComponent<Animator>();
+            Set(turret, "turretLevel", levels);
+            var counters = Child(turret.gameObject, "AmmoCounters");
+            Set(turret, "ammoCountersContainer", counters);
+            Set(turret, "ammoCounters", Levels<TurretAmmoCounter>(counters, "Ammo", 9));
+            var overcharge = Add<TurretOverchargeButton>(turret.gameObject, "Overcharge");
+            Set(overcharge, "turret", turret);
+            Set(overcharge, "inputListener", Clickable(overcharge.gameObject, overcharge.Press));
+            Set(turret, "overchargeButton", overcharge);
+            return turret;
+        }
+
+        static Reactor ReactorPart(GameObject parent, string name, bool friendly)
+        {
+            var reactor = Add<Reactor>(parent, name);
+            reactor.structureSpec = Asset<StructureSpecs>("structureSpecs").reactor;
+            reactor.friendly = friendly;
+            Set(reactor, "inputListener", Clickable(reactor.gameObject, reactor.Press));
+            reactor.gameObject.AddComponent<Animator>();
+            reactor.inputGroups = Groups(reactor.gameObject, "Input", 1, 3);
+            reactor.outputGroups = new List<StructureResourceContainerGroup>();
+            Set(reactor, "reactorLevel", Levels<ReactorGroup>(reactor.gameObject, "Level", 2));
+            var action = Add<ReactorActionButton>(reactor.gameObject, "Action");
+            Set(action, "reactor", reactor);
+            Set(action, "inputListener", Clickable(action.gameObject, action.Press));
+            Set(reactor, "reactorAction", action);
+            return reactor;
+        }
+
+        // Where the data layer's tiles lie in the layout (TileMapGenerate: x centred on the width, y up from 0).
+        static Vector3 TilePos(int x, int y) => new Vector3(x - CaveWidth / 2f, y, 0f);
+
+        // A cave layout: the layers, the portal on the light tile, the beacon on the beacon tile, a forge marker, a turret, the reactor pack (reactor, siege spawn, assault marker; the boss cave's dark reactor and turret) and two mines.
+        static CaveLayout LayoutPrefab(CaveSpec spec, bool boss)
+        {
+            var layout = Prefab("Layout_" + Short(spec)).AddComponent<CaveLayout>();
+            var go = layout.gameObject;
+            layout.caveGuide = Child(go, "CaveGuide");
+            layout.maskLayer = Child(go, "MaskLayer");
+            layout.tileMapLayer = Child(go, "TileMapLayer");
+            layout.structuresLayer = Child(go, "StructuresLayer");
+            var structures = layout.structuresLayer;
+
+            var portal = Add<Portal>(structures, "Portal");
+            portal.transform.localPosition = TilePos(3, 1);
+            var beacon = Add<Beacon>(structures, "Beacon");
+            beacon.transform.localPosition = TilePos(5, 5);
+            var marker = Add<ForgeMarker>(structures, "ForgeMarker_1");
+            marker.transform.localPosition = TilePos(1, 5);
+            Set(marker, "inputListener", Clickable(marker.gameObject, marker.Press));
+            TurretPart(structures, "Turret_1", true, false).transform.localPosition = TilePos(6, 3);
+
+            var pack = Add<ReactorPack>(structures, "ReactorPack");
+            pack.siegeZoomPos = Child(pack.gameObject, "SiegeZoomPos").transform;
+            pack.frienldyReactor = ReactorPart(pack.gameObject, "Reactor", true);
+            pack.frienldyReactor.transform.localPosition = TilePos(4, 3);
+            pack.friendlyTurrets = new List<Turret> { TurretPart(pack.gameObject, "BigTurret_1", true, true) };
+            pack.siegeSpawn = Add<SiegeSpawn>(pack.gameObject, "SiegeSpawn");
+            pack.siegeSpawn.transform.localPosition = TilePos(6, 5);
+            pack.assaultMarker = Add<AssaultMarker>(pack.gameObject, "AssaultMarker");
+            Set(pack.assaultMarker, "inputListener", Clickable(pack.assaultMarker.gameObject, pack.assaultMarker.Press));
+            pack.darkTurrets = new List<Turret>();
+            if (boss)
+            {
+                pack.darkReactor = ReactorPart(pack.gameObject, "DarkReactor", false);
+                pack.darkReactor.transform.localPosition = TilePos(4, 5);
+                pack.darkTurrets.Add(TurretPart(pack.gameObject, "DarkTurret_1", false, true));
+            }
+
+            var resources = Asset<ResourceSpecs>("resourceSpecs");
+            foreach (var (raw, x) in new[] { (resources.rawCrystal, 1), (resources.rawStone, 6) })
+            {
+                var mine = Add<Mine>(structures, "Mine_" + Short(raw));
+                mine.mineResourceSpec = raw;
+                mine.transform.localPosition = TilePos(x, 1);
+            }
+            return Complete(layout);
+        }
+
+        // The expedition's map (rooms in a small grid) and battle (a 3 by 3 grid, a bench of 3), with the unit and projectile prefabs.
+        static void ExpeditionPrefabs(LevelPrefabs p)
+        {
+            var room = Prefab("Room").AddComponent<ExpeditionRoom>();
+            Set(room, "inputListenerPrefab", p.listener);
+            foreach (var list in new[] { "upPathSprites", "straightPathSprites", "downPathSprites" }) Set(room, list, Sprites());
+            Complete(room);
+            var map = Prefab("ExpeditionMap").AddComponent<ExpeditionMap>();
+            Set(map, "roomPrefab", room);
+            Set(map, "mapSize", new Vector2Int(5, 3));
+            Set(map, "mapDistance", new Vector2(2f, 1f));
+            map.minBounds = Child(map.gameObject, "MinBounds");
+            map.minBounds.transform.localPosition = new Vector3(-6f, -3f, 0f);
+            map.maxBounds = Child(map.gameObject, "MaxBounds");
+            map.maxBounds.transform.localPosition = new Vector3(6f, 3f, 0f);
+            p.expeditionMap = Complete(map);
+
+            p.projectile = Complete(Prefab("Projectile").AddComponent<ExpeditionBattleProjectile>());
+            p.battleUnit = Prefab("BattleUnit").AddComponent<ExpeditionBattleUnit>();
+            Set(p.battleUnit, "inputListenerPrefab", p.listener);
+            Complete(p.battleUnit);
+
+            var battle = Prefab("ExpeditionBattle").AddComponent<ExpeditionBattle>();
+            var grid = Add<ExpeditionBattleGrid>(battle.gameObject, "Grid");
+            battle.battleGrid = grid;
+            Set(grid, "expeditionBattle", battle);
+            Set(grid, "gridSize", new Vector2Int(3, 3));
+            Set(grid, "benchSize", new Vector2Int(3, 1));
+            ExpeditionBattleTile Tile(string name, float x, float y)
+            {
+                var tile = Add<ExpeditionBattleTile>(grid.gameObject, name);
+                tile.transform.localPosition = new Vector3(x, y, 0f);
+                Set(tile, "inputListenerPrefab", p.listener);
+                foreach (var list in new[] { "darkBacksSprites", "lightBacksSprites", "obstacleSprites" }) Set(tile, list, Sprites());
+                return tile;
+            }
+            var tiles = new List<ExpeditionBattleTile>();
+            for (int y = 0; y < 3; y++)
+                for (int x = 0; x < 3; x++) tiles.Add(Tile($"Tile_{x}_{y}", x, y));
+            Set(grid, "tiles", tiles);
+            grid.bench = Enumerable.Range(0, 3).Select(x => Tile("Bench_" + x, x, -2f)).ToList();
+            grid.workerStartTiles = tiles.Take(3).ToList();
+            grid.enemyStartTiles = tiles.Skip(6).ToList();
+            grid.autoPlaceSwordTiles = tiles.Skip(3).Take(3).ToList();
+            grid.autoPlaceBowTiles = tiles.Take(3).ToList();
+            grid.autoPlaceStaffTiles = tiles.Take(3).ToList();
+            battle.battleUnits = Add<ExpeditionBattleUnits>(battle.gameObject, "Units");
+            Set(battle.battleUnits, "expeditionBattle", battle);
+            battle.battleParticles = Child(battle.gameObject, "Particles");
+            p.expeditionBattle = Complete(battle);
+        }
+    }
+}
