@@ -243,7 +243,11 @@ namespace Host
             foreach (var spec in hub.runeSpecs.GetList()) spec.resourceSpec = Named<ResourceSpec>(r, "rune" + Upper(Short(spec)));
             foreach (var spec in hub.weaponSpecs.GetList()) spec.resourceSpec = Named<ResourceSpec>(r, "weapon" + Upper(Short(spec)));
             foreach (var spec in hub.armorSpecs.GetList()) spec.resourceSpec = Named<ResourceSpec>(r, "armor" + Upper(Short(spec)));
-            foreach (var spec in hub.potionSpecs.GetList()) spec.resourceSpec = Named<ResourceSpec>(r, "potion" + Upper(Short(spec)));
+            foreach (var spec in hub.potionSpecs.GetList())
+            {
+                spec.resourceSpec = Named<ResourceSpec>(r, "potion" + Upper(Short(spec)));
+                spec.useEffect = prefabs.particle;
+            }
             foreach (var spec in hub.assaultSpecs.GetList())
             {
                 spec.elementalType = Named<ElementalTypeSpec>(hub.elementalTypeSpecs, Short(spec));
@@ -347,16 +351,17 @@ namespace Host
             worker.idleTime = 1f;
             worker.flipTime = 0.2f;
             worker.animationSalt = Range(0.9f, 1.1f);
-            worker.energyIdleUseSpeed = 0.1f;
-            worker.energyMoveUseSpeed = 0.2f;
-            worker.energyWorkUseSpeed = 0.3f;
-            worker.energyBorn = 100f;
-            worker.energyRecharged = 100f;
-            worker.energyLow = 30f;
+            // Energy runs from 1 (full, as WorkerData starts) down to 0.
+            worker.energyIdleUseSpeed = 0.001f;
+            worker.energyMoveUseSpeed = 0.002f;
+            worker.energyWorkUseSpeed = 0.003f;
+            worker.energyBorn = 1f;
+            worker.energyRecharged = 1f;
+            worker.energyLow = 0.3f;
             worker.energyLowSpeedFactor = 0.75f;
-            worker.energyVeryLow = 10f;
+            worker.energyVeryLow = 0.15f;
             worker.energyVeryLowSpeedFactor = 0.5f;
-            worker.energyCritical = 5f;
+            worker.energyCritical = 0.05f;
             worker.energyCriticalSpeedFactor = 0.25f;
             worker.energyDead = 0f;
 

@@ -100,6 +100,8 @@ namespace Host
             ContextPanels(hub, canvas, logic);
             MenuPanels(hub, canvas, logic);
             ExpeditionPanel(hub, canvas, logic, ui);
+            Set(logic.openUpgradeButton, "upgradePanel", logic.upgradePanel);
+            Fill(logic.openUpgradeButton);
             logic.alertPanel = Panel<AlertsPanel>(canvas, "AlertsPanel");
             Fill(logic.alertPanel);
 
@@ -114,6 +116,7 @@ namespace Host
                     var button = Add<NotificationButton>(panel.gameObject, "Notification_" + Short(spec), true);
                     button.notificationSpec = spec;
                     button.notificationPanel = panel;
+                    Set(button, "startAlertPrefab", prefabs.alert);
                     var group = Child(button.gameObject, "Group", true);
                     Set(button, "group", group);
                     Set(button, "required", buttons.Count > 0 ? new List<NotificationButton> { buttons.Last() } : new List<NotificationButton>());

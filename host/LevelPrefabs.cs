@@ -50,11 +50,16 @@ namespace Host
             p.particle = Prefab("Particle").AddComponent<ParticleElement>();
             p.listener = Prefab("Listener", true);
             Set(UIListener(p.listener), "hasEventFiller", true);
-            p.alert = Complete(Prefab("Alert", true).AddComponent<AlertVisual>());
+            p.alert = Prefab("Alert", true).AddComponent<AlertVisual>();
+            p.alert.gameObject.AddComponent<BaseTransitionUI>();
+            p.alert.gameObject.AddComponent<Animator>();
+            Complete(p.alert);
+            Set(p.alert, "startAlertPrefab", null);
             p.boardItem = Complete(Prefab("BoardItem", true).AddComponent<ResourceBoardItem>());
             Set(p.boardItem, "inputListener", UIListener(p.boardItem.gameObject));
             p.shortcutButton = Prefab("ShortcutButton", true);
             var shortcut = p.shortcutButton.AddComponent<ShortcutButton>();
+            Set(shortcut, "alertPrefab", p.alert);
             OnPress(UIListener(p.shortcutButton)).AddListener(shortcut.Select);
             Complete(shortcut);
             p.helpSegment = Complete(Prefab("HelpSegment", true).AddComponent<HelpSegment>()).gameObject;
@@ -70,8 +75,8 @@ namespace Host
             Set(door, "inputListener", Clickable(door.gameObject, door.Press));
             p.door = Complete(door).gameObject;
             p.lava = Complete(Prefab("Lava").AddComponent<TileLava>()).gameObject;
-            p.turretBullet = Complete(Prefab("TurretBullet").AddComponent<TurretBullet>()).gameObject;
-            p.reactorBullet = Complete(Prefab("ReactorBullet").AddComponent<ReactorBullet>()).gameObject;
+            p.turretBullet = Complete(Effects(Prefab("TurretBullet").AddComponent<TurretBullet>(), "shootEffectPrefab", "hitEffectPrefab", "trailEffectPrefab")).gameObject;
+            p.reactorBullet = Complete(Effects(Prefab("ReactorBullet").AddComponent<ReactorBullet>(), "shootEffectPrefab", "hitEffectPrefab", "trailEffectPrefab")).gameObject;
             p.egg = Complete(Prefab("Egg").AddComponent<UnitEgg>()).gameObject;
             p.robber = Complete(Prefab("Robber").AddComponent<UnitRobber>()).gameObject;
             p.sieger = Sieger("Sieger");
@@ -89,6 +94,13 @@ namespace Host
         }
 
         static GameObject Prefab(string name, bool ui = false) => Child(prefabs.holder, name, ui);
+
+        // Effects spawned by the component: the particle prefab.
+        static T Effects<T>(T component, params string[] fields) where T : Component
+        {
+            foreach (var field in fields) Set(component, field, prefabs.particle);
+            return component;
+        }
 
         // The prefab's null references: engine objects and parts made inside it, game scripts looked up inside it.
         static T Complete<T>(T component) where T : Component
@@ -132,6 +144,7 @@ namespace Host
             var tile = Prefab("Tile").AddComponent<Tile>();
             tile.container = tile.gameObject.AddComponent<TileResourceContainer>();
             tile.container.tile = tile;
+            tile.container.canBeGrabbed = tile.container.canBeStealed = true;
             var build = Add<LayerBuild>(tile.gameObject, "LayerBuild");
             Set(build, "debrisSprites", Sprites());
             var cave = Add<LayerCave>(tile.gameObject, "LayerCave");
@@ -157,7 +170,7 @@ namespace Host
             return Complete(unit).gameObject;
         }
 
-        // Resource containers in groups, as structures hold them.
+        // Resource containers in groups, as structures hold them: workers fill the inputs and take from the outputs.
         static List<StructureResourceContainerGroup> Groups(GameObject parent, string name, int groups, int containers)
         {
             var list = new List<StructureResourceContainerGroup>();
@@ -170,6 +183,8 @@ namespace Host
                     var container = Add<StructureResourceContainer>(group.gameObject, "Container" + c);
                     container.transform.localPosition = new Vector3(c * 0.3f, g * 0.3f, 0f);
                     container.group = group;
+                    container.canBeGrabbed = name == "Output";
+                    container.canBeStealed = true;
                     group.containers.Add(container);
                 }
                 list.Add(group);
@@ -231,6 +246,7 @@ namespace Host
             Set(action, "reactor", reactor);
             Set(action, "inputListener", Clickable(action.gameObject, action.Press));
             Set(reactor, "reactorAction", action);
+            Effects(reactor, "destroyEffect");
             return reactor;
         }
 
@@ -248,6 +264,24 @@ namespace Host
             layout.structuresLayer = Child(go, "StructuresLayer");
             var structures = layout.structuresLayer;
 
+            // The reactors come first: structures read the cave's reactors (Cave.CanBuild) as they are initialised in this order.
+            var pack = Add<ReactorPack>(structures, "ReactorPack");
+            pack.siegeZoomPos = Child(pack.gameObject, "SiegeZoomPos").transform;
+            pack.darkTurrets = new List<Turret>();
+            if (boss)
+            {
+                pack.darkReactor = ReactorPart(pack.gameObject, "DarkReactor", false);
+                pack.darkReactor.transform.localPosition = TilePos(4, 5);
+                pack.darkTurrets.Add(TurretPart(pack.gameObject, "DarkTurret_1", false, true));
+            }
+            pack.frienldyReactor = ReactorPart(pack.gameObject, "Reactor", true);
+            pack.frienldyReactor.transform.localPosition = TilePos(4, 3);
+            pack.friendlyTurrets = new List<Turret> { TurretPart(pack.gameObject, "BigTurret_1", true, true) };
+            pack.siegeSpawn = Add<SiegeSpawn>(pack.gameObject, "SiegeSpawn");
+            pack.siegeSpawn.transform.localPosition = TilePos(6, 5);
+            pack.assaultMarker = Add<AssaultMarker>(pack.gameObject, "AssaultMarker");
+            Set(pack.assaultMarker, "inputListener", Clickable(pack.assaultMarker.gameObject, pack.assaultMarker.Press));
+
             var portal = Add<Portal>(structures, "Portal");
             portal.transform.localPosition = TilePos(3, 1);
             var beacon = Add<Beacon>(structures, "Beacon");
@@ -257,29 +291,13 @@ namespace Host
             Set(marker, "inputListener", Clickable(marker.gameObject, marker.Press));
             TurretPart(structures, "Turret_1", true, false).transform.localPosition = TilePos(6, 3);
 
-            var pack = Add<ReactorPack>(structures, "ReactorPack");
-            pack.siegeZoomPos = Child(pack.gameObject, "SiegeZoomPos").transform;
-            pack.frienldyReactor = ReactorPart(pack.gameObject, "Reactor", true);
-            pack.frienldyReactor.transform.localPosition = TilePos(4, 3);
-            pack.friendlyTurrets = new List<Turret> { TurretPart(pack.gameObject, "BigTurret_1", true, true) };
-            pack.siegeSpawn = Add<SiegeSpawn>(pack.gameObject, "SiegeSpawn");
-            pack.siegeSpawn.transform.localPosition = TilePos(6, 5);
-            pack.assaultMarker = Add<AssaultMarker>(pack.gameObject, "AssaultMarker");
-            Set(pack.assaultMarker, "inputListener", Clickable(pack.assaultMarker.gameObject, pack.assaultMarker.Press));
-            pack.darkTurrets = new List<Turret>();
-            if (boss)
-            {
-                pack.darkReactor = ReactorPart(pack.gameObject, "DarkReactor", false);
-                pack.darkReactor.transform.localPosition = TilePos(4, 5);
-                pack.darkTurrets.Add(TurretPart(pack.gameObject, "DarkTurret_1", false, true));
-            }
-
             var resources = Asset<ResourceSpecs>("resourceSpecs");
-            foreach (var (raw, x) in new[] { (resources.rawCrystal, 1), (resources.rawStone, 6) })
+            foreach (var (raw, x, y) in new[] { (resources.rawCrystal, 1, 1), (resources.rawStone, 6, 2) })
             {
                 var mine = Add<Mine>(structures, "Mine_" + Short(raw));
                 mine.mineResourceSpec = raw;
-                mine.transform.localPosition = TilePos(x, 1);
+                mine.canBeGrabbed = true;
+                mine.transform.localPosition = TilePos(x, y);
             }
             return Complete(layout);
         }
@@ -301,7 +319,7 @@ namespace Host
             map.maxBounds.transform.localPosition = new Vector3(6f, 3f, 0f);
             p.expeditionMap = Complete(map);
 
-            p.projectile = Complete(Prefab("Projectile").AddComponent<ExpeditionBattleProjectile>());
+            p.projectile = Complete(Effects(Prefab("Projectile").AddComponent<ExpeditionBattleProjectile>(), "startEffectPrefab", "endEffectPrefab", "travelEffectPrefab"));
             p.battleUnit = Prefab("BattleUnit").AddComponent<ExpeditionBattleUnit>();
             Set(p.battleUnit, "inputListenerPrefab", p.listener);
             Complete(p.battleUnit);

@@ -82,7 +82,7 @@ namespace Host
             }
             ui.activeCanvas = LevelCanvas(canvas, hub, ui, region);
             Fill(hub);
-            foreach (var c in Object.FindObjectsByType<MonoBehaviour>(FindObjectsInactive.Include, FindObjectsSortMode.None).Where(c => c.gameObject.scene.name != "DontDestroyOnLoad"))
+            foreach (var c in Object.FindObjectsByType<MonoBehaviour>(FindObjectsInactive.Include, FindObjectsSortMode.None).Where(c => c.transform.root.gameObject.scene.name != "DontDestroyOnLoad"))
                 Loaded(c);
         }
 
