@@ -226,7 +226,7 @@ namespace Host
                 spec.bullet_range = 6f;
                 spec.bullet_cooldown = 1f;
                 spec.bullet_damage = 10f;
-                spec.bulletPrefab = prefabs.turretBullet;
+                spec.bulletPrefab = prefabs.bullets[spec];
             }
             foreach (var spec in hub.reactorSpecs.GetList())
             {
@@ -238,7 +238,7 @@ namespace Host
                 spec.bullet_damage = 30f;
                 spec.bullet_rechargeTime = 5f;
                 spec.bullet_range = 10f;
-                spec.bulletPrefab = prefabs.reactorBullet;
+                spec.bulletPrefab = prefabs.bullets[spec];
             }
             foreach (var spec in hub.runeSpecs.GetList()) spec.resourceSpec = Named<ResourceSpec>(r, "rune" + Upper(Short(spec)));
             foreach (var spec in hub.weaponSpecs.GetList()) spec.resourceSpec = Named<ResourceSpec>(r, "weapon" + Upper(Short(spec)));

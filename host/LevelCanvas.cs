@@ -428,6 +428,7 @@ namespace Host
             Btn(panel.gameObject, name + "Confirm", panel.ConfirmOption);
             Btn(panel.gameObject, name + "Close", panel.HidePanel);
             Fill(panel);
+            panel.gameObject.SetActive(false);
             return panel;
         }
 

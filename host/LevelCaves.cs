@@ -9,17 +9,18 @@ namespace Host
 {
     public static partial class Scenes
     {
-        const int CaveWidth = 8;
+        const int CaveWidth = 10;
 
         // The caves' tile maps, top row first: c rock, . floor, L light (the portal), B beacon, W metal wall, C crystal, S stone, D door.
         static readonly string[] CaveMap = {
-            "cccccccc",
-            "c....B.c",
-            "c.C....c",
-            "c.C..W.c",
-            "c....S.c",
-            "c..L.SDc",
-            "cccccccc" };
+            "cccccccccc",
+            "c......B.c",
+            "c........c",
+            "c.CC.....c",
+            "c.....W..c",
+            "c...L..SSc",
+            "c.......Dc",
+            "cccccccccc" };
 
         static readonly Dictionary<char, TiledTileType> TileTypes = new Dictionary<char, TiledTileType> {
             { 'c', TiledTileType.cave }, { '.', TiledTileType.empty }, { 'L', TiledTileType.light }, { 'B', TiledTileType.beacon }, { 'W', TiledTileType.wall },
@@ -134,7 +135,7 @@ namespace Host
             cave.panPosition = Child(cave.gameObject, "PanPosition");
             cave.heistSpawnPos = new List<Transform> { Child(cave.gameObject, "HeistSpawn_1").transform, Child(cave.gameObject, "HeistSpawn_2").transform };
             cave.heistSpawnPos[0].localPosition = TilePos(1, 3);
-            cave.heistSpawnPos[1].localPosition = TilePos(6, 4);
+            cave.heistSpawnPos[1].localPosition = TilePos(8, 3);
             var inner = Child(cave.gameObject, "InnerCave");
             var back = Child(inner, "BackPanel");
             back.tag = "BackPanel";

@@ -13,7 +13,8 @@ namespace Host
     {
         public GameObject holder;
         public Tile tile;
-        public GameObject worker, areaMarker, door, lava, egg, robber, sieger, golem, turretBullet, reactorBullet, shortcutButton, helpSegment, listener;
+        public GameObject worker, areaMarker, door, lava, egg, robber, sieger, golem, shortcutButton, helpSegment, listener;
+        public Dictionary<BaseSpec, GameObject> bullets = new Dictionary<BaseSpec, GameObject>();
         public Dictionary<StructureSpec, GameObject> forges = new Dictionary<StructureSpec, GameObject>();
         public Dictionary<CaveSpec, CaveLayout> layouts = new Dictionary<CaveSpec, CaveLayout>();
         public ParticleElement particle;
@@ -75,8 +76,11 @@ namespace Host
             Set(door, "inputListener", Clickable(door.gameObject, door.Press));
             p.door = Complete(door).gameObject;
             p.lava = Complete(Prefab("Lava").AddComponent<TileLava>()).gameObject;
-            p.turretBullet = Complete(Effects(Prefab("TurretBullet").AddComponent<TurretBullet>(), "shootEffectPrefab", "hitEffectPrefab", "trailEffectPrefab")).gameObject;
-            p.reactorBullet = Complete(Effects(Prefab("ReactorBullet").AddComponent<ReactorBullet>(), "shootEffectPrefab", "hitEffectPrefab", "trailEffectPrefab")).gameObject;
+            // A bullet per turret and reactor spec, flying as its spec says.
+            foreach (var spec in Asset<TurretSpecs>("turretSpecs").GetList())
+                p.bullets[spec] = Complete(Effects(Prefab("TurretBullet_" + Short(spec)).AddComponent<TurretBullet>(), "shootEffectPrefab", "hitEffectPrefab", "trailEffectPrefab", ("turretSpec", spec))).gameObject;
+            foreach (var spec in Asset<ReactorSpecs>("reactorSpecs").GetList())
+                p.bullets[spec] = Complete(Effects(Prefab("ReactorBullet_" + Short(spec)).AddComponent<ReactorBullet>(), "shootEffectPrefab", "hitEffectPrefab", "trailEffectPrefab", ("reactorSpec", spec))).gameObject;
             p.egg = Complete(Prefab("Egg").AddComponent<UnitEgg>()).gameObject;
             p.robber = Complete(Prefab("Robber").AddComponent<UnitRobber>()).gameObject;
             p.sieger = Sieger("Sieger");
@@ -100,6 +104,12 @@ namespace Host
         {
             foreach (var field in fields) Set(component, field, prefabs.particle);
             return component;
+        }
+
+        static T Effects<T>(T component, string shoot, string hit, string trail, (string field, BaseSpec spec) spec) where T : Component
+        {
+            Set(component, spec.field, spec.spec);
+            return Effects(component, shoot, hit, trail);
         }
 
         // The prefab's null references: engine objects and parts made inside it, game scripts looked up inside it.
@@ -271,28 +281,28 @@ namespace Host
             if (boss)
             {
                 pack.darkReactor = ReactorPart(pack.gameObject, "DarkReactor", false);
-                pack.darkReactor.transform.localPosition = TilePos(4, 5);
+                pack.darkReactor.transform.localPosition = TilePos(5, 6);
                 pack.darkTurrets.Add(TurretPart(pack.gameObject, "DarkTurret_1", false, true));
             }
             pack.frienldyReactor = ReactorPart(pack.gameObject, "Reactor", true);
-            pack.frienldyReactor.transform.localPosition = TilePos(4, 3);
+            pack.frienldyReactor.transform.localPosition = TilePos(5, 4);
             pack.friendlyTurrets = new List<Turret> { TurretPart(pack.gameObject, "BigTurret_1", true, true) };
             pack.siegeSpawn = Add<SiegeSpawn>(pack.gameObject, "SiegeSpawn");
-            pack.siegeSpawn.transform.localPosition = TilePos(6, 5);
+            pack.siegeSpawn.transform.localPosition = TilePos(8, 6);
             pack.assaultMarker = Add<AssaultMarker>(pack.gameObject, "AssaultMarker");
             Set(pack.assaultMarker, "inputListener", Clickable(pack.assaultMarker.gameObject, pack.assaultMarker.Press));
 
             var portal = Add<Portal>(structures, "Portal");
-            portal.transform.localPosition = TilePos(3, 1);
+            portal.transform.localPosition = TilePos(4, 2);
             var beacon = Add<Beacon>(structures, "Beacon");
-            beacon.transform.localPosition = TilePos(5, 5);
+            beacon.transform.localPosition = TilePos(7, 6);
             var marker = Add<ForgeMarker>(structures, "ForgeMarker_1");
-            marker.transform.localPosition = TilePos(1, 5);
+            marker.transform.localPosition = TilePos(1, 6);
             Set(marker, "inputListener", Clickable(marker.gameObject, marker.Press));
-            TurretPart(structures, "Turret_1", true, false).transform.localPosition = TilePos(6, 3);
+            TurretPart(structures, "Turret_1", true, false).transform.localPosition = TilePos(8, 4);
 
             var resources = Asset<ResourceSpecs>("resourceSpecs");
-            foreach (var (raw, x, y) in new[] { (resources.rawCrystal, 1, 1), (resources.rawStone, 6, 2) })
+            foreach (var (raw, x, y) in new[] { (resources.rawCrystal, 1, 1), (resources.rawStone, 8, 5) })
             {
                 var mine = Add<Mine>(structures, "Mine_" + Short(raw));
                 mine.mineResourceSpec = raw;
