@@ -84,7 +84,7 @@ namespace Game
             // Egg doesn't need to update its movement
         }
 
-        public override void Kill(bool playSound = true)
+        public override void Kill(bool playSound = false)
         {
             // The tile's egg link is cleared and the cave is flagged for an update before the base
             // kill runs.
