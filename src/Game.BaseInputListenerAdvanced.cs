@@ -273,7 +273,10 @@ namespace Game
     #region Update
     /// <summary>
     /// Enter and exit are worked out from which listener the pointer state reports as hovered, at
-    /// most one transition per frame, before visuals and tooltip are refreshed.
+    /// most one transition per frame, then the mouse or touch down, press and up (the gamepad's
+    /// come from BaseInputLogic.UpdateGamepadEvents), before visuals and tooltip are refreshed. A
+    /// UI listener is pressed on release over it; a world one by the camera's tap
+    /// (BaseCamera2D.Press), so it is not pressed twice.
     /// </summary>
     public virtual void UpdateListener(BasePointerState pointerState, bool cancelPressed)
     {
@@ -284,6 +287,22 @@ namespace Game
       else if (!hovering && pointerState.hoveringListener == this)
       {
         OnInputEnter();
+      }
+
+      if (!GHub.IsGamepad)
+      {
+        if (pointerState.down && pointerState.hoveringListener == this)
+        {
+          OnInputDown();
+        }
+        if (pointerState.up)
+        {
+          if (down && isUI && pointerState.hoveringListener == this)
+          {
+            OnInputPress();
+          }
+          OnInputUp();
+        }
       }
 
       UpdateVisual(pointerState);
@@ -473,6 +492,14 @@ namespace Game
           }
         }
       }
+    }
+
+    /// <summary>
+    /// A world press from the camera's tap.
+    /// </summary>
+    public override void Press(bool doublePress)
+    {
+      ForcePress(doublePress);
     }
     #endregion
 

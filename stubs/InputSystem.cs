@@ -160,11 +160,14 @@ namespace UnityEngine.InputSystem
         }
     }
 
+    public enum TouchPhase { None, Began, Moved, Ended, Canceled, Stationary }
+
     // No touchscreen is ever plugged in.
     public class Touchscreen : Pointer
     {
         Touchscreen() { }
         public static Touchscreen current => null;
+        public IReadOnlyList<TouchControl> touches { get; } = new TouchControl[0];
     }
 
     public class Gamepad : InputDevice
@@ -296,6 +299,25 @@ namespace UnityEngine.InputSystem.Controls
         public Key keyCode { get; }
 
         internal KeyControl(Key key) { keyCode = key; }
+    }
+
+    // One finger slot of a touchscreen; declared only (no touchscreen exists here).
+    public class TouchControl : InputControl
+    {
+        public ButtonControl press { get; } = new ButtonControl();
+        public TouchPhaseControl phase { get; } = new TouchPhaseControl();
+        public Vector2Control position { get; } = new Vector2Control();
+        public IntegerControl touchId { get; } = new IntegerControl();
+    }
+
+    public class TouchPhaseControl : InputControl<TouchPhase>
+    {
+        public override TouchPhase value => TouchPhase.None;
+    }
+
+    public class IntegerControl : InputControl<int>
+    {
+        public override int value => 0;
     }
 
     // Stand-in driving API: Set(Vector2). Mouse delta and scroll go back to zero at InputState.EndFrame().
