@@ -1,8 +1,14 @@
 using UnityEngine;
-namespace Game
-{
-	public class ConfirmPanel : MonoBehaviour
-	{
-		public void Show(bool show) { throw new System.NotImplementedException(); }
-	}
+
+namespace Game {
+/// <summary>
+/// Restart prompt of the pause menu; its yes and no buttons call PausePanel.RestartConfirm and
+/// RestartCancel, and PausePanel also closes it on cancel.
+/// </summary>
+public class ConfirmPanel : MonoBehaviour {
+    public void Show(bool show) {
+        if(show) gameObject.TransitionIn();
+        else gameObject.TransitionOut();
+    }
+}
 }
