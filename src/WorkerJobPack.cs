@@ -215,11 +215,6 @@ namespace Game
 		{
 			if (resource1 != null && resource2 != null && resource1 != resource2)
 			{
-				if (hasBothResource.ContainsKey(resource1) && hasBothResource[resource1].ContainsKey(resource2))
-				{
-					return hasBothResource[resource1][resource2];
-				}
-
 				var s = new List<Worker>();
 				foreach (var worker in workersIdle)
 				{
