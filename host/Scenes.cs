@@ -16,7 +16,7 @@ namespace Host
         public static void Register()
         {
             SceneManager.RegisterScene("MainMenu", MainMenu);
-            SceneManager.RegisterScene("Loading", () => { });
+            SceneManager.RegisterScene("Loading", () => Global<InputLogic_MainMenu>(out _, out _));
             SceneManager.RegisterScene("Intro", () => { });
             SceneManager.RegisterScene("Ending", () => { });
             SceneManager.RegisterScene("Credits", () => { });

@@ -1,0 +1,110 @@
+using System.IO;
+using System.Linq;
+using Host;
+using Steamworks;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MainMenuTests : Scene
+    {
+        static T Shown<T>() where T : Object => Object.FindFirstObjectByType<T>();
+
+        static void Press(string name) => Assert.True(Program.Press(name), name);
+
+        [Fact]
+        public void StartingShowsTheStartPanel()
+        {
+            Assert.NotNull(Shown<StartPanel>());
+            Assert.Null(Shown<OptionsPanel>());
+            Assert.Null(Object.FindObjectsByType<InputListener>(FindObjectsSortMode.None).FirstOrDefault(l => l.name == "Continue"));
+        }
+
+        [Fact]
+        public void OptionsChangeTheMusicVolumeAndLanguageAndKeepThemAfterARestart()
+        {
+            Press("Options");
+            Assert.NotNull(Shown<OptionsPanel>());
+            Press("MusicUp");
+            Press("Language");
+            Press("Language_DE");
+            Assert.Equal("DE", LanguageManager.Instance.GetTranslationLanguage());
+            Wait(6f);
+
+            Restart();
+            var specs = GlobalHub.Instance.SaveSpecs;
+            Assert.Equal(0.6f, SaveManager.Instance.GetSaveData().GetFloat(specs.settings_musicVolume), 3);
+            Assert.Equal("DE", LanguageManager.Instance.GetTranslationLanguage());
+        }
+
+        [Fact]
+        public void EscapeInTheOptionsGoesBackToTheStartPanel()
+        {
+            Press("Options");
+            Program.KeyPress(Key.Escape);
+            Wait(1f);
+            Assert.NotNull(Shown<StartPanel>());
+            Assert.Null(Shown<OptionsPanel>());
+        }
+
+        [Fact]
+        public void TheGalleryOpensAnUnlockedPostcardAndRefusesALockedOne()
+        {
+            SaveManager.Instance.GetSaveData().SetBool(GlobalHub.Instance.SaveSpecs.postacard_1_1, true);
+            Press("Gallery");
+            Press("Thumb_postcard_1_2");
+            Assert.Null(Shown<PostcardPanel>());
+            Press("Thumb_postcard_1_1");
+            Assert.NotNull(Shown<PostcardPanel>());
+        }
+
+        [Fact]
+        public void TheWelcomeAchievementIsUnlockedOnSteam()
+        {
+            Assert.True(SteamUserStats.GetAchievement("welcome", out bool welcome));
+            Assert.True(welcome);
+            SteamUserStats.GetAchievement("light_beacon", out bool beacon);
+            Assert.False(beacon);
+        }
+
+        [Fact]
+        public void ARegionAndADifficultyStartANewGameInThatRegion()
+        {
+            Press("Play");
+            Press("Region_forest_Listener");
+            Press("Difficulty_HARD");
+            Press("RegionPlay");
+            Wait(8f);
+            Assert.Equal("Level_forest", SceneManager.GetActiveScene().name);
+            Assert.Equal(RegionDifficulty.HARD, StateManager.Instance.difficulty);
+            Assert.False(StateManager.Instance.loadFromFile);
+        }
+
+        [Fact]
+        public void ALockedRegionCantBeOpened()
+        {
+            Press("Play");
+            Press("Region_ice_Listener");
+            Assert.Null(Shown<RegionInfoPanel>());
+            Assert.Null(Shown<RegionsPanel>().selectedRegion);
+        }
+
+        [Fact]
+        public void ContinueLoadsTheSavedMatch()
+        {
+            var saved = new MatchData_Level();
+            saved.values.regionSpecId = Scenes.RegionSpecs().forest.Id;
+            saved.values.difficulty = RegionDifficulty.EASY;
+            new BaseMatchData<MatchData_Level>().SaveToDisk(saved);
+            Restart();
+            Press("Continue");
+            Wait(8f);
+            Assert.Equal("Level_forest", SceneManager.GetActiveScene().name);
+            Assert.True(StateManager.Instance.loadFromFile);
+            Assert.Equal(RegionDifficulty.EASY, StateManager.Instance.difficulty);
+        }
+    }
+}
