@@ -182,11 +182,11 @@ namespace Host
             foreach (var spec in s.GetList())
             {
                 spec.upgradeSpec = null;
-                spec.buildCost = Cost((r.stone, 2));
+                spec.buildCost = Cost((r.crystal, 1));
                 spec.upgradeCosts = new List<ResourceSet> { Cost((r.crystal, 2)) };
                 spec.structurePrefab = prefabs.forges.TryGetValue(spec, out var forge) ? forge : null;
             }
-            s.turret.buildCost = Cost((r.stone, 1));
+            s.turret.buildCost = Cost((r.crystal, 1));
             s.turret.defaultSpec = hub.turretSpecs.ammo;
             s.reactor.buildCost = Cost((r.crystal, 2));
             s.reactor.defaultSpec = hub.reactorSpecs.energy;

@@ -16,10 +16,10 @@ namespace Host
             "cccccccccc",
             "c......B.c",
             "c........c",
-            "c.CC.....c",
+            "c.CCCC...c",
             "c.....W..c",
             "c...L..SSc",
-            "c.......Dc",
+            "c.SS....Dc",
             "cccccccccc" };
 
         static readonly Dictionary<char, TiledTileType> TileTypes = new Dictionary<char, TiledTileType> {

@@ -21,6 +21,7 @@ namespace Host
         public AlertVisual alert;
         public ResourceBoardItem boardItem;
         public AssaultQueueUnit queueUnit;
+        public UnitDamageText damageText;
         public ExpeditionMap expeditionMap;
         public ExpeditionBattle expeditionBattle;
         public ExpeditionBattleUnit battleUnit;
@@ -81,8 +82,9 @@ namespace Host
                 p.bullets[spec] = Complete(Effects(Prefab("TurretBullet_" + Short(spec)).AddComponent<TurretBullet>(), "shootEffectPrefab", "hitEffectPrefab", "trailEffectPrefab", ("turretSpec", spec))).gameObject;
             foreach (var spec in Asset<ReactorSpecs>("reactorSpecs").GetList())
                 p.bullets[spec] = Complete(Effects(Prefab("ReactorBullet_" + Short(spec)).AddComponent<ReactorBullet>(), "shootEffectPrefab", "hitEffectPrefab", "trailEffectPrefab", ("reactorSpec", spec))).gameObject;
-            p.egg = Complete(Prefab("Egg").AddComponent<UnitEgg>()).gameObject;
-            p.robber = Complete(Prefab("Robber").AddComponent<UnitRobber>()).gameObject;
+            p.damageText = Complete(Prefab("DamageText").AddComponent<UnitDamageText>());
+            p.egg = Complete(Healthbar(Prefab("Egg").AddComponent<UnitEgg>())).gameObject;
+            p.robber = Complete(Healthbar(Prefab("Robber").AddComponent<UnitRobber>())).gameObject;
             p.sieger = Sieger("Sieger");
             p.golem = Sieger("Golem");
 
@@ -172,10 +174,19 @@ namespace Host
             p.tile = Complete(tile);
         }
 
+        // A unit's healthbar, spawning its damage texts from the damage text prefab.
+        static T Healthbar<T>(T unit) where T : Unit
+        {
+            var healthbar = Add<UnitHealthbar>(unit.gameObject, "Healthbar");
+            Set(healthbar, "damageTextPrefab", prefabs.damageText);
+            Set(unit, "healthbar", healthbar);
+            return unit;
+        }
+
         // A sieger or golem: the unit, its listener (potions are used by pressing it), buffs and resistance area.
         static GameObject Sieger(string name)
         {
-            var unit = Prefab(name).AddComponent<UnitSieger>();
+            var unit = Healthbar(Prefab(name).AddComponent<UnitSieger>());
             Set(unit, "inputListener", Clickable(unit.gameObject, unit.Press));
             return Complete(unit).gameObject;
         }
@@ -332,6 +343,9 @@ namespace Host
             p.projectile = Complete(Effects(Prefab("Projectile").AddComponent<ExpeditionBattleProjectile>(), "startEffectPrefab", "endEffectPrefab", "travelEffectPrefab"));
             p.battleUnit = Prefab("BattleUnit").AddComponent<ExpeditionBattleUnit>();
             Set(p.battleUnit, "inputListenerPrefab", p.listener);
+            var healthbar = Add<ExpeditionBattleHealthbar>(p.battleUnit.gameObject, "Healthbar");
+            Set(healthbar, "damageTextPrefab", Complete(Prefab("BattleDamageText").AddComponent<ExpeditionBattleDamageText>()));
+            Set(p.battleUnit, "healthbar", healthbar);
             Complete(p.battleUnit);
 
             var battle = Prefab("ExpeditionBattle").AddComponent<ExpeditionBattle>();
