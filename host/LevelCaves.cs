@@ -139,6 +139,7 @@ namespace Host
             var inner = Child(cave.gameObject, "InnerCave");
             var back = Child(inner, "BackPanel");
             back.tag = "BackPanel";
+            back.transform.localPosition = new Vector3(0f, 0f, 1f);
             back.AddComponent<BoxCollider2D>().size = new Vector2(20f, 20f);
             Set(cave, "innerCave", inner);
             Set(cave, "topGradient", Child(cave.gameObject, "TopGradient"));

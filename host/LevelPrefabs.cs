@@ -70,6 +70,7 @@ namespace Host
             TilePrefab(p);
             p.worker = Complete(Prefab("Worker").AddComponent<Worker>()).gameObject;
             var marker = Prefab("AreaMarker").AddComponent<AreaMarker>();
+            marker.transform.localPosition = new Vector3(0f, 0f, -0.5f);
             Set(marker, "inputListener", Clickable(marker.gameObject, marker.Press));
             p.areaMarker = Complete(marker).gameObject;
             var door = Prefab("Door").AddComponent<Door>();
@@ -187,6 +188,7 @@ namespace Host
         static GameObject Sieger(string name)
         {
             var unit = Healthbar(Prefab(name).AddComponent<UnitSieger>());
+            unit.transform.localPosition = new Vector3(0f, 0f, -1f);
             Set(unit, "inputListener", Clickable(unit.gameObject, unit.Press));
             return Complete(unit).gameObject;
         }
@@ -284,6 +286,8 @@ namespace Host
             layout.tileMapLayer = Child(go, "TileMapLayer");
             layout.structuresLayer = Child(go, "StructuresLayer");
             var structures = layout.structuresLayer;
+            // Structures, markers and doors lie in front of the tiles, so a tap reaches them first.
+            structures.transform.localPosition = new Vector3(0f, 0f, -1f);
 
             // The reactors come first: structures read the cave's reactors (Cave.CanBuild) as they are initialised in this order.
             var pack = Add<ReactorPack>(structures, "ReactorPack");
