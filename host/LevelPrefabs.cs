@@ -52,20 +52,23 @@ namespace Host
             p.particle = Prefab("Particle").AddComponent<ParticleElement>();
             p.listener = Prefab("Listener", true);
             Set(UIListener(p.listener), "hasEventFiller", true);
+            p.boardItem = Prefab("BoardItem", true).AddComponent<ResourceBoardItem>();
+            var itemListener = UIListener(p.boardItem.gameObject);
+            OnPress(itemListener).AddListener(p.boardItem.OnPress);
+            Set(p.boardItem, "inputListener", itemListener);
+            Complete(p.boardItem);
             p.alert = Prefab("Alert", true).AddComponent<AlertVisual>();
             p.alert.gameObject.AddComponent<BaseTransitionUI>();
             p.alert.gameObject.AddComponent<Animator>();
             Complete(p.alert);
             Set(p.alert, "startAlertPrefab", null);
-            p.boardItem = Complete(Prefab("BoardItem", true).AddComponent<ResourceBoardItem>());
-            Set(p.boardItem, "inputListener", UIListener(p.boardItem.gameObject));
             p.shortcutButton = Prefab("ShortcutButton", true);
             var shortcut = p.shortcutButton.AddComponent<ShortcutButton>();
             Set(shortcut, "alertPrefab", p.alert);
             OnPress(UIListener(p.shortcutButton)).AddListener(shortcut.Select);
             Complete(shortcut);
             p.helpSegment = Complete(Prefab("HelpSegment", true).AddComponent<HelpSegment>()).gameObject;
-            p.queueUnit = Complete(Prefab("QueueUnit", true).AddComponent<AssaultQueueUnit>());
+            p.queueUnit = Unset(Complete(Prefab("QueueUnit", true).AddComponent<AssaultQueueUnit>()), "assaultQueue");
 
             TilePrefab(p);
             p.worker = Complete(Prefab("Worker").AddComponent<Worker>()).gameObject;
@@ -122,6 +125,19 @@ namespace Host
             while (root.parent != prefabs.holder.transform) root = root.parent;
             foreach (var c in component.GetComponentsInChildren<MonoBehaviour>(true).Where(c => !(c is BaseInputListenerAdvanced)))
                 Fill(c, 0, root.gameObject);
+            return component;
+        }
+
+        // A reference the code sets when it places the clone, left empty in the prefab.
+        static T Unset<T>(T component, params string[] fields) where T : Component
+        {
+            foreach (var field in fields)
+            {
+                var f = component.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+                    ?? component.GetType().BaseType.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+                if (f.GetValue(component) is Component made) Object.DestroyImmediate(made.gameObject);
+                f.SetValue(component, null);
+            }
             return component;
         }
 
@@ -333,7 +349,7 @@ namespace Host
             var room = Prefab("Room").AddComponent<ExpeditionRoom>();
             Set(room, "inputListenerPrefab", p.listener);
             foreach (var list in new[] { "upPathSprites", "straightPathSprites", "downPathSprites" }) Set(room, list, Sprites());
-            Complete(room);
+            Unset(Complete(room), "mapPanel", "renderTextureImage");
             var map = Prefab("ExpeditionMap").AddComponent<ExpeditionMap>();
             Set(map, "roomPrefab", room);
             Set(map, "mapSize", new Vector2Int(5, 3));
@@ -350,7 +366,7 @@ namespace Host
             var healthbar = Add<ExpeditionBattleHealthbar>(p.battleUnit.gameObject, "Healthbar");
             Set(healthbar, "damageTextPrefab", Complete(Prefab("BattleDamageText").AddComponent<ExpeditionBattleDamageText>()));
             Set(p.battleUnit, "healthbar", healthbar);
-            Complete(p.battleUnit);
+            Unset(Complete(p.battleUnit), "currentTile", "renderTextureImage");
 
             var battle = Prefab("ExpeditionBattle").AddComponent<ExpeditionBattle>();
             var grid = Add<ExpeditionBattleGrid>(battle.gameObject, "Grid");
@@ -380,6 +396,7 @@ namespace Host
             Set(battle.battleUnits, "expeditionBattle", battle);
             battle.battleParticles = Child(battle.gameObject, "Particles");
             p.expeditionBattle = Complete(battle);
+            foreach (var tile in tiles.Concat(grid.bench)) Unset(tile, "renderTextureImage");
         }
     }
 }
