@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Game;
 using UnityEngine;
+using UnityEngine.Rendering.PostProcessing;
 using static Host.Wiring;
 
 namespace Host
@@ -91,6 +92,9 @@ namespace Host
             pack.allowTremors = pack.allowHeists = pack.allowSiegers = pack.allowFires = true;
             pack.startItems = Cost((hub.resourceSpecs.workerCore, 1), (hub.resourceSpecs.scroll, 2));
             pack.tilePrefab = prefabs.tile;
+            pack.worldProfile = Asset<PostProcessProfile>("postProcess.world");
+            pack.caveProfile = Asset<PostProcessProfile>("postProcess.cave");
+            pack.bossProfile = Asset<PostProcessProfile>("postProcess.boss");
             pack.robber_specs = new List<UnitSpec> { hub.unitSpecs.robber0 };
             pack.sieger_specs = new List<UnitSpec> { hub.unitSpecs.sieger0 };
             pack.sieger_elementalTypes = new List<ElementalTypeSpec> { hub.elementalTypeSpecs.forest };

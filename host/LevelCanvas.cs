@@ -31,6 +31,14 @@ namespace Host
 
         static T Panel<T>(GameObject parent, string name) where T : Component => Add<T>(parent, name, true);
 
+        // A HUD button's place: the HUD keeps to the top and bottom edges of the screen, so a tap in the middle reaches the cave.
+        static void At(Component button, float x, float y, float width = 120f)
+        {
+            var rt = (RectTransform)button.transform;
+            rt.sizeDelta = new Vector2(width, 28f);
+            rt.position = new Vector3(x, y, 0f);
+        }
+
         // A button holding the component T, which handles its press (and double press).
         static T Option<T>(GameObject parent, string name, Action<T, bool> press) where T : Component
         {
@@ -120,8 +128,8 @@ namespace Host
                     var group = Child(button.gameObject, "Group", true);
                     Set(button, "group", group);
                     Set(button, "required", buttons.Count > 0 ? new List<NotificationButton> { buttons.Last() } : new List<NotificationButton>());
-                    Btn(group, "NotificationGo_" + Short(spec), button.PressGo);
-                    Btn(group, "NotificationHelp_" + Short(spec), button.PressHelp);
+                    At(Btn(group, "NotificationGo_" + Short(spec), button.PressGo), 1800f, 880f);
+                    At(Btn(group, "NotificationHelp_" + Short(spec), button.PressHelp), 1800f, 845f);
                     Fill(button);
                     buttons.Add(button);
                 }
@@ -139,9 +147,10 @@ namespace Host
         {
             logic.resourcePanel = Panel<ResourcePanel>(hud, "ResourcePanel");
             var group = Panel<ResourceGroup>(logic.resourcePanel.gameObject, "ResourceGroup");
-            group.resourceLabels = hub.resourceSpecs.GetList().Select(spec =>
+            group.resourceLabels = hub.resourceSpecs.GetList().Select((spec, i) =>
             {
                 var label = Hud<ResourceLabel>(group.gameObject, "Resource_" + Short(spec), l => l.Press);
+                At(label, 40f + i % 24 * 80f, 1065f - i / 24 * 30f, 78f);
                 label.resourceSpec = spec;
                 Fill(label);
                 return label;
@@ -173,11 +182,16 @@ namespace Host
             Fill(logic.buyNewWorkerButton);
             logic.openHelpButton = Hud<OpenHelpButton>(hud, "Help", b => b.Press);
             logic.openMaterialButton = Hud<OpenMaterialSheetButton>(hud, "MaterialSheet", b => b.Press);
+            var bottom = new Component[] { logic.mapButton, logic.pauseButton }.Concat(logic.speedButtons.GetComponentsInChildren<SpeedButton>())
+                .Concat(new Component[] { logic.openUpgradeButton, logic.openExpeditionButton, logic.openInventoryButton, logic.buyNewWorkerButton, logic.openHelpButton, logic.openMaterialButton }).ToList();
+            for (int i = 0; i < bottom.Count; i++) At(bottom[i], 70f + i * 130f, 20f);
 
             var potions = Panel<GolemPotionsPanel>(hud, "GolemPotionsPanel");
             logic.golemPotionsPanel = potions;
             Set(potions, "potionButtons", Options<GolemPotionsButton, PotionSpec>(potions, "Potion", Except(hub.potionSpecs, hub.potionSpecs.empty), "potionSpec", "potionsPanel", (b, d) => b.Press()));
             Btn(potions.gameObject, "PotionCancel", potions.CancelPotion);
+            var potionButtons = potions.GetComponentsInChildren<InputListener>(true);
+            for (int i = 0; i < potionButtons.Length; i++) At(potionButtons[i], 70f + i * 130f, 55f);
             Fill(potions);
         }
 

@@ -63,6 +63,8 @@ namespace Host
             Complete(p.alert);
             Set(p.alert, "startAlertPrefab", null);
             p.shortcutButton = Prefab("ShortcutButton", true);
+            ((RectTransform)p.shortcutButton.transform).sizeDelta = new Vector2(120f, 28f);
+            p.shortcutButton.transform.localPosition = new Vector3(70f, 900f, 0f);
             var shortcut = p.shortcutButton.AddComponent<ShortcutButton>();
             Set(shortcut, "alertPrefab", p.alert);
             OnPress(UIListener(p.shortcutButton)).AddListener(shortcut.Select);

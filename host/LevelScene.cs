@@ -52,8 +52,6 @@ namespace Host
             cameraLogic.boundX = cameraLogic.boundY = cameraLogic.boundZoom = true;
             cameraLogic.doublePressTime = 0.3f;
             Set(cameraLogic, "postProcessVolume", Add<PostProcessVolume>(cam.gameObject, "PostProcessVolume"));
-            foreach (var profile in new[] { "worldProfile", "caveProfile", "bossProfile" })
-                typeof(ConfigRegionPack).GetField(profile).SetValue(hub.configRegionPack, Asset<PostProcessProfile>("postProcess." + profile));
 
             // The world map: the outer map hidden inside caves, the fog shown in transitions, the caves and the expedition.
             var mapLogic = new GameObject("Map").AddComponent<MapLogic>();
