@@ -58,7 +58,7 @@ namespace Host
             c.cave_2.newWorkers = 1;
             c.cave_2.hasHeist = true;
             c.cave_boss.friendly = false;
-            c.cave_boss.hasDarkReactor = c.cave_boss.hasFriendlyReactor = c.cave_boss.hasSiege = true;
+            c.cave_boss.hasDarkReactor = c.cave_boss.hasSiege = true;
             var dark = c.cave_boss.darkReactorSpec;
             dark.reactor_level = 0;
             dark.reactor_health = 200f;
