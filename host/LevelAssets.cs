@@ -10,9 +10,6 @@ namespace Host
 {
     public static partial class Scenes
     {
-        // Resources kept in the inventory; every other one lies on tiles and containers.
-        static readonly string[] InventoryResources = { "worker", "scroll", "relic", "rareScroll", "monsterJunk", "fangs", "workerCore" };
-
         static string Short(BaseSpec spec) => spec.Id.Substring(spec.Id.LastIndexOf('.') + 1);
 
         static T Named<T>(object list, string name) where T : class => list.GetType().GetField(name)?.GetValue(list) as T;
@@ -113,7 +110,8 @@ namespace Host
                 spec.upgradeSpec = Named<UpgradeSpec>(upgrades, "resource" + Upper(name));
                 spec.emojiName = name;
                 spec.level = 1;
-                spec.countOnTiles = !InventoryResources.Contains(name) && r.GetList().IndexOf(spec) < r.GetList().IndexOf(r.scroll);
+                // Mined, combined, forged and farmed resources lie on tiles and containers; workers, expedition finds, runes and items are kept in the inventory.
+                spec.countOnTiles = spec != r.worker && r.GetList().IndexOf(spec) < r.GetList().IndexOf(r.scroll);
                 spec.keepAfterExpedition = !spec.countOnTiles;
                 spec.lowThreshold = 0.5f;
                 spec.produceTime = 2f;
@@ -190,7 +188,6 @@ namespace Host
                 spec.upgradeCosts = new List<ResourceSet> { Cost((r.crystal, 2)) };
                 spec.structurePrefab = prefabs.forges.TryGetValue(spec, out var forge) ? forge : null;
             }
-            s.turret.buildCost = Cost((r.crystal, 1));
             s.turret.defaultSpec = hub.turretSpecs.ammo;
             s.reactor.buildCost = Cost((r.crystal, 2));
             s.reactor.defaultSpec = hub.reactorSpecs.energy;

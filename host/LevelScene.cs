@@ -92,9 +92,9 @@ namespace Host
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     var type = f.FieldType;
-                    if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || type.IsValueType || type == typeof(string) || typeof(Object).IsAssignableFrom(type)) continue;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || type.IsValueType || type == typeof(string) || typeof(Object).IsAssignableFrom(type)) continue;
                     bool list = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>);
-                    bool plain = !type.IsArray && !type.IsGenericType && !type.IsAbstract && type.IsSerializable && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
+                    bool plain = !type.IsArray && !type.IsGenericType && !type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false) && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
                     var value = f.GetValue(target);
                     if (value == null)
                     {
