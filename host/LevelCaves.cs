@@ -57,6 +57,7 @@ namespace Host
             c.cave_1.newWorkers = 4;
             c.cave_2.newWorkers = 1;
             c.cave_2.hasHeist = true;
+            c.cave_2.hasFriendlyReactor = c.cave_2.friendlyReactorBuilt = true;
             c.cave_boss.friendly = false;
             c.cave_boss.hasDarkReactor = c.cave_boss.hasSiege = true;
             var dark = c.cave_boss.darkReactorSpec;

@@ -101,7 +101,6 @@ namespace Host
             foreach (var spec in new[] { caves.cave_1, caves.cave_2, caves.cave_boss })
                 p.layouts[spec] = LayoutPrefab(spec, spec == caves.cave_boss);
             ExpeditionPrefabs(p);
-            foreach (var c in p.holder.GetComponentsInChildren<MonoBehaviour>(true)) Loaded(c);
             return p;
         }
 

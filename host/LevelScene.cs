@@ -80,31 +80,6 @@ namespace Host
             }
             ui.activeCanvas = LevelCanvas(canvas, hub, ui, region);
             Fill(hub);
-            foreach (var c in Object.FindObjectsByType<MonoBehaviour>(FindObjectsInactive.Include, FindObjectsSortMode.None).Where(c => c.transform.root.gameObject.scene.name != "DontDestroyOnLoad"))
-                Loaded(c);
-        }
-
-        // As the engine loads a scene or prefab: a null list, array or serializable class in a serialized field is made empty, at any depth.
-        static void Loaded(object target, int depth = 0)
-        {
-            if (depth > 7) return;
-            for (var t = target.GetType(); t != null && t.Assembly == typeof(GlobalHub).Assembly; t = t.BaseType)
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    var type = f.FieldType;
-                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || type.IsValueType || type == typeof(string) || typeof(Object).IsAssignableFrom(type)) continue;
-                    bool list = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>);
-                    bool plain = !type.IsArray && !type.IsGenericType && !type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false) && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
-                    var value = f.GetValue(target);
-                    if (value == null)
-                    {
-                        if (type.IsArray && type.GetArrayRank() == 1) value = Array.CreateInstance(type.GetElementType(), 0);
-                        else if (list || plain) value = Activator.CreateInstance(type, true);
-                        else continue;
-                        f.SetValue(target, value);
-                    }
-                    if (plain) Loaded(value, depth + 1);
-                }
         }
 
         // The level's state: game time and speed, resources, workers with their job and action, caves with their status, open panels.

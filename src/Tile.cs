@@ -111,11 +111,6 @@ namespace Game
         /// </summary>
         public bool IsEditable()
         {
-            if (!data.cave.CanBuild())
-            {
-                return false;
-            }
-
             if (data.type == TileType.wall)
             {
                 return !data.isMetal && !data.isUnconstructable;
@@ -198,11 +193,11 @@ namespace Game
 
         /// <summary>
         /// Walls, also those queued for building, open the demolish panel; empty tiles open the
-        /// build panel.
+        /// build panel, while the cave can be built in.
         /// </summary>
         public void Press(bool doublePress)
         {
-            if (data.isEditable)
+            if (data.isEditable && data.cave.CanBuild())
             {
                 if (data.type == TileType.wall)
                 {

@@ -342,8 +342,14 @@ namespace UnityEngine
             if (depth > 7) return;
             foreach (var f in Fields(target.GetType()))
             {
-                if (f.DeclaringType.Assembly == engine || !IsSerialized(f) || f.GetValue(target) != null) continue;
+                if (f.DeclaringType.Assembly == engine || !IsSerialized(f)) continue;
                 var t = f.FieldType;
+                var current = f.GetValue(target);
+                if (current != null)
+                {
+                    if (!t.IsValueType && !t.IsArray && !t.IsGenericType && t != typeof(string) && !typeof(Object).IsAssignableFrom(t)) FillEmpty(current, depth + 1);
+                    continue;
+                }
                 if (t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t.IsValueType) continue;
                 object value;
                 if (t.IsArray) value = Array.CreateInstance(t.GetElementType(), 0);

@@ -242,6 +242,9 @@ namespace UnityEngine
             building = true;
             try { builder(); }
             finally { building = false; }
+            // As the loader deserializes the scene: what the builder left null is made empty too.
+            foreach (var r in roots.ToArray())
+                foreach (var c in r.GetComponentsInChildren<MonoBehaviour>(true)) Serialization.FillEmpty(c);
             foreach (var r in roots.ToArray()) AwakenTree(r);
         }
 
