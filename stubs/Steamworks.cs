@@ -148,6 +148,13 @@ namespace Steamworks
             return true;
         }
 
+        // A fresh player for each test, as each has its own save folder; the client stays answered.
+        public static void Reset()
+        {
+            achievements.Clear();
+            unlockedSinceStore.Clear();
+        }
+
         public static bool StoreStats()
         {
             if (!received) return false;
