@@ -62,12 +62,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheWelcomeAchievementIsUnlockedOnSteam()
+        public void AnAchievementWhoseFlagsAreSavedIsUnlockedOnSteam()
         {
-            Assert.True(SteamUserStats.GetAchievement("welcome", out bool welcome));
-            Assert.True(welcome);
-            SteamUserStats.GetAchievement("light_beacon", out bool beacon);
-            Assert.False(beacon);
+            SaveManager.Instance.GetSaveData().SetBool(GlobalHub.Instance.SaveSpecs.progress_lightBeacon, true);
+            SocialManager.Instance.CheckAchievements();
+            Assert.True(SteamUserStats.GetAchievement("light_beacon", out bool beacon));
+            Assert.True(beacon);
+            SteamUserStats.GetAchievement("open_door", out bool door);
+            Assert.False(door);
         }
 
         [Fact]
