@@ -75,6 +75,8 @@ namespace Host
             board.inputListener = board.gameObject.AddComponent<InputListener>();
             board.inputListener.isButton = false;
             Set(board.inputListener, "parentObject", board.gameObject);
+            // A button's price sits under its label, so a tap on the button reaches the button.
+            if (owner.GetComponent<InputListener>() != null) board.transform.localPosition = new Vector3(0f, -30f, 0f);
             Fill(board);
             Set(owner, field, board);
             return board;

@@ -53,6 +53,7 @@ namespace Host
             p.listener = Prefab("Listener", true);
             Set(UIListener(p.listener), "hasEventFiller", true);
             p.boardItem = Prefab("BoardItem", true).AddComponent<ResourceBoardItem>();
+            ((RectTransform)p.boardItem.transform).sizeDelta = new Vector2(24f, 24f);
             var itemListener = UIListener(p.boardItem.gameObject);
             OnPress(itemListener).AddListener(p.boardItem.OnPress);
             Set(p.boardItem, "inputListener", itemListener);

@@ -15,6 +15,8 @@ namespace Game.Tests
         protected Scene()
         {
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
+            // A fresh player: no achievements left by an earlier test.
+            Steamworks.SteamUserStats.ResetAllStats(true);
             Restart();
         }
 

@@ -1,0 +1,225 @@
+using System.IO;
+using System.Linq;
+using Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The level scene the start program builds, played through its buttons, tile presses and frames.
+    // Cave_1's tile map (x right, y up): portal (4,2), beacon (7,6), metal wall (6,3), door (8,1).
+    public class LevelTests : Scene
+    {
+        static LevelHub Hub => LevelHub.Instance;
+        static ResourceSpecs R => Hub.resourceSpecs;
+        static Cave Cave1 => Hub.cavesLogic.firstCave;
+        static Cave Cave2 => Hub.cavesLogic.caves.Single(c => c.name == "Cave_2");
+
+        static void Press(string name) => Assert.True(Program.Press(name), name);
+        static int Count(ResourceSpec spec) => Hub.State.resourceSet.GetQuantity(spec);
+        static Tile Tile(int x, int y) => Cave1.tileMap.GetTile(x, y);
+
+        // A tap on a tile, then the build wall panel's confirm with the runs it offers.
+        static void Wall(int x, int y)
+        {
+            Tile(x, y).GetComponentInChildren<LayerGuide>().Press(false);
+            Wait(0.3f);
+            Press("WallConfirm");
+        }
+
+        // A new match in the forest, past its intro, inside the first cave with its workers.
+        static void Play()
+        {
+            SceneManager.LoadNow("Level_forest");
+            Wait(4f);
+            Press("Cave_1");
+            Wait(2f);
+        }
+
+        // Walls of stone, then free ones after 10 s without stone: up to a minute of play.
+        static void WaitForWalls()
+        {
+            for (int i = 0; i < 70 && Cave1.data.caveTiles.Cast<Tile>().Any(t => t != null && t.data.buildWall); i++) Wait(1f);
+        }
+
+        [Fact]
+        public void ANewMatchStartsWithTheStartItemsAndTheFirstCaveExplored()
+        {
+            SceneManager.LoadNow("Level_forest");
+            Wait(4f);
+            Assert.Equal(1, Count(R.workerCore));
+            Assert.Equal(2, Count(R.scroll));
+            Assert.Equal(CaveStatus.EXPLORED, Cave1.data.status);
+            Assert.Equal(new Vector2Int(10, 8), Cave1.data.tileMapSize);
+            Assert.True(Tile(4, 2).data.isPortal);
+            Assert.Equal(CaveStatus.LOCKED, Cave2.data.status);
+            Assert.True(Hub.State.gameStarted);
+        }
+
+        [Fact]
+        public void ALineOfWallsEnclosesAnAreaThatWorkersThenBuild()
+        {
+            Play();
+            Wall(8, 3);
+            Wall(8, 5);
+            Assert.Empty(Cave1.data.areas);
+            Wall(6, 5);
+            var area = Assert.Single(Cave1.data.areas);
+            Assert.Equal(new[] { Tile(7, 4) }, area.tiles);
+            Assert.False(area.producing);
+
+            WaitForWalls();
+            Assert.True(Assert.Single(Cave1.data.areas).producing);
+        }
+
+        [Fact]
+        public void AnAreaTaskOnTheEnclosedAreaGetsItsResourceMined()
+        {
+            Play();
+            Wall(8, 3);
+            Wall(8, 5);
+            Wall(6, 5);
+            Press("AreaMarker(Clone)");
+            Press("AreaTask_crystal");
+            Press("AreaTaskConfirm");
+            Assert.Equal(Hub.areaTaskSpecs.crystal, Cave1.data.areas.Single().task);
+
+            WaitForWalls();
+            for (int i = 0; i < 30 && !Tile(7, 4).container.HasResource(R.crystal); i++) Wait(1f);
+            Assert.True(Tile(7, 4).container.HasResource(R.crystal));
+        }
+
+        [Fact]
+        public void BuyingAWorkerSpendsItsCost()
+        {
+            Play();
+            Hub.upgradesLogic.UnlockUpgrade(Hub.upgradeSpecs.resourcePart);
+            Hub.UpdateQueue.HUD = true;
+            Wait(1f);
+            Press("BuyWorker");
+            Assert.Equal(5, Hub.workersLogic.GetTotalWorkerCount());
+            Assert.Equal(0, Count(R.workerCore));
+            Assert.Equal(3, Count(R.crystal));
+
+            // Without a worker core the next one can't be paid.
+            Press("BuyWorker");
+            Assert.Equal(5, Hub.workersLogic.GetTotalWorkerCount());
+            Assert.Equal(3, Count(R.crystal));
+        }
+
+        [Fact]
+        public void AForgeBuiltOnItsMarkerRefinesStoneIntoSteel()
+        {
+            Play();
+            Hub.upgradesLogic.UnlockUpgrade(Hub.upgradeSpecs.structureSteel);
+            Press("ForgeMarker_1");
+            Press("BuildForge_forgeSteel");
+            Press("BuildForgeConfirm");
+            var forge = Cave1.data.forgeMarkers.Single().builtForge;
+            Assert.NotNull(forge);
+            Assert.Equal(3, Count(R.crystal));
+            Press("ForgeConfirm");
+            Assert.Equal(Hub.forgeSpecs.steel, forge.forgeSpec);
+
+            for (int i = 0; i < 20 && Count(R.steel) == 0; i++) Wait(1f);
+            Assert.True(Count(R.steel) > 0);
+            Assert.True(Count(R.stone) < 4);
+        }
+
+        [Fact]
+        public void LightingTheBeaconUnlocksTheNeighbouringCave()
+        {
+            Play();
+            Wall(6, 2);
+            Wall(6, 6);
+            Assert.False(Cave1.data.hasBeaconFilled);
+
+            WaitForWalls();
+            Assert.True(Cave1.data.hasBeaconFilled);
+            // The entrance is cleaned, then the neighbours unlock.
+            for (int i = 0; i < 10 && Cave2.data.status == CaveStatus.LOCKED; i++) Wait(1f);
+            Assert.Equal(CaveStatus.UNLOCKED, Cave2.data.status);
+            Assert.Equal(CaveStatus.LOCKED, Hub.cavesLogic.caves.Single(c => c.name == "Cave_Boss").data.status);
+            Assert.Equal(ExpeditionStatus.UNLOCKED, Hub.expeditionsLogic.expeditions.Single().status);
+        }
+
+        [Fact]
+        public void AnUpgradeBoughtUnlocksItsJob()
+        {
+            Play();
+            Press("Turret_1");
+            Press("StructureConfirm");
+            var turret = Cave1.data.structures.OfType<Turret>().Single(t => t.name == "Turret_1");
+            // Confirming a locked job opens its research instead.
+            Press("Turret_bomb");
+            Press("TurretConfirm");
+            Assert.NotEqual(Hub.turretSpecs.bomb, turret.turretSpec);
+            Press("Upgrade_resourceBomb");
+            Press("UpgradeBuy");
+            Assert.Equal(1, Count(R.scroll));
+            Press("UpgradeClose");
+            Press("Turret_1");
+            Press("Turret_bomb");
+            Press("TurretConfirm");
+            Assert.Equal(Hub.turretSpecs.bomb, turret.turretSpec);
+        }
+
+        [Fact]
+        public void ADoorOpenedForItsCostFreesItsTile()
+        {
+            Play();
+            Assert.True(Tile(8, 1).IsBlocked());
+            Press("Door(Clone)");
+            Press("DoorConfirm");
+            Assert.True(Cave1.data.hasDoorOpened);
+            Assert.False(Tile(8, 1).IsBlocked());
+            Assert.Equal(3, Count(R.crystal));
+        }
+
+        [Fact]
+        public void TheMatchSavedOnExitIsResumedWithItsResourcesAndCaves()
+        {
+            Play();
+            Hub.upgradesLogic.UnlockUpgrade(Hub.upgradeSpecs.resourcePart);
+            Hub.UpdateQueue.HUD = true;
+            Wait(1f);
+            Press("BuyWorker");
+            Press("Door(Clone)");
+            Press("DoorConfirm");
+            Press("Pause");
+            Press("PauseExit");
+            Wait(6f);
+            Assert.True(File.Exists(Path.Combine(dataPath, "Match.dat")));
+
+            Restart();
+            Press("Continue");
+            Wait(8f);
+            Assert.True(StateManager.Instance.loadFromFile);
+            Assert.Equal(0, Count(R.workerCore));
+            Assert.Equal(2, Count(R.scroll));
+            Assert.Equal(5, Hub.workersLogic.GetTotalWorkerCount());
+            Assert.True(Hub.upgradesLogic.IsUpgradeUnlocked(Hub.upgradeSpecs.resourcePart));
+            Assert.Equal(CaveStatus.EXPLORED, Cave1.data.status);
+            Assert.True(Cave1.data.hasDoorOpened);
+            Assert.False(Tile(8, 1).IsBlocked());
+            Assert.Equal(CaveStatus.LOCKED, Cave2.data.status);
+        }
+
+        [Fact]
+        public void PauseAndSpeedChangeTheTimeScale()
+        {
+            Play();
+            Press("Pause");
+            Assert.Equal(0f, Time.timeScale);
+            Press("PauseContinue");
+            Assert.Equal(1f, Time.timeScale);
+            Press("Speed_2");
+            Assert.Equal(2f, Time.timeScale);
+            Press("Speed_0");
+            Assert.Equal(0f, Time.timeScale);
+            Press("Speed_0");
+            Assert.Equal(2f, Time.timeScale);
+        }
+    }
+}
