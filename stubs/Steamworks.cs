@@ -148,11 +148,12 @@ namespace Steamworks
             return true;
         }
 
-        // A fresh player for each test, as each has its own save folder; the client stays answered.
-        public static void Reset()
+        public static bool ResetAllStats(bool bAchievementsToo)
         {
-            achievements.Clear();
+            if (!received) return false;
+            if (bAchievementsToo) achievements.Clear();
             unlockedSinceStore.Clear();
+            return true;
         }
 
         public static bool StoreStats()
