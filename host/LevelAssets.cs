@@ -185,7 +185,8 @@ namespace Host
             {
                 spec.upgradeSpec = null;
                 spec.buildCost = Cost((r.crystal, 1));
-                spec.upgradeCosts = new List<ResourceSet> { Cost((r.crystal, 2)) };
+                // One cost for each rune slot a structure unlocks (Structure.Upgrade goes up to level 3).
+                spec.upgradeCosts = new List<ResourceSet> { Cost((r.crystal, 1)), Cost((r.crystal, 1)), Cost((r.crystal, 1)) };
                 spec.structurePrefab = prefabs.forges.TryGetValue(spec, out var forge) ? forge : null;
             }
             s.turret.defaultSpec = hub.turretSpecs.ammo;
@@ -241,7 +242,12 @@ namespace Host
                 spec.bullet_range = 10f;
                 spec.bulletPrefab = prefabs.bullets[spec];
             }
-            foreach (var spec in hub.runeSpecs.GetList()) spec.resourceSpec = Named<ResourceSpec>(r, "rune" + Upper(Short(spec)));
+            foreach (var spec in hub.runeSpecs.GetList())
+            {
+                spec.resourceSpec = Named<ResourceSpec>(r, "rune" + Upper(Short(spec)));
+                // Its colour is the first part of its name (orange_1), the empty rune's is empty.
+                spec.type = System.Enum.Parse<RuneType>(Short(spec).Split('_')[0]);
+            }
             foreach (var spec in hub.weaponSpecs.GetList()) spec.resourceSpec = Named<ResourceSpec>(r, "weapon" + Upper(Short(spec)));
             foreach (var spec in hub.armorSpecs.GetList()) spec.resourceSpec = Named<ResourceSpec>(r, "armor" + Upper(Short(spec)));
             foreach (var spec in hub.potionSpecs.GetList())
@@ -301,7 +307,7 @@ namespace Host
             cave.turret_overchargeSpeedFactor = 2f;
             cave.turret_overchargePowerFactor = 2f;
             cave.reactor_health = 100f;
-            cave.reactor_regeneratePerSecond = 1f;
+            cave.reactor_regeneratePerSecond = 0.01f; // a share of its health each second
             cave.elementalType_burnDamage = 1f;
             cave.elementalType_frostSlow = 0.5f;
             cave.elementalType_knockbackSpeed = 1f;

@@ -306,6 +306,7 @@ namespace Host
             {
                 var slot = Option<RuneSlotButton>(slots.gameObject, $"{prefix}RuneSlot_{i}", (b, d) => b.Press());
                 Set(slot, "runeSlotPanel", slots);
+                slot.slotNumber = i - 1;
                 Fill(slot);
                 buttons.Add(slot);
             }

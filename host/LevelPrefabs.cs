@@ -245,7 +245,7 @@ namespace Host
             Set(forge, "inputListener", Clickable(forge.gameObject, forge.Press));
             forge.inputGroups = Groups(forge.gameObject, "Input", 2, 2);
             forge.outputGroups = Groups(forge.gameObject, "Output", 3, 2);
-            Set(forge, "forgeLevel", Levels<ForgeGroup>(forge.gameObject, "Level", 2));
+            Set(forge, "forgeLevel", Levels<ForgeGroup>(forge.gameObject, "Level", 4));
             return Complete(forge).gameObject;
         }
 
@@ -259,7 +259,7 @@ namespace Host
             Set(turret, "inputListener", Clickable(turret.gameObject, turret.Press));
             turret.inputGroups = Groups(turret.gameObject, "Input", 1, 3);
             turret.outputGroups = new List<StructureResourceContainerGroup>();
-            var levels = Levels<TurretGroup>(turret.gameObject, "Level", 2);
+            var levels = Levels<TurretGroup>(turret.gameObject, "Level", 4);
             foreach (var level in levels) level.gameObject.AddComponent<Animator>();
             Set(turret, "turretLevel", levels);
             var counters = Child(turret.gameObject, "AmmoCounters");
@@ -281,7 +281,7 @@ namespace Host
             reactor.gameObject.AddComponent<Animator>();
             reactor.inputGroups = Groups(reactor.gameObject, "Input", 1, 3);
             reactor.outputGroups = new List<StructureResourceContainerGroup>();
-            Set(reactor, "reactorLevel", Levels<ReactorGroup>(reactor.gameObject, "Level", 2));
+            Set(reactor, "reactorLevel", Levels<ReactorGroup>(reactor.gameObject, "Level", 4));
             var action = Add<ReactorActionButton>(reactor.gameObject, "Action");
             Set(action, "reactor", reactor);
             Set(action, "inputListener", Clickable(action.gameObject, action.Press));
