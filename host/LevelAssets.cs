@@ -83,6 +83,7 @@ namespace Host
             ConfigAssets(hub, prefabs, camera);
             CaveAssets(hub, prefabs);
             ExpeditionAssets(hub, prefabs);
+            GuideAssets(hub);
 
             var pack = hub.configRegionPack;
             pack.regionSpec = Named<RegionSpec>(RegionSpecs(), region);

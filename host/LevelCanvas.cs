@@ -131,6 +131,7 @@ namespace Host
                     At(Btn(group, "NotificationGo_" + Short(spec), button.PressGo), 1800f, 880f);
                     At(Btn(group, "NotificationHelp_" + Short(spec), button.PressHelp), 1800f, 845f);
                     Fill(button);
+                    GuideStep(button, hub, logic);
                     buttons.Add(button);
                 }
                 Set(panel, "buttons", buttons);
@@ -367,7 +368,7 @@ namespace Host
             var help = Panel<HelpPanel>(canvas, "HelpPanel");
             logic.helpPanel = help;
             Set(help, "segmentPrefab", prefabs.helpSegment);
-            Set(help, "buttons", Options<HelpButton, HelpSpec>(help, "Help", hub.helpSpecs.GetList(), "helpSpec", "helpPanel", (b, d) => b.Press()));
+            Set(help, "buttons", Options<HelpButton, HelpSpec>(help, "Help", HelpButtonsOrder(hub.helpSpecs), "helpSpec", "helpPanel", (b, d) => b.Press()));
             Btn(help.gameObject, "HelpClose", help.HidePanel);
             Fill(help);
 

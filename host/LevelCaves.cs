@@ -63,7 +63,7 @@ namespace Host
             var dark = c.cave_boss.darkReactorSpec;
             dark.reactor_level = 0;
             dark.reactor_health = 200f;
-            dark.reactor_regenerate = 1f;
+            dark.reactor_regenerate = 0.01f; // a fraction of its health each second
             dark.reactor_damageFactor = 1f;
             dark.reactor_chargeFactor = 1f;
             dark.reactor_reactorSpec = hub.reactorSpecs.energy;

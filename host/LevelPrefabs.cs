@@ -341,6 +341,7 @@ namespace Host
                 mine.canBeGrabbed = true;
                 mine.transform.localPosition = TilePos(x, y);
             }
+            GuideMarkers(layout);
             return Complete(layout);
         }
 

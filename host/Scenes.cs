@@ -18,7 +18,7 @@ namespace Host
             SceneManager.RegisterScene("MainMenu", MainMenu);
             SceneManager.RegisterScene("Loading", () => Global<InputLogic_MainMenu>(out _, out _));
             SceneManager.RegisterScene("Intro", () => { });
-            SceneManager.RegisterScene("Ending", () => { });
+            SceneManager.RegisterScene("Ending", () => Global<InputLogic_MainMenu>(out _, out _));
             SceneManager.RegisterScene("Credits", () => { });
             foreach (var region in RegionNames) SceneManager.RegisterScene("Level_" + region, Level);
         }

@@ -126,6 +126,13 @@ namespace Steamworks
 
         static ulong GameId => (ulong)new CGameID(SteamUtils.GetAppID());
 
+        // A new account, nothing achieved: the stand-in's state lives as long as the process, so each test starts from this.
+        public static void ResetAccount()
+        {
+            achievements.Clear();
+            unlockedSinceStore.Clear();
+        }
+
         public static bool RequestUserStats(CSteamID steamIDUser)
         {
             received = true;

@@ -15,6 +15,7 @@ namespace Game.Tests
         protected Scene()
         {
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
+            Steamworks.SteamUserStats.ResetAccount();
             Restart();
         }
 

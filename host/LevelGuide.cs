@@ -1,0 +1,99 @@
+// The tutorial's content: the help topics' segments, each notification's help topic and instructions, and the guide steps on the notification buttons (their tiles marked by the layouts' guide markers).
+using System.Collections.Generic;
+using System.Linq;
+using Game;
+using UnityEngine;
+using UnityEngine.UI;
+using static Host.Wiring;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        // A notification's help topic is the first whose words its name holds; any other opens "resources".
+        static readonly (string topic, string[] words)[] HelpTopics = {
+            ("golems_assaults", new[] { "golem", "assault", "boss" }),
+            ("beacons_caves", new[] { "beacon", "cave", "teleport", "door" }),
+            ("expeditions", new[] { "expedition" }),
+            ("turrets_attacks", new[] { "turret", "robber", "sieger", "egg", "cannon", "rune", "bullet" }),
+            ("reactors", new[] { "reactor" }),
+            ("forges", new[] { "forge" }),
+            ("workers_priority", new[] { "worker" }) };
+
+        // Each help topic has one segment: a title (the topic's name) and a paragraph. The stone task shows its instruction page before it shows.
+        static void GuideAssets(LevelHub hub)
+        {
+            foreach (var help in hub.helpSpecs.GetList())
+            {
+                var segment = Asset<HelpSegmentSpec>(help.Id + ".segment");
+                var title = Asset<Translation>(segment.Id + ".title");
+                title.en = Short(help);
+                segment.texts = new List<HelpSegmentText> {
+                    new HelpSegmentText { text = title, format = HelpSegmentTextFormat.TITLE },
+                    new HelpSegmentText { text = Asset<Translation>(segment.Id + ".paragraph"), format = HelpSegmentTextFormat.PARAGRAPH } };
+                help.helpSegments = new List<HelpSegmentSpec> { segment };
+            }
+            foreach (var spec in hub.notificationSpecs.GetList())
+            {
+                string name = Short(spec).ToLower();
+                spec.helpSpec = Named<HelpSpec>(hub.helpSpecs, HelpTopics.FirstOrDefault(t => t.words.Any(name.Contains)).topic ?? "resources");
+            }
+            hub.notificationSpecs.forest_stoneTask.instructionSpecs = new List<InstructionSpec> { Asset<InstructionSpecs>("instructionSpecs").stoneTask };
+        }
+
+        // The help panel's topic buttons: the controls for mouse and keyboard first, for a gamepad second (HelpPanel opens on one of these), then the rest.
+        static List<HelpSpec> HelpButtonsOrder(HelpSpecs specs)
+        {
+            var list = specs.GetList().Where(s => s != specs.gamepad_controls).ToList();
+            list.Insert(1, specs.gamepad_controls);
+            return list;
+        }
+
+        // The tiles a beacon step points at, on the way from the portal (4,2) past the metal wall (6,3) to the beacon (7,6).
+        static void GuideMarkers(CaveLayout layout)
+        {
+            var tiles = new[] { (5, 2), (6, 2), (6, 4) };
+            for (int i = 0; i < tiles.Length; i++)
+            {
+                var marker = Add<GuideMarker>(layout.caveGuide, "GuideMarker_beacon_" + (i + 1));
+                marker.id = "beacon_" + (i + 1);
+                marker.transform.localPosition = TilePos(tiles[i].Item1, tiles[i].Item2);
+            }
+        }
+
+        static void Step<T>(NotificationButton button, params (string field, object value)[] fields) where T : GuideStep_Base
+        {
+            var step = button.gameObject.AddComponent<T>();
+            Set(step, "alertPrefab", prefabs.alert);
+            foreach (var (field, value) in fields) Set(step, field, value);
+            Fill(step);
+        }
+
+        // The guide step of a notification whose target is on this map: entering a cave points at it on the map, reaching a beacon at the marked tiles, the others at their turret, shortcuts, door, HUD button or assault marker.
+        static void GuideStep(NotificationButton button, LevelHub hub, CanvasLogic logic)
+        {
+            string name = Short(button.notificationSpec);
+            string suffix = name.Substring(name.LastIndexOf('_') + 1);
+            var cave = hub.cavesLogic.caves.FirstOrDefault(c => c.name == "Cave_" + Upper(suffix));
+            Cave first = hub.cavesLogic.caves[0], second = hub.cavesLogic.caves[1], boss = hub.cavesLogic.caves[2];
+            GameObject Find(string n) => logic.GetComponentsInChildren<Transform>(true).First(t => t.name == n).gameObject;
+            if (name.Contains("_enterCave_") && cave != null)
+                Step<GuideStep_OutsideAlert>(button, ("mapButton", logic.mapButton), ("outsideGameObject", cave.gameObject));
+            else if (name.Contains("_reachBeacon_") && cave != null && cave != boss)
+                Step<GuideStep_Beacon>(button, ("cave", cave), ("build1GuideMarkerId", "beacon_1"), ("build2GuideMarkerId", "beacon_2"), ("build3GuideMarkerId", "beacon_3"));
+            else if (name == "forest_turret")
+                Step<GuideStep_Turret>(button, ("cave", first), ("buildButton", Find("StructureConfirm")), ("turretSpec", hub.turretSpecs.ammo), ("turretAcceptButton", Find("TurretConfirm")),
+                    ("turretButton", logic.turretPanel.GetComponentsInChildren<TurretButton>(true).First(b => b.turretSpec == hub.turretSpecs.ammo)));
+            else if (name == "forest_teleport")
+                Step<GuideStep_Teleport>(button, ("cave1", first), ("cave2", second));
+            else if (name == "forest_doors")
+                Step<GuideStep_Door>(button, ("cave", second));
+            else if (name == "forest_boost")
+                Step<GuideStep_Boost>(button, ("boostImage", Find("Resource_research").GetComponent<Image>()));
+            else if (name == "forest_newWorker" || name == "ice_inventory")
+                Step<GuideStep_HudAlert>(button, ("hudGameObject", name == "ice_inventory" ? logic.openInventoryButton.gameObject : logic.buyNewWorkerButton.gameObject));
+            else if (name == "forest_assault")
+                Step<GuideStep_Assault>(button, ("cave", boss));
+        }
+    }
+}

@@ -1,0 +1,71 @@
+using System.Linq;
+using Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class GuideTests : Scene
+    {
+        static LevelHub Hub => LevelHub.Instance;
+
+        static void Press(string name) => Assert.True(Program.Press(name), name);
+
+        static GameObject Notification(string name) => Object.FindObjectsByType<NotificationButton>(FindObjectsInactive.Include, FindObjectsSortMode.None)
+            .First(b => b.name == "Notification_" + name).gameObject;
+
+        static bool Shown(string notification) => Notification(notification).activeInHierarchy;
+
+        // The guide's alerts by their text, with whether each is on.
+        static (string text, bool active)[] Alerts() => Object.FindObjectsByType<AlertVisual>(FindObjectsSortMode.None)
+            .Select(a => (a.GetComponentInChildren<AlertDescription>(true).GetText(), a.isActive)).OrderBy(a => a.Item1).ToArray();
+
+        public GuideTests()
+        {
+            SceneManager.LoadNow("Level_forest");
+            Wait(5f);
+        }
+
+        [Fact]
+        public void TheFirstNotificationGuidesToItsCaveItsGoEntersItAndThatReadiesTheNext()
+        {
+            Assert.True(Shown("forest_enterCave_1"));
+            Assert.False(Shown("forest_crystalTask"));
+            // On the map the step points at the cave, not at the map button.
+            Assert.Equal(new[] { ("mapButtonDescriptionTran", false), ("outsideDescriptionTran", true) }, Alerts());
+
+            Press("NotificationGo_forest_enterCave_1");
+            Wait(2f);
+            var cave = Hub.cavesLogic.caves[0];
+            Assert.Equal(cave, Hub.cavesLogic.selectedCave);
+            Assert.Equal(cave.transform.position.x, Hub.uiLogic.cameraLogic.cam.transform.position.x, 1);
+            Assert.False(Shown("forest_enterCave_1"));
+            Assert.True(Shown("forest_crystalTask"));
+            Assert.DoesNotContain(Alerts(), a => a.text == "outsideDescriptionTran");
+        }
+
+        [Fact]
+        public void ANotificationsInstructionsComeFirstAndPageOnlyOnceUnlocked()
+        {
+            Press("Cave_1");
+            Hub.State.CompleteNotification(Hub.notificationSpecs.forest_crystalTask);
+            Wait(1f);
+            var instructions = Hub.uiLogic.activeCanvas.instructionsPanel;
+            Assert.True(instructions.gameObject.activeSelf);
+            Assert.True(StateManager.Instance.IsPaused());
+            var group = Notification("forest_stoneTask").transform.Find("Group").gameObject;
+            Assert.False(group.activeSelf);
+
+            // Continue is locked for the page's first seconds.
+            Press("InstructionsNext");
+            Assert.True(instructions.gameObject.activeSelf);
+            Wait(2f);
+            Press("InstructionsNext");
+            Wait(1f);
+            Assert.False(instructions.gameObject.activeSelf);
+            Assert.True(group.activeSelf);
+            Assert.False(StateManager.Instance.IsPaused());
+        }
+    }
+}
