@@ -16,10 +16,9 @@ namespace Host
         public static void Register()
         {
             SceneManager.RegisterScene("MainMenu", MainMenu);
-            SceneManager.RegisterScene("Loading", () => Global<InputLogic_MainMenu>(out _, out _));
-            SceneManager.RegisterScene("Intro", () => { });
-            SceneManager.RegisterScene("Ending", () => Global<InputLogic_MainMenu>(out _, out _));
-            SceneManager.RegisterScene("Credits", () => { });
+            // No script of src/ belongs to these; they hold the GlobalHub that the persistent managers read every frame.
+            foreach (var name in new[] { "Loading", "Intro", "Ending", "Credits" })
+                SceneManager.RegisterScene(name, () => Global<InputLogic_MainMenu>(out _, out _));
             foreach (var region in RegionNames) SceneManager.RegisterScene("Level_" + region, Level);
         }
 
