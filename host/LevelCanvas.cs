@@ -514,7 +514,7 @@ namespace Host
                 Set(slot, "workerSlots", workerSlots);
                 Btn(slot, "weaponInputListener", $"WorkerSlot_{i}_Weapon", slot.PressWeapon);
                 Btn(slot, "armorInputListener", $"WorkerSlot_{i}_Armor", slot.PressArmor);
-                Fill(slot);
+                Fill(slot, 0, slot.gameObject);
                 return slot;
             }).ToList());
             Fill(workerSlots);
@@ -581,7 +581,7 @@ namespace Host
             {
                 var worker = Option<ExpeditionWorkerPanel>(workers.gameObject, "ExpeditionWorker_" + i, (b, d) => b.OnPress());
                 Set(worker, "battleGroup", battle);
-                Fill(worker);
+                Fill(worker, 0, worker.gameObject);
                 return worker;
             }).ToList());
             Set(panel, "workersPanel", workers);
@@ -594,6 +594,11 @@ namespace Host
             var image = Panel<RenderTextureImage>(parent, name);
             image.gameObject.AddComponent<Image>();
             Set(image, "renderTextureCamera", camera);
+            // The view fills the middle of the screen; the rooms, tiles and units are pressed where the camera shows them on it.
+            var rect = (RectTransform)image.transform;
+            rect.sizeDelta = new Vector2(1600f, 800f);
+            rect.position = new Vector3(960f, 540f, 0f);
+            Set(image, "rectTransform", rect);
             Fill(image);
             return image;
         }

@@ -97,6 +97,26 @@ namespace Host
                     room.values.winPercent = 0.5f;
                     typeof(ExpeditionSpec).GetField("rooms_" + kind.Key).SetValue(spec, new List<ExpeditionRoomSpec> { room });
                 }
+                // A battle won gives a scroll, lost costs a supply. A chest always opens on a relic; a trap always springs for a supply unless a tool disarms it;
+                // a risk costs a supply to try for two scrolls, or a supply more on failure. The store sells a healing potion for a supply. Chests, risks and the store can be left.
+                var battle = spec.rooms_battle[0].values;
+                battle.reward = RandomSet((r.scroll, 1));
+                battle.penalty = RandomSet((r.supply, 1));
+                var chest = spec.rooms_chest[0];
+                chest.values.winPercent = 1f;
+                chest.values.reward = RandomSet((r.relic, 1));
+                var trap = spec.rooms_trap[0];
+                trap.values.winPercent = 0f;
+                trap.values.penalty = RandomSet((r.supply, 1));
+                trap.info.canUseTool = true;
+                trap.values.toolsNeeded = 1;
+                var risk = spec.rooms_risk[0].values;
+                risk.price = RandomSet((r.supply, 1));
+                risk.reward = RandomSet((r.scroll, 2));
+                risk.penalty = RandomSet((r.supply, 1));
+                spec.rooms_store[0].values.storeOptions = new List<ExpeditionRoomStoreOptions> {
+                    new ExpeditionRoomStoreOptions { items = Cost((r.potionReplenishHealth_1, 1)), prices = RandomSet((r.supply, 1)) } };
+                foreach (var room in new[] { chest, spec.rooms_risk[0], spec.rooms_store[0] }) room.info.hasOptionNo = true;
                 spec.difficulty = Range(1f, 2f);
                 spec.battleDifficulty = Range(1f, 2f);
                 spec.unitCount = RangeInt(1, 3);
@@ -123,6 +143,9 @@ namespace Host
                 spec.difficulty = 1f;
             }
         }
+
+        static ResourceRandomSet RandomSet(params (ResourceSpec spec, int quantity)[] items) =>
+            new ResourceRandomSet { resources = items.Select(i => new ResourceRandomSetElement(i.spec, i.quantity, i.quantity)).ToList() };
 
         // A cave on the map: its tile map, mask and panels, entrance, inner cave (the back panel the camera hits) and its listener.
         static Cave Cave(GameObject map, CaveSpec spec, string name, Vector2 position)

@@ -148,6 +148,14 @@ namespace Steamworks
             return true;
         }
 
+        public static bool ResetAllStats(bool bAchievementsToo)
+        {
+            if (!received) return false;
+            if (bAchievementsToo) achievements.Clear();
+            unlockedSinceStore.Clear();
+            return true;
+        }
+
         public static bool StoreStats()
         {
             if (!received) return false;

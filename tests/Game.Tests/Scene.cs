@@ -15,6 +15,8 @@ namespace Game.Tests
         protected Scene()
         {
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
+            // A new player: no achievements on the Steam account yet.
+            Steamworks.SteamUserStats.ResetAllStats(true);
             Restart();
         }
 
