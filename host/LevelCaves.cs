@@ -57,13 +57,16 @@ namespace Host
             c.cave_1.newWorkers = 4;
             c.cave_2.newWorkers = 1;
             c.cave_2.hasHeist = true;
+            c.cave_2.hasSiege = true;
+            // Lava flows and tremors break into the first cave, where the workers are.
+            c.cave_1.hasLava = c.cave_1.damageWalls = true;
             c.cave_2.hasFriendlyReactor = c.cave_2.friendlyReactorBuilt = true;
             c.cave_boss.friendly = false;
             c.cave_boss.hasDarkReactor = c.cave_boss.hasSiege = true;
             var dark = c.cave_boss.darkReactorSpec;
             dark.reactor_level = 0;
             dark.reactor_health = 200f;
-            dark.reactor_regenerate = 1f;
+            dark.reactor_regenerate = 0.01f;
             dark.reactor_damageFactor = 1f;
             dark.reactor_chargeFactor = 1f;
             dark.reactor_reactorSpec = hub.reactorSpecs.energy;

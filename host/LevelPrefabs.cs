@@ -320,8 +320,10 @@ namespace Host
             pack.frienldyReactor.transform.localPosition = TilePos(5, 4);
             pack.friendlyTurrets = new List<Turret> { TurretPart(pack.gameObject, "BigTurret_1", true, true) };
             pack.siegeSpawn = Add<SiegeSpawn>(pack.gameObject, "SiegeSpawn");
-            pack.siegeSpawn.transform.localPosition = TilePos(8, 6);
+            // Siegers and golems come from the left: reactors shoot toward negative x.
+            pack.siegeSpawn.transform.localPosition = TilePos(1, 5);
             pack.assaultMarker = Add<AssaultMarker>(pack.gameObject, "AssaultMarker");
+            pack.assaultMarker.transform.localPosition = TilePos(3, 6);
             Set(pack.assaultMarker, "inputListener", Clickable(pack.assaultMarker.gameObject, pack.assaultMarker.Press));
 
             var portal = Add<Portal>(structures, "Portal");

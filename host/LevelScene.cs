@@ -94,6 +94,15 @@ namespace Host
                 sb.AppendLine($"worker {worker.name}: job {(worker.data.job != null ? Short(worker.data.job) : "-")}, action {worker.data.action}, cave {worker.data.cave?.name}");
             foreach (var cave in hub.cavesLogic.caves)
                 sb.AppendLine($"cave {cave.name}: {cave.data.status}{(cave.data.hasBeaconFilled ? ", beacon lit" : "")}{(hub.cavesLogic.selectedCave == cave ? ", selected" : "")}");
+            foreach (var cave in hub.cavesLogic.caves.Where(c => c.data.status == CaveStatus.EXPLORED))
+            {
+                foreach (var reactor in new[] { cave.data.reactor, cave.data.darkReactor }.Where(r => r != null && r.built))
+                    sb.AppendLine($"{cave.name} {(reactor.friendly ? "reactor" : "dark reactor")}: health {reactor.health:0}/{reactor.GetMaxHealth():0}");
+                if (cave.data.units.Count > 0)
+                    sb.AppendLine($"{cave.name} units: " + string.Join(", ", cave.data.units.Select(u => $"{Short(u.data.unitSpec)} (health {u.data.health:0})")));
+            }
+            foreach (var situation in hub.situationsLogic.currentSituations)
+                sb.AppendLine($"situation {Short(situation.situationSpec)}{(situation.cave != null ? " in " + situation.cave.name : "")}");
             var canvas = hub.uiLogic.activeCanvas;
             var open = typeof(CanvasLogic).GetFields().Where(f => typeof(MonoBehaviour).IsAssignableFrom(f.FieldType) && f.FieldType.Name.EndsWith("Panel"))
                 .Select(f => (MonoBehaviour)f.GetValue(canvas)).Where(p => p != null && p.gameObject.activeInHierarchy).Select(p => p.name).Distinct();

@@ -54,7 +54,8 @@ namespace Game {
             if (Vector2.Distance(transform.position, startPos) <= reactorSpec.bullet_range * Hub.configLevel.distanceParams.tileSize.x) {
                 transform.SetPosX(direction * Hub.DeltaTime * reactorSpec.bullet_speed, true);
 
-                foreach (var unit in cave.data.units) {
+                for (int i = cave.data.units.Count - 1; i >= 0; i--) {
+                    var unit = cave.data.units[i];
                     if (unit.data.cave == cave && !unit.data.dead && unit.data.unitSpec.siege && !damagedUnits.Contains(unit)) {
                         // A hit counts once the bullet crosses the unit's hit point in the
                         // direction of travel, so a fast bullet can't skip a unit between frames.
