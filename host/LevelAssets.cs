@@ -93,7 +93,7 @@ namespace Host
             pack.worldProfile = Asset<PostProcessProfile>("postProcess.world");
             pack.caveProfile = Asset<PostProcessProfile>("postProcess.cave");
             pack.bossProfile = Asset<PostProcessProfile>("postProcess.boss");
-            pack.robber_specs = new List<UnitSpec> { hub.unitSpecs.robber0 };
+            pack.robber_specs = new List<UnitSpec> { hub.unitSpecs.robber0, hub.unitSpecs.robber1 };
             pack.sieger_specs = new List<UnitSpec> { hub.unitSpecs.sieger0 };
             pack.sieger_elementalTypes = new List<ElementalTypeSpec> { hub.elementalTypeSpecs.forest };
         }
@@ -264,7 +264,7 @@ namespace Host
             }
         }
 
-        // Units: eggs, robbers, siegers and golems, each with its forest prefab and plain stats; the situations' times.
+        // Units: eggs, robbers, siegers and golems, each with its forest prefab and plain stats; the golem potions; the situations' times.
         static void UnitAssets(LevelHub hub, LevelPrefabs prefabs)
         {
             var u = hub.unitSpecs;
@@ -279,10 +279,30 @@ namespace Host
                 spec.siege = name.StartsWith("sieger") || name.StartsWith("golem");
                 spec.friendly = name.StartsWith("golem");
                 spec.stealResourceCount = name.StartsWith("robber") ? 1 : 0;
-                spec.spawnEggs = name.StartsWith("robber");
+                spec.spawnEggs = name == "robber0";
                 spec.cost = 1;
             }
             u.egg.stats.speed = 0f;
+            // The first robber lays an egg at each theft; its eggs hatch the second, stronger robber, who joins heists as they grow harder.
+            u.robber1.difficulty = 2f;
+            // Golems outlast the dark reactor's cannon and turret on their way to it.
+            foreach (var golem in new[] { u.golem0, u.golem1, u.golem2, u.golem3, u.golem4 }) golem.stats.health = 100f;
+
+            // Golem potions: the friendly ones heal, revive or boost a golem, the others weaken or hurt a sieger.
+            var p = hub.potionSpecs;
+            foreach (var (spec, type, stats) in new[] {
+                (p.replenishHealth_1, PotionType.health, new ExpeditionBattleStats { health = 25f }), (p.replenishHealth_2, PotionType.health, new ExpeditionBattleStats { health = 50f }),
+                (p.replenishHealth_3, PotionType.health, new ExpeditionBattleStats { health = 100f }), (p.revive, PotionType.revive, new ExpeditionBattleStats { health = 50f }),
+                (p.boostPower, PotionType.power, new ExpeditionBattleStats { power = 5f }), (p.boostDefense, PotionType.defense, new ExpeditionBattleStats { defense = 25f }),
+                (p.boostSpeed, PotionType.speed, new ExpeditionBattleStats { speed = 0.5f }), (p.reducePower, PotionType.power, new ExpeditionBattleStats { power = -3f }),
+                (p.reduceDefense, PotionType.defense, new ExpeditionBattleStats { defense = -25f }), (p.reduceSpeed, PotionType.speed, new ExpeditionBattleStats { speed = -0.5f }),
+                (p.explosive, PotionType.damage, new ExpeditionBattleStats { health = -10f }) })
+            {
+                spec.Type = type;
+                spec.stats = stats;
+                spec.friendly = !Short(spec).StartsWith("reduce") && spec != p.explosive;
+                spec.useCooldown = 5f;
+            }
             foreach (var spec in hub.situationSpecs.GetList())
             {
                 spec.waitForFirst = 300f;
@@ -380,7 +400,7 @@ namespace Host
             enemy.orderPerEnemy = 2;
             enemy.robber_maxIdleTime = 5f;
             enemy.robber_grabResourceTime = 1f;
-            enemy.robber_eggChance = 0.2f;
+            enemy.robber_eggChance = 1f;
             enemy.robber_eggTime = 30f;
             enemy.robber_eggCount = 2f;
             enemy.robber_destroyChance = 0.2f;

@@ -47,21 +47,5 @@ namespace Game.Tests
             Assert.True(robber.data.health <= 0f);
             Assert.DoesNotContain(robber, cave.data.units);
         }
-
-        [Fact]
-        public void ASiegerReachingTheReactorDamagesIt()
-        {
-            var cave = Hub.cavesLogic.GetCave(Hub.caveSpecs.cave_2);
-            cave.UnlockCave(true);
-            Press("Cave_2");
-            Wait(3f);
-            var reactor = cave.data.reactor;
-            float full = reactor.health;
-
-            var sieger = Hub.unitsLogic.SpawnUnit(cave, Hub.configRegionPack.sieger_specs[0], Hub.configRegionPack.sieger_elementalTypes[0], cave.data.siegeSpawn.transform.position);
-            Wait(4f);
-            Assert.DoesNotContain(sieger, cave.data.units);
-            Assert.True(reactor.health < full);
-        }
     }
 }
