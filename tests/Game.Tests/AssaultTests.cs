@@ -8,9 +8,7 @@ namespace Game.Tests
     // The assault in the boss cave: golems queued at the assault marker, bought and sent at the dark reactor; potions used on them.
     public class AssaultTests : Scene
     {
-        static LevelHub Hub => LevelHub.Instance;
 
-        static void Press(string name) => Assert.True(Program.Press(name), name);
 
         static UnitSieger[] Golems(Cave cave) => cave.data.units.OfType<UnitSieger>().Where(u => u.data.unitSpec.friendly).ToArray();
 

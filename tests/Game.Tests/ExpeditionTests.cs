@@ -7,12 +7,10 @@ namespace Game.Tests
 {
     public class ExpeditionTests : Scene
     {
-        static LevelHub Hub => LevelHub.Instance;
         static ResourceSet Stock => Hub.State.resourceSet;
         static ExpeditionMapData Map => Hub.uiLogic.activeCanvas.expeditionPanel.map.data;
         static ExpeditionSpec Spec => Hub.expeditionSpecs.expedition_1;
 
-        static void Press(string name) => Assert.True(Program.Press(name), name);
 
         // A new match: Cave_1 entered (its 4 workers come) and its beacon lit as the tile map lights it, which unlocks Expedition_1.
         public ExpeditionTests()

@@ -8,9 +8,7 @@ namespace Game.Tests
 {
     public class GuideTests : Scene
     {
-        static LevelHub Hub => LevelHub.Instance;
 
-        static void Press(string name) => Assert.True(Program.Press(name), name);
 
         static GameObject Notification(string name) => Object.FindObjectsByType<NotificationButton>(FindObjectsInactive.Include, FindObjectsSortMode.None)
             .First(b => b.name == "Notification_" + name).gameObject;

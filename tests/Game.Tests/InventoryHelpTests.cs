@@ -9,9 +9,7 @@ namespace Game.Tests
 {
     public class InventoryHelpTests : Scene
     {
-        static LevelHub Hub => LevelHub.Instance;
 
-        static void Press(string name) => Assert.True(Program.Press(name), name);
 
         static GameObject Named(Component root, string name) => root.GetComponentsInChildren<Transform>(true).First(t => t.name == name).gameObject;
 

@@ -11,12 +11,10 @@ namespace Game.Tests
     // Cave_1's tile map (x right, y up): portal (4,2), beacon (7,6), metal wall (6,3), door (8,1).
     public class LevelTests : Scene
     {
-        static LevelHub Hub => LevelHub.Instance;
         static ResourceSpecs R => Hub.resourceSpecs;
         static Cave Cave1 => Hub.cavesLogic.firstCave;
         static Cave Cave2 => Hub.cavesLogic.caves.Single(c => c.name == "Cave_2");
 
-        static void Press(string name) => Assert.True(Program.Press(name), name);
         static int Count(ResourceSpec spec) => Hub.State.resourceSet.GetQuantity(spec);
         static Tile Tile(int x, int y) => Cave1.tileMap.GetTile(x, y);
 

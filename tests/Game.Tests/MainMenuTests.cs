@@ -13,7 +13,6 @@ namespace Game.Tests
     {
         static T Shown<T>() where T : Object => Object.FindFirstObjectByType<T>();
 
-        static void Press(string name) => Assert.True(Program.Press(name), name);
 
         [Fact]
         public void StartingShowsTheStartPanel()

@@ -26,6 +26,10 @@ namespace Game.Tests
             Host.Program.Start();
         }
 
+        protected static LevelHub Hub => LevelHub.Instance;
+
+        protected static void Press(string name) => Assert.True(Host.Program.Press(name), name);
+
         protected static void Wait(float seconds) => Host.Program.Wait(seconds);
 
         public void Dispose()

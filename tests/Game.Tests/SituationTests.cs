@@ -8,9 +8,7 @@ namespace Game.Tests
     // Situations as SituationsLogic raises them from its timers (shortened here) in the caves whose specs and region pack allow them.
     public class SituationTests : Scene
     {
-        static LevelHub Hub => LevelHub.Instance;
 
-        static void Press(string name) => Assert.True(Program.Press(name), name);
 
         // A new game, entered into the given cave (the second is opened as its beacon would open it).
         static Cave Enter(int index)

@@ -8,9 +8,7 @@ namespace Game.Tests
     // A steel forge built on the first cave's marker through its panel, which stays open on the new forge.
     public class StructureTests : Scene
     {
-        static LevelHub Hub => LevelHub.Instance;
 
-        static void Press(string name) => Assert.True(Program.Press(name), name);
 
         readonly Forge forge;
 

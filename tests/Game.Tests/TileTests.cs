@@ -10,7 +10,6 @@ namespace Game.Tests
     // crystal along (2..5,4), rock all round.
     public class TileTests : Scene
     {
-        static LevelHub Hub => LevelHub.Instance;
         static Cave Cave => Hub.cavesLogic.firstCave;
         static Tile At(int x, int y) => Cave.data.caveTiles[x, y];
 
@@ -36,7 +35,7 @@ namespace Game.Tests
             // Below the tile beside the beacon, two free tiles reach down to the metal wall.
             PressTile(6, 6);
             Assert.True(Hub.uiLogic.activeCanvas.buildWallPanel.gameObject.activeInHierarchy);
-            Assert.True(Program.Press("WallConfirm"));
+            Press("WallConfirm");
 
             var path = new[] { At(6, 6), At(6, 5), At(6, 4) };
             Assert.All(path, t => Assert.True(t.data.type == TileType.wall && t.data.buildWall));
@@ -51,16 +50,16 @@ namespace Game.Tests
             StartLevel();
             // (6,2) runs left to the portal, (6,6) down to the metal wall: one line of walls.
             PressTile(6, 2);
-            Assert.True(Program.Press("WallConfirm"));
+            Press("WallConfirm");
             PressTile(6, 6);
-            Assert.True(Program.Press("WallConfirm"));
+            Press("WallConfirm");
             Wait(0.5f);
             Assert.True(At(5, 2).data.buildWall);
             Assert.False(At(5, 2).data.isConnectedToLight);
             Assert.False(Cave.data.beaconTile.data.isConnectedToLight);
 
             // The workers of the first entry build the line.
-            Assert.True(Program.Press("Cave_1"));
+            Press("Cave_1");
             for (int i = 0; i < 60 && Hub.cavesLogic.tilesWithConstruction.Count > 0; i++) Wait(1f);
             Wait(0.5f);
             Assert.All(new[] { At(5, 2), At(6, 2), At(6, 4), At(6, 5), At(6, 6) }, t => Assert.True(t.data.isConnectedToLight));

@@ -8,9 +8,7 @@ namespace Game.Tests
 {
     public class UnitTests : Scene
     {
-        static LevelHub Hub => LevelHub.Instance;
 
-        static void Press(string name) => Assert.True(Program.Press(name), name);
 
         public UnitTests()
         {

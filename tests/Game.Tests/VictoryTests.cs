@@ -16,7 +16,7 @@ namespace Game.Tests
             Wait(5f);
             var hub = LevelHub.Instance;
             hub.cavesLogic.UnlockCaves(true, true);
-            Assert.True(Program.Press("Cave_Boss"));
+            Press("Cave_Boss");
             Wait(3f);
 
             // A sturdy golem at the door of a dark reactor on its last hit points.
@@ -37,7 +37,7 @@ namespace Game.Tests
 
             var errors = new List<Exception>();
             EngineLoop.onException = errors.Add;
-            Assert.True(Program.Press("VictoryContinue"));
+            Press("VictoryContinue");
             Wait(5f);
             EngineLoop.onException = null;
             Assert.Equal("Ending", SceneManager.GetActiveScene().name);

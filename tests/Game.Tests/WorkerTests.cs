@@ -9,7 +9,6 @@ namespace Game.Tests
     // at the portal (4,2); stone lies at (7,2), (8,2), (2,1) and (3,1).
     public class WorkerTests : Scene
     {
-        static LevelHub Hub => LevelHub.Instance;
         static Cave Cave => Hub.cavesLogic.firstCave;
         static Tile At(int x, int y) => Cave.data.caveTiles[x, y];
 
@@ -17,7 +16,7 @@ namespace Game.Tests
         {
             SceneManager.LoadNow("Level_forest");
             for (int i = 0; i < 20 && !Hub.State.gameStarted; i++) Wait(0.5f);
-            Assert.True(Program.Press("Cave_1"));
+            Press("Cave_1");
             Wait(2f);
             Assert.Equal(4, Hub.workersLogic.fieldWorkers.Count);
         }
