@@ -21,7 +21,6 @@ namespace UnityEngine
 
         internal static void AddRoot(GameObject go) { if (!roots.Contains(go)) roots.Add(go); }
         internal static void RemoveRoot(GameObject go) => roots.Remove(go);
-        internal static int RootIndex(GameObject go) => roots.IndexOf(go);
 
         public static IEnumerable<GameObject> AllGameObjects()
         {

@@ -25,25 +25,16 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
-        public int GetSiblingIndex() => parentTransform != null ? parentTransform.children.IndexOf(this) : EngineLoop.RootIndex(gameObject);
-        public void SetSiblingIndex(int index)
-        {
-            if (parentTransform == null) return;
-            parentTransform.children.Remove(this);
-            parentTransform.children.Insert(Mathf.Clamp(index, 0, parentTransform.children.Count), this);
-        }
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
         public Transform root => parentTransform == null ? this : parentTransform.root;
-        public bool IsChildOf(Transform other)
-        {
-            for (var t = this; t != null; t = t.parentTransform) if (t == other) return true;
-            return false;
-        }
         public Transform Find(string n)
         {
             foreach (var c in children) if (c.name == n) return c;
             return null;
+        }
+        public bool IsChildOf(Transform other)
+        {
+            for (var t = this; t != null; t = t.parentTransform) if (t == other) return true;
+            return false;
         }
 
         public void SetParent(Transform newParent) => SetParent(newParent, true);
@@ -110,7 +101,6 @@ namespace UnityEngine
             var v = Quaternion.Inverse(rotation) * (world - position);
             return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
         }
-        public void Translate(Vector3 delta) => position += delta;
     }
 
     // Overlay UI: a RectTransform's world position is its pivot's screen position, in pixels.
@@ -122,7 +112,5 @@ namespace UnityEngine
         public Vector2 sizeDelta = new Vector2(100f, 100f);
         public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
         public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
-        public Vector2 offsetMin { get => anchoredPosition - Vector2.Scale(sizeDelta, pivot); set { } }
-        public Vector2 offsetMax { get => anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); set { } }
     }
 }
