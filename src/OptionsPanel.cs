@@ -191,12 +191,12 @@ namespace Game
 		private void UpdateAudioButtons()
 		{
 			float soundVol = SaveManager.Instance.GetSaveData().GetFloat(GHub.saveSpecs.settings_soundVolume);
-			// Shown as a value from 0 to 10. CeilToInt absorbs float drift: 0.3 * 10 = 3.0000001
-			// shows as 4, and 0.29999 shows as 3.
-			soundVolumeText.text = soundTran.GetText() + ": " + Mathf.CeilToInt(soundVol * 10);
+			// Shown as a value from 0 to 10, the nearest step, so float drift (0.7 stored as
+			// 0.70000005) shows as 7.
+			soundVolumeText.text = soundTran.GetText() + ": " + Mathf.RoundToInt(soundVol * 10);
 
 			float musicVol = SaveManager.Instance.GetSaveData().GetFloat(GHub.saveSpecs.settings_musicVolume);
-			musicVolumeText.text = musicTran.GetText() + ": " + Mathf.CeilToInt(musicVol * 10);
+			musicVolumeText.text = musicTran.GetText() + ": " + Mathf.RoundToInt(musicVol * 10);
 		}
 		
 		

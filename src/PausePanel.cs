@@ -110,11 +110,11 @@ public class PausePanel : MonoBehaviour {
 
     private void UpdateButtonTexts() {
         float sV = SaveManager.Instance.GetSaveData().GetFloat(GHub.SaveSpecs.settings_soundVolume);
-        // Shown as 0 to 10; rounding up means 0.91 displays as 10.
-        soundVolumeText.text = soundTran.GetText() + ": " + Mathf.CeilToInt(sV * 10);
+        // Shown as 0 to 10, the nearest step.
+        soundVolumeText.text = soundTran.GetText() + ": " + Mathf.RoundToInt(sV * 10);
 
         float mV = SaveManager.Instance.GetSaveData().GetFloat(GHub.SaveSpecs.settings_musicVolume);
-        musicVolumeText.text = musicTran.GetText() + ": " + Mathf.CeilToInt(mV * 10);
+        musicVolumeText.text = musicTran.GetText() + ": " + Mathf.RoundToInt(mV * 10);
 
         bool confineCursor = SaveManager.Instance.GetSaveData().GetBool(GHub.SaveSpecs.settings_confineCursor);
         confineCursorImage.sprite = confineCursor ? confineCursorOnSprite : confineCursorOffSprite;

@@ -28,6 +28,10 @@ namespace Game.Tests
             Press("Options");
             Assert.NotNull(Shown<OptionsPanel>());
             Press("MusicUp");
+            Press("MusicUp");
+            Press("MusicUp");
+            // 0.8 is stored a little over; the nearest step shows.
+            Assert.Contains(Shown<OptionsPanel>().GetComponentsInChildren<TMPro.TMP_Text>(), t => t.text == "musicTran: 8");
             Press("Language");
             Press("Language_DE");
             Assert.Equal("DE", LanguageManager.Instance.GetTranslationLanguage());
@@ -35,7 +39,7 @@ namespace Game.Tests
 
             Restart();
             var specs = GlobalHub.Instance.SaveSpecs;
-            Assert.Equal(0.6f, SaveManager.Instance.GetSaveData().GetFloat(specs.settings_musicVolume), 3);
+            Assert.Equal(0.8f, SaveManager.Instance.GetSaveData().GetFloat(specs.settings_musicVolume), 3);
             Assert.Equal("DE", LanguageManager.Instance.GetTranslationLanguage());
         }
 
