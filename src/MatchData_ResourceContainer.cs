@@ -43,11 +43,15 @@ namespace Game
             {
                 if (container != null)
                 {
-                    // Matches the save rule: "" or zero means leave the container untouched rather
-                    // than place nothing.
+                    // Matches the save rule: "" or zero means the container was saved empty, so it
+                    // is emptied, also of what the map generated in it.
                     if (resourceSpecId != "" && quantity > 0)
                     {
                         container.PlaceResource(Hub.resourceSpecs.Get(resourceSpecId), quantity);
+                    }
+                    else
+                    {
+                        container.ClearResource();
                     }
                     return true;
                 }

@@ -185,6 +185,9 @@ namespace Game.Tests
             Press("BuyWorker");
             Press("Door(Clone)");
             Press("DoorConfirm");
+            Wall(6, 6);
+            WaitForWalls();
+            Assert.Equal(1, Count(R.stone));
             Press("Pause");
             Press("PauseExit");
             Wait(6f);
@@ -196,6 +199,8 @@ namespace Game.Tests
             Assert.True(StateManager.Instance.loadFromFile);
             Assert.Equal(0, Count(R.workerCore));
             Assert.Equal(2, Count(R.scroll));
+            // The stone tiles emptied for the walls stay empty.
+            Assert.Equal(1, Count(R.stone));
             Assert.Equal(5, Hub.workersLogic.GetTotalWorkerCount());
             Assert.True(Hub.upgradesLogic.IsUpgradeUnlocked(Hub.upgradeSpecs.resourcePart));
             Assert.Equal(CaveStatus.EXPLORED, Cave1.data.status);
