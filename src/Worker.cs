@@ -294,6 +294,7 @@ namespace Game
 				case WorkerAction.refine1Mat:
 				case WorkerAction.refine2Mat:
 					container.PlaceResource(resource);
+					CompleteNotification(resource);
 					data.Drop(resource.materials.GetResourceSpecs());
 					Hub.audioLogic.PlaySoundOnCave(Hub.configAudio.worker_refine, data.cave, transform.position);
 					break;
@@ -381,6 +382,34 @@ namespace Game
 			}
 
 			UpdateSprite();
+		}
+
+		/// <summary>
+		/// Completes the task notification of the resource refined into an area's container.
+		/// </summary>
+		private void CompleteNotification(ResourceSpec resourceSpec)
+		{
+			var r = Hub.resourceSpecs;
+			var n = Hub.notificationSpecs;
+			Hub.State.CompleteNotification(resourceSpec == r.crystal ? n.forest_crystalTask :
+				resourceSpec == r.stone ? n.forest_stoneTask :
+				resourceSpec == r.iron ? n.forest_ironTask :
+				resourceSpec == r.wood ? n.forest_woodTask :
+				resourceSpec == r.ammo ? n.forest_ammoTask :
+				resourceSpec == r.energy ? n.forest_energyTask :
+				resourceSpec == r.research ? n.forest_researchTask :
+				resourceSpec == r.part ? n.forest_partTask :
+				resourceSpec == r.bomb ? n.forest_bombTask :
+				resourceSpec == r.supply ? n.forest_supplyTask :
+				resourceSpec == r.coal ? n.forest_coalTask :
+				resourceSpec == r.fertilizer ? n.ice_fertilizer :
+				resourceSpec == r.tool ? n.ice_tools :
+				resourceSpec == r.bullet ? n.ice_bullets :
+				resourceSpec == r.iceBomb ? n.ice_iceBombs :
+				resourceSpec == r.flamethrower ? n.desert_flamethrower :
+				resourceSpec == r.advancedResearch ? n.lava_advancedResearch :
+				resourceSpec == r.cannonBall ? n.lava_cannonBall :
+				resourceSpec == r.laser ? n.dark_laser : null);
 		}
 
 		/// <summary>

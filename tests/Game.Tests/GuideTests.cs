@@ -47,9 +47,19 @@ namespace Game.Tests
         public void ANotificationsInstructionsComeFirstAndPageOnlyOnceUnlocked()
         {
             Press("Cave_1");
-            Hub.State.CompleteNotification(Hub.notificationSpecs.forest_crystalTask);
-            Wait(1f);
+            Wait(2f);
+            // A ring of walls with the crystal task: the first crystal refined in it completes forest_crystalTask.
+            foreach (var tile in new[] { "Tile_8_3", "Tile_8_5", "Tile_6_5" })
+            {
+                Press(tile);
+                Press("WallConfirm");
+            }
+            Press("AreaMarker(Clone)");
+            Press("AreaTask_crystal");
+            Press("AreaTaskConfirm");
             var instructions = Hub.uiLogic.activeCanvas.instructionsPanel;
+            for (int i = 0; i < 90 && !instructions.gameObject.activeSelf; i++) Wait(1f);
+            Assert.True(Hub.State.IsNotificationCompleted(Hub.notificationSpecs.forest_crystalTask));
             Assert.True(instructions.gameObject.activeSelf);
             Assert.True(StateManager.Instance.IsPaused());
             var group = Notification("forest_stoneTask").transform.Find("Group").gameObject;
