@@ -249,6 +249,7 @@ namespace Game
             if (forceState)
             {
                 Hub.audioLogic.PlaySoundOnUI(Hub.configAudio.structure_boost);
+                Hub.State.CompleteNotification(Hub.notificationSpecs.forest_boost);
                 this.boostedTime = Hub.configLevel.caveParams.resource_boostTime;
             }
             else

@@ -109,6 +109,10 @@ namespace Game
                     boostedResources.Add(resourceSpec,
                         Hub.configLevel.caveParams.resource_boostTime);
                     Hub.audioLogic.PlaySoundOnUI(Hub.configAudio.structure_boost);
+                    // Boosting the workers boosts construction.
+                    Hub.State.CompleteNotification(resourceSpec == Hub.resourceSpecs.worker ? Hub.notificationSpecs.forest_boostConstruction : Hub.notificationSpecs.forest_boost);
+                    if (resourceSpec == Hub.resourceSpecs.supply)
+                        Hub.State.CompleteNotification(Hub.notificationSpecs.forest_rememberBoost);
                 }
 
                 Hub.cavesLogic.UpdateImportance(resourceSpec);

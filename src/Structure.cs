@@ -262,6 +262,7 @@ namespace Game
 			if(forceState)
 			{
 				Hub.audioLogic.PlaySoundOnUI(Hub.configAudio.structure_boost);
+				Hub.State.CompleteNotification(Hub.notificationSpecs.forest_boost);
 				// Starting a boost while one runs resets it to the full duration rather than
 				// adding to it.
 				boostedTime = Hub.configLevel.caveParams.resource_boostTime;
