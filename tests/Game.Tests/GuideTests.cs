@@ -44,6 +44,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BoostingTheWorkersCompletesTheConstructionBoostNotification()
+        {
+            Press("Cave_1");
+            Wait(2f);
+            Press("Resource_worker");
+            Assert.True(Hub.resourceLogic.IsBoosted(Hub.resourceSpecs.worker));
+            Assert.True(Hub.State.IsNotificationCompleted(Hub.notificationSpecs.forest_boostConstruction));
+            Assert.False(Hub.State.IsNotificationCompleted(Hub.notificationSpecs.forest_boost));
+        }
+
+        [Fact]
         public void ANotificationsInstructionsComeFirstAndPageOnlyOnceUnlocked()
         {
             Press("Cave_1");
