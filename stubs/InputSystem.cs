@@ -1,4 +1,4 @@
-// Stand-in for the engine's Input System package (UnityEngine.InputSystem): keyboard, mouse and gamepads, driven by code.
+// Stand-in for the engine's Input System package (UnityEngine.InputSystem): keyboard, mouse, touchscreen and gamepads, driven by code.
 using System;
 using System.Collections.Generic;
 using UnityEngine.InputSystem.Controls;
@@ -162,12 +162,13 @@ namespace UnityEngine.InputSystem
 
     public enum TouchPhase { None, Began, Moved, Ended, Canceled, Stationary }
 
-    // No touchscreen is ever plugged in.
+    // Present from the start, as the mouse; a finger is driven through its touch's press and position.
     public class Touchscreen : Pointer
     {
+        public static Touchscreen current { get; } = new Touchscreen();
+        public IReadOnlyList<TouchControl> touches { get; } = new[] { new TouchControl() };
+
         Touchscreen() { }
-        public static Touchscreen current => null;
-        public IReadOnlyList<TouchControl> touches { get; } = new TouchControl[0];
     }
 
     public class Gamepad : InputDevice
@@ -301,18 +302,24 @@ namespace UnityEngine.InputSystem.Controls
         internal KeyControl(Key key) { keyCode = key; }
     }
 
-    // One finger slot of a touchscreen; declared only (no touchscreen exists here).
+    // One finger slot of a touchscreen. Stand-in driving API: position.Set, then press.Press() and Release();
+    // the phase follows the press: Began the frame it goes down, Ended the frame it goes up, else Stationary.
     public class TouchControl : InputControl
     {
         public ButtonControl press { get; } = new ButtonControl();
-        public TouchPhaseControl phase { get; } = new TouchPhaseControl();
+        public TouchPhaseControl phase { get; }
         public Vector2Control position { get; } = new Vector2Control();
         public IntegerControl touchId { get; } = new IntegerControl();
+
+        public TouchControl() { phase = new TouchPhaseControl(press); }
     }
 
     public class TouchPhaseControl : InputControl<TouchPhase>
     {
-        public override TouchPhase value => TouchPhase.None;
+        readonly ButtonControl press;
+
+        internal TouchPhaseControl(ButtonControl press) { this.press = press; }
+        public override TouchPhase value => press.wasPressedThisFrame ? TouchPhase.Began : press.wasReleasedThisFrame ? TouchPhase.Ended : press.isPressed ? TouchPhase.Stationary : TouchPhase.None;
     }
 
     public class IntegerControl : InputControl<int>

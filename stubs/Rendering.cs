@@ -116,7 +116,9 @@ namespace UnityEngine
     {
         public static bool visible = true;
         public static CursorLockMode lockState = CursorLockMode.None;
-        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { }
+        // The texture last set, which the start program shows.
+        public static Texture2D current;
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { current = texture; }
     }
 
     public static class Gizmos
