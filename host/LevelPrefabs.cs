@@ -156,7 +156,8 @@ namespace Host
                 Set(listener, "hasEventFiller", true);
                 Set(listener, "filler", go);
             }
-            return listener;
+            if (go.GetComponent<IBaseMouseCursorFiller>() != null) Set(listener, "hasMouseCursor", true);
+            return Navigable(listener);
         }
 
         static InputListener UIListener(GameObject go)
@@ -164,7 +165,7 @@ namespace Host
             var image = go.GetComponent<Image>() ?? go.AddComponent<Image>();
             var listener = go.AddComponent<InputListener>();
             Set(listener, "imageCollider", image);
-            return listener;
+            return Navigable(listener);
         }
 
         static List<Sprite> Sprites() => new List<Sprite> { Blank };

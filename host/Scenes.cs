@@ -31,6 +31,29 @@ namespace Host
             return specs;
         }
 
+        // The input config: the cursors' textures and plain values for tooltips and the gamepad's cursor and snapping
+        // (seconds; the move speeds in seconds to cross the screen's height; the limit distance in screen heights; the angle in degrees).
+        public static ConfigInput ConfigInput()
+        {
+            var config = Asset<ConfigInput>("configInput");
+            var cursors = Asset<MouseCursorSpecs>("configInput.mouseCursors");
+            foreach (var spec in new[] { cursors.pointer, cursors.interact, cursors.build, cursors.demolish, cursors.potion })
+                spec.cursor ??= new Texture2D { name = spec.name.Substring(spec.name.LastIndexOf('.') + 1) };
+            config.mouseCursorSpecs = cursors;
+            config.tooltipsPointerMoveMax = 10f;
+            config.tooltipsHoverTime = config.gamepad_tooltipsHoverTime = 0.2f;
+            config.gamepad_cursor_moveSpeed = 1.5f;
+            config.gamepad_cursor_moveOverListenerSpeed = 3f;
+            config.gamepad_cursor_autoSnapTime = 0.5f;
+            config.gamepad_cursor_moveFirstWaitTime = config.gamepad_snapping_moveFirstWaitTime = 0.4f;
+            config.gamepad_cursor_moveConsecutiveWaitTime = config.gamepad_snapping_moveConsecutiveWaitTime = 0.15f;
+            config.gamepad_snapping_deadZone = 0.5f;
+            config.gamepad_snapping_limitDistance = 1f;
+            config.gamepad_snapping_allowedAngle = 60f;
+            config.gamepad_snapping_perpendicularFactor = config.gamepad_snapping_paralelFactor = 1f;
+            return config;
+        }
+
         public static RegionSpecs RegionSpecs()
         {
             var specs = Asset<RegionSpecs>("regionSpecs");
@@ -79,7 +102,9 @@ namespace Host
             canvas.AddComponent<Canvas>();
             var hub = new GameObject("GlobalHub").AddComponent<GlobalHub>();
             hub.configGlobal = Asset<ConfigGlobal>("configGlobal");
-            hub.configInput = Asset<ConfigInput>("configInput");
+            hub.configInput = ConfigInput();
+            // The device manager comes before the input logic, so that each frame the logic reads the device just used.
+            _ = DeviceManager.Instance;
             hub.saveSpecs = SaveSpecs();
             hub.achievementSpecs = AchievementSpecs();
             Set(hub, "canvas", canvas);
@@ -88,8 +113,10 @@ namespace Host
             Set(input, "eventSystem", new GameObject("EventSystem").AddComponent<EventSystem>());
             Set(input, "tooltipsPanel", Add<BaseTooltipsPanel>(canvas, "TooltipsPanel", true));
             var cursor = Add<BaseGamepadCursorVisual>(canvas, "GamepadCursor", true);
+            cursor.gameObject.AddComponent<BaseTransitionUI>();
             Fill(cursor);
             Set(input, "gamepadCursorVisual", cursor);
+            foreach (var flag in new[] { "allowUIGamepadCursor", "allowUIGamepadSnapping", "allowWorldGamepadCursor", "allowWorldGamepadSnapping" }) Set(input, flag, true);
             hub.inputLogic = input;
             Fill(hub);
             return canvas;
