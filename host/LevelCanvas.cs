@@ -516,9 +516,12 @@ namespace Host
             {
                 var slot = Option<ExpeditionStartWorkerSlot>(workerSlots.gameObject, "WorkerSlot_" + i, (b, d) => b.PressWorker());
                 Set(slot, "workerSlots", workerSlots);
-                Btn(slot, "weaponInputListener", $"WorkerSlot_{i}_Weapon", slot.PressWeapon);
-                Btn(slot, "armorInputListener", $"WorkerSlot_{i}_Armor", slot.PressArmor);
+                var weapon = Btn(slot, "weaponInputListener", $"WorkerSlot_{i}_Weapon", slot.PressWeapon);
+                var armor = Btn(slot, "armorInputListener", $"WorkerSlot_{i}_Armor", slot.PressArmor);
                 Fill(slot, 0, slot.gameObject);
+                // The weapon and armor buttons show the tooltips of the slot's weapon and armor.
+                Set(weapon, "filler", slot.weaponSlot.gameObject);
+                Set(armor, "filler", slot.armorSlot.gameObject);
                 return slot;
             }).ToList());
             Fill(workerSlots);

@@ -26,6 +26,7 @@ namespace Host
         public ExpeditionBattle expeditionBattle;
         public ExpeditionBattleUnit battleUnit;
         public ExpeditionBattleProjectile projectile;
+        public BaseTooltipVisualLabel tooltip;
     }
 
     // The engine's event call with a bool argument, kept in the tile prefab so that each clone calls its own guide layer.
@@ -50,6 +51,7 @@ namespace Host
             var p = prefabs;
 
             p.particle = Prefab("Particle").AddComponent<ParticleElement>();
+            p.tooltip = Complete(Prefab("Tooltip", true).AddComponent<BaseTooltipVisualLabel>());
             p.listener = Prefab("Listener", true);
             Set(UIListener(p.listener), "hasEventFiller", true);
             p.boardItem = Prefab("BoardItem", true).AddComponent<ResourceBoardItem>();
@@ -103,6 +105,22 @@ namespace Host
                 p.layouts[spec] = LayoutPrefab(spec, spec == caves.cave_boss);
             ExpeditionPrefabs(p);
             return p;
+        }
+
+        // The listeners whose objects (their filler, or their own) fill a label tooltip, in the scene and in the prefabs,
+        // show it from the tooltip prefab; caves, their shortcuts and the expedition fill tooltips of their own kinds.
+        static void Tooltips(BaseTooltipVisualLabel prefab)
+        {
+            var filler = typeof(BaseInputListenerAdvanced).GetField("filler", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            foreach (var listener in Object.FindObjectsByType<BaseInputListenerAdvanced>(FindObjectsInactive.Include, FindObjectsSortMode.None))
+            {
+                var go = (GameObject)filler.GetValue(listener) ?? listener.gameObject;
+                var fills = go.GetComponent<IBaseTooltipFiller>();
+                if (fills == null || fills is Cave || fills is ShortcutButton || fills is Expedition) continue;
+                Set(listener, "hasTooltip", true);
+                Set(listener, "tooltipVisualPrefab", prefab);
+                listener.SetFiller(go);
+            }
         }
 
         static GameObject Prefab(string name, bool ui = false) => Child(prefabs.holder, name, ui);
