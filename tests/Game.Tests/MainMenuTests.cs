@@ -72,6 +72,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheGamepadMovesToAMenuButtonPressesItAndGoesBack()
+        {
+            Assert.True(Program.Pad("Up"));
+            Assert.True(Program.Pad("A"));
+            Assert.NotNull(Shown<RegionsPanel>());
+            Assert.True(Program.Pad("B"));
+            Wait(1f);
+            Assert.Null(Shown<RegionsPanel>());
+            Assert.NotNull(Shown<StartPanel>());
+        }
+
+        [Fact]
+        public void ATapOnPlayOpensTheRegions()
+        {
+            Assert.True(Program.Press("Play", touch: true));
+            Assert.NotNull(Shown<RegionsPanel>());
+            Assert.Equal(BaseInputDevice.touch, DeviceManager.Instance.currentInputDevice);
+        }
+
+        [Fact]
         public void ARegionAndADifficultyStartANewGameInThatRegion()
         {
             Press("Play");
