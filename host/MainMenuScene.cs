@@ -56,6 +56,7 @@ namespace Host
             Button(options.gameObject, "Credits", options.PressCredits);
             Button(options.gameObject, "OptionsBack", options.PressBack);
             var controls = Add<ControlsPanel>(options.gameObject, "ControlsPanel", true);
+            Set(controls, "optionsPanel", options);
             Button(controls.gameObject, "ControlsBack", controls.PressBack);
             Set(options, "controlsPanel", controls);
             var language = Add<LanguagePanel>(options.gameObject, "LanguagePanel", true);
