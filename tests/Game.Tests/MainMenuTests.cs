@@ -40,6 +40,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnotherLanguageShowsItsOwnTexts()
+        {
+            Press("Options");
+            Press("Language");
+            Press("Language_DE");
+            Assert.Equal("DE musicTran: 5", Shown<OptionsPanel>().GetComponentsInChildren<TMPro.TMP_Text>().Single(t => t.name == "MusicVolumeText").text);
+        }
+
+        [Fact]
         public void EscapeInTheOptionsGoesBackToTheStartPanel()
         {
             Press("Options");
