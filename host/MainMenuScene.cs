@@ -10,6 +10,24 @@ namespace Host
     {
         static readonly string[] Languages = { "EN", "ES", "DE", "FR", "RU", "JP", "ZH_CN", "ZH_TW", "KR", "PT_BR", "TR", "PL" };
 
+        // The postcards, the gallery's and the expeditions': each unlocked by its save flag, with its own label, paging to its neighbours in the list's order.
+        public static PostcardSpecs PostcardSpecs()
+        {
+            var specs = Asset<PostcardSpecs>("postcardSpecs");
+            var save = SaveSpecs();
+            var list = specs.GetList();
+            for (int i = 0; i < list.Count; i++)
+            {
+                string n = list[i].Id.Substring(list[i].Id.IndexOf('.') + 1);
+                var flag = n.StartsWith("postcard_") ? typeof(SaveSpecs).GetField("postacard_" + n.Substring(9)).GetValue(save) : typeof(SaveSpecs).GetField("postcard_" + n).GetValue(save);
+                list[i].unlockedSpec = (BaseSaveBoolSpec)flag;
+                list[i].labelTran = Asset<Translation>("postcardLabels." + n);
+                list[i].canSeePrevious = i > 0;
+                list[i].canSeeNext = i < list.Count - 1;
+            }
+            return specs;
+        }
+
         static void MenuPanels(GameObject canvas, MainMenuLogic logic, MainMenuHub hub)
         {
             // Gallery: a thumb per postcard and the enlarged postcard.
@@ -29,13 +47,16 @@ namespace Host
             }
             Set(gallery, "mainGroup", mainGroup);
             Set(gallery, "thumbList", thumbs);
+            Button(mainGroup, "GalleryIntro", gallery.ShowIntro);
+            Button(mainGroup, "GalleryEnding", gallery.ShowEnding);
             Button(mainGroup, "GalleryBack", gallery.PressBack);
             var postcard = Add<PostcardPanel>(gallery.gameObject, "PostcardPanel", true);
             Set(postcard, "galleryPanel", gallery);
             Set(postcard, "postcardLabel", Text(postcard.gameObject, "PostcardLabel"));
             Button(postcard.gameObject, "PostcardBack", postcard.PressBack);
-            Button(postcard.gameObject, "PostcardNext", postcard.PressNext);
-            Button(postcard.gameObject, "PostcardPrevious", postcard.PressPrevious);
+            // The arrows are the buttons, shown where the postcard has a neighbour.
+            Set(postcard, "nextArrow", Button(postcard.gameObject, "PostcardNext", postcard.PressNext).gameObject);
+            Set(postcard, "previousArrow", Button(postcard.gameObject, "PostcardPrevious", postcard.PressPrevious).gameObject);
             Fill(postcard);
             Set(gallery, "postcardPanel", postcard);
 

@@ -100,15 +100,8 @@ namespace Host
             var canvas = Global<InputLogic_MainMenu>(out var input, out var cam);
             var hub = new GameObject("MainMenuHub").AddComponent<MainMenuHub>();
             hub.configMainMenu = Asset<ConfigMainMenu>("configMainMenu");
-            hub.postcardSpecs = Asset<PostcardSpecs>("postcardSpecs");
+            hub.postcardSpecs = PostcardSpecs();
             hub.regionSpec = RegionSpecs();
-            var save = SaveSpecs();
-            foreach (var postcard in hub.postcardSpecs.GetList())
-            {
-                string n = postcard.Id.Substring(postcard.Id.IndexOf('.') + 1);
-                var flag = n.StartsWith("postcard_") ? typeof(SaveSpecs).GetField("postacard_" + n.Substring(9)).GetValue(save) : typeof(SaveSpecs).GetField("postcard_" + n).GetValue(save);
-                postcard.unlockedSpec = (BaseSaveBoolSpec)flag;
-            }
             hub.cam = cam;
             hub.cameraLogic = cam.gameObject.AddComponent<MainMenuCameraLogic>();
             Set(hub.cameraLogic, "cam", cam);

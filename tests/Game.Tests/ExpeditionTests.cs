@@ -166,6 +166,7 @@ namespace Game.Tests
             Assert.Empty(Hub.workersLogic.expeditionWorkers);
             Assert.Equal(new[] { 1, 1, 3, 0 }, new[] { r.relic, r.potionReplenishHealth_1, r.scroll, r.supply }.Select(Stock.GetQuantity));
             Assert.False(Hub.uiLogic.activeCanvas.expeditionPanel.gameObject.activeSelf);
+            Assert.True(SaveManager.Instance.GetSaveData().GetBool(GlobalHub.Instance.SaveSpecs.postacard_1_1));
         }
 
         [Fact]

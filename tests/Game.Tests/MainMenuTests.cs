@@ -70,6 +70,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnOpenPostcardPagesToItsNeighboursWithTheirOwnLabels()
+        {
+            var save = SaveManager.Instance.GetSaveData();
+            save.SetBool(GlobalHub.Instance.SaveSpecs.postacard_1_1, true);
+            save.SetBool(GlobalHub.Instance.SaveSpecs.postacard_1_2, true);
+            Press("Gallery");
+            Press("Thumb_postcard_1_1");
+            Press("PostcardNext");
+            var label = Shown<PostcardPanel>().GetComponentsInChildren<TMPro.TMP_Text>().Single(t => t.name == "PostcardLabel");
+            Assert.Equal("postcard_1_2", label.text);
+            Press("PostcardPrevious");
+            Assert.Equal("postcard_1_1", label.text);
+        }
+
+        [Fact]
         public void AnAchievementWhoseFlagsAreSavedIsUnlockedOnSteam()
         {
             SaveManager.Instance.GetSaveData().SetBool(GlobalHub.Instance.SaveSpecs.progress_lightBeacon, true);
