@@ -59,12 +59,19 @@ namespace Host
                 { "welcome", save.progress_welcome }, { "light_beacon", save.progress_lightBeacon }, { "open_door", save.progress_openDoor },
                 { "shoot_cannon", save.progress_shootCannon }, { "equip_rune", save.progress_equipRune },
                 { "complete_expedition", save.progress_completeExpedition }, { "send_golem", save.progress_sendGolem } };
+            // A region's achievements take its enter and completed flags and its caves and expeditions flags of any difficulty (easy is saved with each);
+            // a difficulty's take that flag of every region.
+            var regions = RegionSpecs();
             foreach (var spec in specs.GetList())
             {
                 string name = spec.Id.Substring(spec.Id.IndexOf('.') + 1);
                 spec.steamId = name;
-                if (spec.required.Count == 0)
-                    spec.required.Add(progress.TryGetValue(name, out var flag) ? flag : Asset<BaseSaveBoolSpec>("progress." + name));
+                if (spec.required.Count > 0) continue;
+                var parts = name.Split('_');
+                var region = Named<RegionSpec>(regions, parts[0]);
+                if (progress.TryGetValue(name, out var flag)) spec.required.Add(flag);
+                else if (region != null) spec.required.Add(parts[1] == "enter" ? region.progress_enterRegion : parts[1] == "clear" ? region.completedSpec : Named<BaseSaveBoolSpec>(region, $"progress_{parts[1]}_easy"));
+                else spec.required.AddRange(regions.GetList().Select(r => Named<BaseSaveBoolSpec>(r, $"progress_{parts[1]}_{parts[0]}")));
             }
             return specs;
         }
