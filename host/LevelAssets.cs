@@ -41,7 +41,8 @@ namespace Host
 
         static BaseRangeInt RangeInt(int min, int max) => new BaseRangeInt { min = min, max = max };
 
-        static DifficultyValue Factor(float value) => new DifficultyValue { easy = value, normal = value, hard = value };
+        // A factor a quarter lower on EASY and a quarter higher on HARD.
+        static DifficultyValue Factor(float value) => new DifficultyValue { easy = value * 0.75f, normal = value, hard = value * 1.25f };
 
         // The hub's configs and specs, with the prefabs they name.
         static void LevelAssets(LevelHub hub, LevelPrefabs prefabs, string region)
