@@ -189,7 +189,13 @@ namespace UnityEngine
         }
     }
 
-    public class AudioClip : Object { }
+    // A blank clip: no samples, only its length.
+    public class AudioClip : Object
+    {
+        public float length { get; private set; }
+
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) => new AudioClip { name = name, length = (float)lengthSamples / frequency };
+    }
 
     public class AudioSource : Behaviour
     {
@@ -198,7 +204,15 @@ namespace UnityEngine
         public float volume = 1f;
         [System.NonSerialized] bool playing;
         [System.NonSerialized] float startTime;
-        public bool isPlaying => playing;
+        // A clip that doesn't loop stops at its end.
+        public bool isPlaying
+        {
+            get
+            {
+                if (playing && !loop && clip != null && Time.unscaledTime - startTime >= clip.length) playing = false;
+                return playing;
+            }
+        }
 
         // Playback position: real seconds since Play while playing.
         public float time

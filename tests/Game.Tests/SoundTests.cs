@@ -7,12 +7,24 @@ namespace Game.Tests
     public class SoundTests : Scene
     {
         [Fact]
+        public void TheMenuMusicPlaysAtTheMusicVolumeAndAClickPlaysAnEffect()
+        {
+            var music = SoundManager.Instance.GetComponent<AudioSource>();
+            Assert.True(music.isPlaying);
+            Assert.Equal(0.5f, music.volume, 3);
+            Press("Options");
+            Press("MusicDown");
+            Assert.Equal(0.4f, music.volume, 3);
+            Assert.Contains(SoundManager.Instance.GetComponentsInChildren<BaseEffectAudioSource>(), e => e.audioSource.isPlaying && e.audioElement == MainMenuHub.Instance.configMainMenu.ui_click);
+        }
+
+        [Fact]
         public void ASixthEffectPastTheFiveSourceLimitFadesOutTheOldestOfTheLowestPriority()
         {
             var sounds = Enumerable.Range(0, 6).Select(i =>
             {
                 var e = ScriptableObject.CreateInstance<BaseAudioElement>();
-                e.audioClip = new AudioClip();
+                e.audioClip = AudioClip.Create("blank", 441000, 1, 44100, false);
                 e.group = i;
                 e.priority = i == 1 ? 0 : 1;
                 e.minTimeBetween = 0f;
