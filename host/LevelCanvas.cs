@@ -432,6 +432,16 @@ namespace Host
 
             logic.fadePanel = Child(canvas, "FadePanel", true);
             logic.thirdsGuide = Child(canvas, "ThirdsGuide", true);
+            // The post-processing picker, a developer tool in the thirds guide that G shows in developer mode: in each context (world, cave, boss cave)
+            // a button per profile of the region and one that clears it.
+            var picker = Add<PostProcessingPanel>(logic.thirdsGuide, "PostProcessingPanel", true);
+            var row = Child(picker.gameObject, "Container", true);
+            row.transform.position = new Vector3(810f, 60f, 0f);
+            Set(picker, "container", row);
+            Set(picker, "buttonPrefab", prefabs.postProcessingButton);
+            var pack = hub.configRegionPack;
+            foreach (var list in new[] { "worldProfiles", "caveProfiles", "bossProfiles" })
+                Set(picker, list, new List<UnityEngine.Rendering.PostProcessing.PostProcessProfile> { pack.worldProfile, pack.caveProfile, pack.bossProfile });
         }
 
         static IEnumerable<ItemSpec> Items(LevelHub hub) =>

@@ -19,6 +19,7 @@ namespace Host
         public Dictionary<CaveSpec, CaveLayout> layouts = new Dictionary<CaveSpec, CaveLayout>();
         public ParticleElement particle;
         public AlertVisual alert;
+        public GameObject postProcessingButton;
         public ResourceBoardItem boardItem;
         public AssaultQueueUnit queueUnit;
         public UnitDamageText damageText;
@@ -34,6 +35,17 @@ namespace Host
         public LayerGuide guide;
         public void Press() => guide.Press(false);
         public void DoublePress() => guide.Press(true);
+    }
+
+    // The engine's layout of the post-processing picker's row: each clone of the button stands at its own place, named by its label (PostProcess_-1 clears the profile).
+    public class PostProcessPlace : MonoBehaviour
+    {
+        void Start()
+        {
+            string label = GetComponentInChildren<TMPro.TMP_Text>(true).text;
+            name = "PostProcess_" + label;
+            transform.localPosition = new Vector3(150f * (int.Parse(label) + 1), 0f, 0f);
+        }
     }
 
     public static partial class Scenes
@@ -72,6 +84,11 @@ namespace Host
             Complete(shortcut);
             p.helpSegment = Complete(Prefab("HelpSegment", true).AddComponent<HelpSegment>()).gameObject;
             p.queueUnit = Unset(Complete(Prefab("QueueUnit", true).AddComponent<AssaultQueueUnit>()), "assaultQueue");
+            var post = Prefab("PostProcessingButton", true).AddComponent<PostProcessingButton>();
+            ((RectTransform)post.transform).sizeDelta = new Vector2(140f, 28f);
+            OnPress(UIListener(post.gameObject)).AddListener(post.Press);
+            post.gameObject.AddComponent<PostProcessPlace>();
+            p.postProcessingButton = Unset(Complete(post), "postPanel").gameObject;
 
             TilePrefab(p);
             p.worker = Complete(Prefab("Worker").AddComponent<Worker>()).gameObject;

@@ -99,6 +99,8 @@ namespace Host
             var hub = LevelHub.Instance;
             var state = hub.State;
             sb.AppendLine($"level: time {state.gameTime:0.0}s, speed {state.speedFactor}, started {state.gameStarted}, paused {StateManager.Instance.IsPaused()}");
+            var volume = hub.uiLogic.cameraLogic.GetComponentInChildren<PostProcessVolume>(true);
+            sb.AppendLine($"post-process: {(volume.gameObject.activeSelf ? volume.profile.name : "none")}");
             sb.AppendLine("resources: " + string.Join(", ", state.resourceSet.GetAll().Where(e => e.Quantity > 0).Select(e => $"{Short(e.ResourceSpec)} {e.Quantity}")));
             foreach (var worker in hub.workersLogic.fieldWorkers.Concat(hub.workersLogic.expeditionWorkers))
                 sb.AppendLine($"worker {worker.name}: job {(worker.data.job != null ? Short(worker.data.job) : "-")}, action {worker.data.action}, cave {worker.data.cave?.name}");
