@@ -41,7 +41,8 @@ namespace Host
 
         static BaseRangeInt RangeInt(int min, int max) => new BaseRangeInt { min = min, max = max };
 
-        static DifficultyValue Factor(float value) => new DifficultyValue { easy = value, normal = value, hard = value };
+        // A factor a quarter lower on EASY and a quarter higher on HARD.
+        static DifficultyValue Factor(float value) => new DifficultyValue { easy = value * 0.75f, normal = value, hard = value * 1.25f };
 
         // The hub's configs and specs, with the prefabs they name.
         static void LevelAssets(LevelHub hub, LevelPrefabs prefabs, string region)
@@ -96,6 +97,9 @@ namespace Host
             pack.robber_specs = new List<UnitSpec> { hub.unitSpecs.robber0, hub.unitSpecs.robber1 };
             pack.sieger_specs = new List<UnitSpec> { hub.unitSpecs.sieger0 };
             pack.sieger_elementalTypes = new List<ElementalTypeSpec> { hub.elementalTypeSpecs.forest };
+            // Each expedition unlocks the region's postcard of its number, the gallery's own.
+            for (int p = 1; p <= 3; p++)
+                Named<ExpeditionSpec>(hub.expeditionSpecs, "expedition_" + p).postcardSpec = Named<PostcardSpec>(PostcardSpecs(), $"postcard_{System.Array.IndexOf(RegionNames, region) + 1}_{p}");
         }
 
         // Resources, area tasks, worker jobs and upgrades: a task, job or upgrade names its resource, and the resource its task, job and upgrade ("resource" + name).

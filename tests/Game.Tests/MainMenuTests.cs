@@ -44,6 +44,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnotherLanguageShowsItsOwnTexts()
+        {
+            Press("Options");
+            Press("Language");
+            Press("Language_DE");
+            Assert.Equal("DE musicTran: 5", Shown<OptionsPanel>().GetComponentsInChildren<TMPro.TMP_Text>().Single(t => t.name == "MusicVolumeText").text);
+        }
+
+        [Fact]
         public void EscapeInTheOptionsGoesBackToTheStartPanel()
         {
             Press("Options");
@@ -62,6 +71,21 @@ namespace Game.Tests
             Assert.Null(Shown<PostcardPanel>());
             Press("Thumb_postcard_1_1");
             Assert.NotNull(Shown<PostcardPanel>());
+        }
+
+        [Fact]
+        public void AnOpenPostcardPagesToItsNeighboursWithTheirOwnLabels()
+        {
+            var save = SaveManager.Instance.GetSaveData();
+            save.SetBool(GlobalHub.Instance.SaveSpecs.postacard_1_1, true);
+            save.SetBool(GlobalHub.Instance.SaveSpecs.postacard_1_2, true);
+            Press("Gallery");
+            Press("Thumb_postcard_1_1");
+            Press("PostcardNext");
+            var label = Shown<PostcardPanel>().GetComponentsInChildren<TMPro.TMP_Text>().Single(t => t.name == "PostcardLabel");
+            Assert.Equal("postcard_1_2", label.text);
+            Press("PostcardPrevious");
+            Assert.Equal("postcard_1_1", label.text);
         }
 
         [Fact]
