@@ -82,14 +82,14 @@ namespace Host
             Fill(hub);
         }
 
-        // Tile_X_Y: the listener of the tile at X, Y of the selected cave (the tiles' clones share one name).
+        // Tile_X_Y: the listener of the tile at X, Y of the selected cave (the tiles' clones share one name), shown or not: the click lands where the tile is and the game decides.
         public static BaseInputListenerAdvanced TileListener(string name)
         {
             var parts = name.Split('_');
             if (parts.Length != 3 || parts[0] != "Tile" || !LevelHub.HasInstace() || LevelHub.Instance.cavesLogic.selectedCave == null) return null;
             var tiles = LevelHub.Instance.cavesLogic.selectedCave.data.caveTiles;
             if (!int.TryParse(parts[1], out int x) || !int.TryParse(parts[2], out int y) || x < 0 || y < 0 || x >= tiles.GetLength(0) || y >= tiles.GetLength(1)) return null;
-            return tiles[x, y]?.GetComponentInChildren<LayerGuide>().GetComponent<BaseInputListenerAdvanced>();
+            return tiles[x, y]?.GetComponentInChildren<LayerGuide>(true).GetComponent<BaseInputListenerAdvanced>();
         }
 
         // The level's state: game time and speed, resources, workers with their job and action, caves with their status, open panels.
