@@ -267,6 +267,8 @@ namespace Host
             Set(turret, "ammoCountersContainer", counters);
             Set(turret, "ammoCounters", Levels<TurretAmmoCounter>(counters, "Ammo", 9));
             var overcharge = Add<TurretOverchargeButton>(turret.gameObject, "Overcharge");
+            // Above the turret, clear of its collider, so a click on the button lands on it.
+            overcharge.transform.localPosition = new Vector3(0f, 1f, 0f);
             Set(overcharge, "turret", turret);
             Set(overcharge, "inputListener", Clickable(overcharge.gameObject, overcharge.Press));
             Set(turret, "overchargeButton", overcharge);
@@ -284,6 +286,8 @@ namespace Host
             reactor.outputGroups = new List<StructureResourceContainerGroup>();
             Set(reactor, "reactorLevel", Levels<ReactorGroup>(reactor.gameObject, "Level", 4));
             var action = Add<ReactorActionButton>(reactor.gameObject, "Action");
+            // Above the reactor, clear of its collider, so a click on the button lands on it.
+            action.transform.localPosition = new Vector3(0f, 1f, 0f);
             Set(action, "reactor", reactor);
             Set(action, "inputListener", Clickable(action.gameObject, action.Press));
             Set(reactor, "reactorAction", action);
