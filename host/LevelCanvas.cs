@@ -456,7 +456,8 @@ namespace Host
             var panel = Panel<ExpeditionPanel>(canvas, "ExpeditionPanel");
             logic.expeditionPanel = panel;
             Board(panel, "resourceBoard");
-            Btn(panel.gameObject, "ExpeditionClose", panel.HidePanel);
+            // At the right edge, clear of the map and battle images, which would take its click.
+            At(Btn(panel.gameObject, "ExpeditionClose", panel.HidePanel), 1840f, 540f);
 
             var end = Panel<ExpeditionEndPanel>(panel.gameObject, "ExpeditionEndPanel");
             Set(end, "expeditionPanel", panel);
