@@ -17,6 +17,8 @@ namespace Host
             Button(start.gameObject, "Gallery", start.PressGallery);
             Button(start.gameObject, "Options", start.PressOptions);
             Button(start.gameObject, "Exit", start.PressExit);
+            // The version with its developer info, shown on the start panel.
+            Set(logic, "versionText", Text(start.gameObject, "VersionText"));
 
             var regionsPanel = Add<RegionsPanel>(canvas, "RegionsPanel", true);
             Set(logic, "regionsPanel", regionsPanel);
