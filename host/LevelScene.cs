@@ -92,13 +92,15 @@ namespace Host
             return tiles[x, y]?.GetComponentInChildren<LayerGuide>(true).GetComponent<BaseInputListenerAdvanced>();
         }
 
-        // The level's state: game time and speed, resources, workers with their job and action, caves with their status, open panels.
+        // The level's state: game time and speed, the main camera, resources, workers with their job and action, caves with their status, open panels.
         public static void ShowLevel(StringBuilder sb)
         {
             if (!LevelHub.HasInstace()) return;
             var hub = LevelHub.Instance;
             var state = hub.State;
             sb.AppendLine($"level: time {state.gameTime:0.0}s, speed {state.speedFactor}, started {state.gameStarted}, paused {StateManager.Instance.IsPaused()}");
+            var cam = Camera.main;
+            sb.AppendLine($"camera: position ({cam.transform.position.x:0.0}, {cam.transform.position.y:0.0}), size {cam.orthographicSize:0.0}");
             sb.AppendLine("resources: " + string.Join(", ", state.resourceSet.GetAll().Where(e => e.Quantity > 0).Select(e => $"{Short(e.ResourceSpec)} {e.Quantity}")));
             foreach (var worker in hub.workersLogic.fieldWorkers.Concat(hub.workersLogic.expeditionWorkers))
                 sb.AppendLine($"worker {worker.name}: job {(worker.data.job != null ? Short(worker.data.job) : "-")}, action {worker.data.action}, cave {worker.data.cave?.name}");
