@@ -35,6 +35,16 @@ namespace Game.Tests
             Wait(2f);
         }
 
+        // A new match, inside the second cave (opened as its beacon would open it), whose layout shares the first's names.
+        static void PlayCave2()
+        {
+            SceneManager.LoadNow("Level_forest");
+            Wait(4f);
+            Cave2.UnlockCave(true);
+            Press("Cave_2");
+            Wait(2f);
+        }
+
         // Walls of stone, then free ones after 10 s without stone: up to a minute of play.
         static void WaitForWalls()
         {
@@ -140,6 +150,50 @@ namespace Game.Tests
             Assert.Equal(CaveStatus.UNLOCKED, Cave2.data.status);
             Assert.Equal(CaveStatus.LOCKED, Hub.cavesLogic.caves.Single(c => c.name == "Cave_Boss").data.status);
             Assert.Equal(ExpeditionStatus.UNLOCKED, Hub.expeditionsLogic.expeditions.Single().status);
+        }
+
+        [Fact]
+        public void APressOnTheMetalWallIsRefused()
+        {
+            Play();
+            Press("Tile_6_3");
+            Assert.False(Hub.uiLogic.activeCanvas.buildWallPanel.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
+        public void ATurretPressedInTheSecondCaveIsBuiltThere()
+        {
+            PlayCave2();
+            Press("Turret_1");
+            Press("StructureConfirm");
+            Assert.True(Cave2.data.structures.OfType<Turret>().Single(t => t.name == "Turret_1").built);
+            Assert.False(Cave1.data.structures.OfType<Turret>().Single(t => t.name == "Turret_1").built);
+        }
+
+        [Fact]
+        public void TheOverchargeButtonOfABigTurretWithAJobOverchargesIt()
+        {
+            PlayCave2();
+            Hub.upgradesLogic.UnlockUpgrade(Hub.upgradeSpecs.turretOvercharge);
+            Press("BigTurret_1");
+            Press("StructureConfirm");
+            Press("Turret_ammo");
+            Press("TurretConfirm");
+            Press("Overcharge");
+            Assert.True(Cave2.data.structures.OfType<Turret>().Single(t => t.name == "BigTurret_1").overchargeTime > 0f);
+            Assert.False(Hub.uiLogic.activeCanvas.turretPanel.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
+        public void TheReactorsActionButtonShootsOnceItsFuelIsChosen()
+        {
+            PlayCave2();
+            Press("Reactor");
+            Press("Reactor_energy");
+            Press("ReactorConfirm");
+            Press("Action");
+            Assert.True(Cave2.data.reactor.rechargeTime > 0f);
+            Assert.False(Hub.uiLogic.activeCanvas.reactorPanel.gameObject.activeInHierarchy);
         }
 
         [Fact]
