@@ -98,6 +98,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ClosingARunningExpeditionAsksWhetherToEndIt()
+        {
+            OpenExpedition(5, 0);
+            SetOff();
+            Press("ExpeditionClose");
+            Assert.NotNull(Hub.uiLogic.activeCanvas.expeditionPanel.GetComponentInChildren<ExpeditionEndPanel>());
+        }
+
+        [Fact]
         public void ABattleWonGivesItsRewardALostOneTakesItsPenaltyAndAFallenPartyIsLost()
         {
             OpenExpedition(5, 0);
