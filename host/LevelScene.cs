@@ -83,17 +83,17 @@ namespace Host
             Tooltips(levelPrefabs.tooltip);
         }
 
-        // Tile_X_Y: the listener of the tile at X, Y of the selected cave (the tiles' clones share one name).
+        // Tile_X_Y: the listener of the tile at X, Y of the selected cave (the tiles' clones share one name), shown or not: the click lands where the tile is and the game decides.
         public static BaseInputListenerAdvanced TileListener(string name)
         {
             var parts = name.Split('_');
             if (parts.Length != 3 || parts[0] != "Tile" || !LevelHub.HasInstace() || LevelHub.Instance.cavesLogic.selectedCave == null) return null;
             var tiles = LevelHub.Instance.cavesLogic.selectedCave.data.caveTiles;
             if (!int.TryParse(parts[1], out int x) || !int.TryParse(parts[2], out int y) || x < 0 || y < 0 || x >= tiles.GetLength(0) || y >= tiles.GetLength(1)) return null;
-            return tiles[x, y]?.GetComponentInChildren<LayerGuide>().GetComponent<BaseInputListenerAdvanced>();
+            return tiles[x, y]?.GetComponentInChildren<LayerGuide>(true).GetComponent<BaseInputListenerAdvanced>();
         }
 
-        // The level's state: game time and speed, resources, workers with their job and action, caves with their status, open panels.
+        // The level's state: game time and speed, the main camera, resources, workers with their job and action, caves with their status, open panels.
         public static void ShowLevel(StringBuilder sb)
         {
             if (!LevelHub.HasInstace()) return;
@@ -102,6 +102,8 @@ namespace Host
             sb.AppendLine($"level: time {state.gameTime:0.0}s, speed {state.speedFactor}, started {state.gameStarted}, paused {StateManager.Instance.IsPaused()}");
             var volume = hub.uiLogic.cameraLogic.GetComponentInChildren<PostProcessVolume>(true);
             sb.AppendLine($"post-process: {(volume.gameObject.activeSelf ? volume.profile.name : "none")}");
+            var cam = Camera.main;
+            sb.AppendLine($"camera: position ({cam.transform.position.x:0.0}, {cam.transform.position.y:0.0}), size {cam.orthographicSize:0.0}");
             sb.AppendLine("resources: " + string.Join(", ", state.resourceSet.GetAll().Where(e => e.Quantity > 0).Select(e => $"{Short(e.ResourceSpec)} {e.Quantity}")));
             foreach (var worker in hub.workersLogic.fieldWorkers.Concat(hub.workersLogic.expeditionWorkers))
                 sb.AppendLine($"worker {worker.name}: job {(worker.data.job != null ? Short(worker.data.job) : "-")}, action {worker.data.action}, cave {worker.data.cave?.name}");
