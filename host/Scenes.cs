@@ -119,7 +119,9 @@ namespace Host
             Set(input, "cam", cam);
             Set(input, "eventSystem", new GameObject("EventSystem").AddComponent<EventSystem>());
             Set(input, "tooltipsPanel", Add<BaseTooltipsPanel>(canvas, "TooltipsPanel", true));
+            // The gamepad's cursor starts in the middle of the screen.
             var cursor = Add<BaseGamepadCursorVisual>(canvas, "GamepadCursor", true);
+            cursor.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
             cursor.gameObject.AddComponent<BaseTransitionUI>();
             Fill(cursor);
             Set(input, "gamepadCursorVisual", cursor);

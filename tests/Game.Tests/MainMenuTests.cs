@@ -102,12 +102,14 @@ namespace Game.Tests
         [Fact]
         public void TheGamepadMovesToAMenuButtonPressesItAndGoesBack()
         {
+            // From the middle of the screen: up to Exit, left to Options.
             Assert.True(Program.Pad("Up"));
+            Assert.True(Program.Pad("Left"));
             Assert.True(Program.Pad("A"));
-            Assert.NotNull(Shown<RegionsPanel>());
+            Assert.NotNull(Shown<OptionsPanel>());
             Assert.True(Program.Pad("B"));
             Wait(1f);
-            Assert.Null(Shown<RegionsPanel>());
+            Assert.Null(Shown<OptionsPanel>());
             Assert.NotNull(Shown<StartPanel>());
         }
 
