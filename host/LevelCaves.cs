@@ -12,8 +12,11 @@ namespace Host
         const int CaveWidth = 10;
 
         // The caves' tile maps, top row first: c rock, . floor, L light (the portal), B beacon, W metal wall, C crystal, S stone, D door.
+        // Above, metal walls hold a room of three free tiles (2..4,8) that one line of walls from 5,7 to the metal wall at 0,7 closes.
         static readonly string[] CaveMap = {
-            "cccccccccc",
+            "cWWWWWcccc",
+            "cW...Wcccc",
+            "W........c",
             "c......B.c",
             "c........c",
             "c.CCCC...c",

@@ -49,7 +49,7 @@ namespace Game.Tests
             Assert.Equal(1, Count(R.workerCore));
             Assert.Equal(2, Count(R.scroll));
             Assert.Equal(CaveStatus.EXPLORED, Cave1.data.status);
-            Assert.Equal(new Vector2Int(10, 8), Cave1.data.tileMapSize);
+            Assert.Equal(new Vector2Int(10, 10), Cave1.data.tileMapSize);
             Assert.True(Tile(4, 2).data.isPortal);
             Assert.Equal(CaveStatus.LOCKED, Cave2.data.status);
             Assert.True(Hub.State.gameStarted);
