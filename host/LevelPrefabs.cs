@@ -397,6 +397,10 @@ namespace Host
             grid.autoPlaceSwordTiles = tiles.Skip(3).Take(3).ToList();
             grid.autoPlaceBowTiles = tiles.Take(3).ToList();
             grid.autoPlaceStaffTiles = tiles.Take(3).ToList();
+            // The workers' rows (where they start and swords go) and the enemies' row; the bench holds the workers not placed.
+            foreach (var tile in grid.workerStartTiles.Concat(grid.autoPlaceSwordTiles)) tile.type = ExpeditionBattleTileType.workerStart;
+            foreach (var tile in grid.enemyStartTiles) tile.type = ExpeditionBattleTileType.enemyStart;
+            foreach (var tile in grid.bench) tile.type = ExpeditionBattleTileType.bench;
             battle.battleUnits = Add<ExpeditionBattleUnits>(battle.gameObject, "Units");
             Set(battle.battleUnits, "expeditionBattle", battle);
             battle.battleParticles = Child(battle.gameObject, "Particles");
