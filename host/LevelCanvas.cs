@@ -538,6 +538,10 @@ namespace Host
             Board(decision, "boardPanel");
             var slider = Panel<ExpeditionDesicionSlider>(decision.gameObject, "Slider");
             Set(slider, "decisionGroupPanel", decision);
+            // The bar's window: a stop inside it wins.
+            var window = Add<ExpeditionDesicionSliderCorrect>(slider.gameObject, "Window", true);
+            window.rectTransform = (RectTransform)window.transform;
+            Set(slider, "correctRects", new List<ExpeditionDesicionSliderCorrect> { window });
             Fill(slider);
             Set(decision, "slider", slider);
             Btn(decision, "sliderButton", "DecisionSlider", () => decision.SelectOptionYes(0));

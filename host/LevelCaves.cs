@@ -104,7 +104,7 @@ namespace Host
                     typeof(ExpeditionSpec).GetField("rooms_" + kind.Key).SetValue(spec, new List<ExpeditionRoomSpec> { room });
                 }
                 // A battle won gives a scroll, lost costs a supply. A chest always opens on a relic; a trap always springs for a supply unless a tool disarms it;
-                // a risk costs a supply to try for two scrolls, or a supply more on failure. The store sells a healing potion for a supply. Chests, risks and the store can be left.
+                // a risk costs a supply to try, by stopping its slider, for two scrolls, or a supply more on failure. The store sells a healing potion for a supply. Chests, risks and the store can be left.
                 var battle = spec.rooms_battle[0].values;
                 battle.reward = RandomSet((r.scroll, 1));
                 battle.penalty = RandomSet((r.supply, 1));
@@ -116,6 +116,7 @@ namespace Host
                 trap.values.penalty = RandomSet((r.supply, 1));
                 trap.info.canUseTool = true;
                 trap.values.toolsNeeded = 1;
+                spec.rooms_risk[0].info.hasSlider = true;
                 var risk = spec.rooms_risk[0].values;
                 risk.price = RandomSet((r.supply, 1));
                 risk.reward = RandomSet((r.scroll, 2));
