@@ -145,10 +145,14 @@ namespace Host
             {
                 string name = Short(spec);
                 spec.battleUnitSpec = Named<ExpeditionBattleUnitSpec>(hub.expeditionBattleUnitSpecs, name.StartsWith("fiend") ? name : "worker_" + name.Split('_')[0]);
+                // A weapon's type is the first part of its name (sword_1); the fiends' and the empty one's is none.
+                spec.type = System.Enum.TryParse<WeaponType>(name.Split('_')[0], out var type) ? type : WeaponType.none;
                 spec.stats = new ExpeditionBattleStats { health = 10f, power = 2f, defense = 0f, speed = 1f, range = 1 };
                 spec.maxPerBattle = 3f;
                 spec.difficulty = 1f;
             }
+            foreach (var spec in hub.armorSpecs.GetList())
+                spec.type = System.Enum.TryParse<ArmorType>(Short(spec).Split('_')[0], out var type) ? type : ArmorType.none;
         }
 
         static ResourceRandomSet RandomSet(params (ResourceSpec spec, int quantity)[] items) =>
