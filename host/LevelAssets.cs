@@ -322,7 +322,7 @@ namespace Host
             var r = hub.resourceSpecs;
             var level = hub.configLevel;
             var cave = level.caveParams;
-            cave.resource_boostTime = 30f;
+            cave.resource_boostTime = 180f; // BoostButton shows the whole minutes left
             cave.turret_bigTurretsUnlocked = ValueInt(1);
             cave.turret_overchargeTime = 5f;
             cave.turret_overchargeCooldown = 30f;
