@@ -1,4 +1,4 @@
-// The world map: the caves (the first, its neighbour behind its entrance and the boss cave), each with its spec, layout and small tile map, and one expedition with its spec.
+// The world map: the caves (the first, its neighbour behind its entrance, the boss cave and the fourth behind the neighbour's), each with its spec, layout and small tile map, and one expedition with its spec.
 using System.Collections.Generic;
 using System.Linq;
 using Game;
@@ -194,7 +194,7 @@ namespace Host
             return entrance;
         }
 
-        // The map: the first cave, its neighbour and the expedition behind its entrance, the boss cave behind the neighbour's.
+        // The map: the first cave, its neighbour and the expedition behind its entrance, the boss cave and the fourth cave (where the forest's demo ends) behind the neighbour's.
         static void Map(LevelHub hub, GameObject map)
         {
             var caves = hub.cavesLogic;
@@ -202,10 +202,12 @@ namespace Host
             var first = Cave(map, c.cave_1, "Cave_1", new Vector2(-20f, 0f));
             var second = Cave(map, c.cave_2, "Cave_2", new Vector2(10f, 0f));
             var boss = Cave(map, c.cave_boss, "Cave_Boss", new Vector2(10f, 30f));
+            var fourth = Cave(map, c.cave_4, "Cave_4", new Vector2(10f, -30f));
             caves.firstCave = first;
-            caves.caves = new List<Cave> { first, second, boss };
+            caves.caves = new List<Cave> { first, second, boss, fourth };
             first.entrance.connectedCaves.Add(second);
             second.entrance.connectedCaves.Add(boss);
+            second.entrance.connectedCaves.Add(fourth);
 
             var expedition = Add<Expedition>(map, "Expedition_1");
             expedition.transform.position = new Vector2(-20f, 30f);
