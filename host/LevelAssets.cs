@@ -87,7 +87,9 @@ namespace Host
 
             var pack = hub.configRegionPack;
             pack.regionSpec = Named<RegionSpec>(RegionSpecs(), region);
-            pack.allowTremors = pack.allowHeists = pack.allowSiegers = pack.allowFires = true;
+            pack.allowTremors = pack.allowFires = true;
+            // The forest's notifications open its heists and sieges (forest_robbers, forest_siegers).
+            pack.allowHeists = pack.allowSiegers = region != "forest";
             pack.startItems = Cost((hub.resourceSpecs.workerCore, 1), (hub.resourceSpecs.scroll, 2));
             pack.tilePrefab = prefabs.tile;
             pack.worldProfile = Asset<PostProcessProfile>("postProcess.world");

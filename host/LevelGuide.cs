@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Game;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using static Host.Wiring;
 
@@ -49,16 +50,24 @@ namespace Host
             return list;
         }
 
-        // The tiles a beacon step points at, on the way from the portal (4,2) past the metal wall (6,3) to the beacon (7,6).
+        // The tiles a beacon step points at, on the way from the portal (4,2) past the metal wall (6,3) to the beacon (7,6);
+        // the task steps' area (7,4) beside the metal wall and the three walls that ring it.
         static void GuideMarkers(CaveLayout layout)
         {
-            var tiles = new[] { (5, 2), (6, 2), (6, 4) };
-            for (int i = 0; i < tiles.Length; i++)
+            var tiles = new[] { ("beacon_1", 5, 2), ("beacon_2", 6, 2), ("beacon_3", 6, 4), ("task", 7, 4), ("task_1", 8, 3), ("task_2", 8, 5), ("task_3", 6, 5) };
+            foreach (var (id, x, y) in tiles)
             {
-                var marker = Add<GuideMarker>(layout.caveGuide, "GuideMarker_beacon_" + (i + 1));
-                marker.id = "beacon_" + (i + 1);
-                marker.transform.localPosition = TilePos(tiles[i].Item1, tiles[i].Item2);
+                var marker = Add<GuideMarker>(layout.caveGuide, "GuideMarker_" + id);
+                marker.id = id;
+                marker.transform.localPosition = TilePos(x, y);
             }
+        }
+
+        static UnityEvent Event(UnityAction call)
+        {
+            var e = new UnityEvent();
+            e.AddListener(call);
+            return e;
         }
 
         static void Step<T>(NotificationButton button, params (string field, object value)[] fields) where T : GuideStep_Base
@@ -69,11 +78,14 @@ namespace Host
             Fill(step);
         }
 
-        // The guide step of a notification whose target is on this map: entering a cave points at it on the map, reaching a beacon at the marked tiles, the others at their turret, shortcuts, door, HUD button or assault marker.
+        // The guide step of a notification whose target is on this map: entering a cave points at it on the map, reaching a beacon at the marked tiles,
+        // the first task at the walls that ring the task area and then at the area and its task, the later tasks at the area and their task,
+        // the others at their turret, shortcuts, door, HUD button or assault marker. The robbers' and siegers' notifications open the heists and sieges of the second cave.
         static void GuideStep(NotificationButton button, LevelHub hub, CanvasLogic logic)
         {
             string name = Short(button.notificationSpec);
             string suffix = name.Substring(name.LastIndexOf('_') + 1);
+            var task = name.EndsWith("Task") ? Named<AreaTaskSpec>(hub.areaTaskSpecs, suffix.Substring(0, suffix.Length - "Task".Length)) : null;
             var cave = hub.cavesLogic.caves.FirstOrDefault(c => c.name == "Cave_" + Upper(suffix));
             Cave first = hub.cavesLogic.caves[0], second = hub.cavesLogic.caves[1], boss = hub.cavesLogic.caves[2];
             GameObject Find(string n) => logic.GetComponentsInChildren<Transform>(true).First(t => t.name == n).gameObject;
@@ -94,6 +106,17 @@ namespace Host
                 Step<GuideStep_HudAlert>(button, ("hudGameObject", name == "ice_inventory" ? logic.openInventoryButton.gameObject : logic.buyNewWorkerButton.gameObject));
             else if (name == "forest_assault")
                 Step<GuideStep_Assault>(button, ("cave", boss));
+            else if (name == "forest_crystalTask")
+                Step<GuideStep_Build>(button, ("cave", first), ("build1GuideMarkerId", "task_1"), ("build2GuideMarkerId", "task_2"), ("build3GuideMarkerId", "task_3"), ("buildButton", Find("WallConfirm")),
+                    ("taskGuideMarkerId", "task"), ("taskButton", TaskButton(logic, task)), ("areaTaskSpec", task), ("taskAcceptButton", Find("AreaTaskConfirm")));
+            else if (task != null)
+                Step<GuideStep_AreaTask>(button, ("cave", first), ("taskGuideMarkerId", "task"), ("taskButton", TaskButton(logic, task)), ("areaTaskSpec", task), ("taskAcceptButton", Find("AreaTaskConfirm")));
+            else if (name == "forest_robbers")
+                Set(button, "onStartNotification", Event(() => button.notificationPanel.AllowHeist(second)));
+            else if (name == "forest_siegers")
+                Set(button, "onStartNotification", Event(() => button.notificationPanel.AllowSiege(second)));
         }
+
+        static AreaTaskButton TaskButton(CanvasLogic logic, AreaTaskSpec task) => logic.areaTasksPanel.GetComponentsInChildren<AreaTaskButton>(true).First(b => b.areaTaskSpec == task);
     }
 }
