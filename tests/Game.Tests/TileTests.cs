@@ -80,5 +80,17 @@ namespace Game.Tests
             Assert.Same(area, At(7, 4).data.belongsToArea);
             Assert.False(area.producing);
         }
+
+        [Fact]
+        public void ALineOfWallsUnderTheMetalWalledRoomClosesItsThreeTiles()
+        {
+            StartLevel();
+            // (5,7) runs left to the metal wall at (0,7), under the room's metal walls.
+            PressTile(5, 7);
+            Press("WallConfirm");
+
+            var area = Assert.Single(Cave.data.areas);
+            Assert.Equal(new[] { At(2, 8), At(3, 8), At(4, 8) }, area.tiles.OrderBy(t => t.data.pos.x));
+        }
     }
 }
