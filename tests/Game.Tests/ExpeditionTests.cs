@@ -131,6 +131,62 @@ namespace Game.Tests
             Assert.Equal(ExpeditionStatus.UNLOCKED, Hub.expeditionsLogic.expeditions[0].status);
         }
 
+        static ExpeditionBattle Battle => Hub.uiLogic.expeditionBattleContainer.GetComponentInChildren<ExpeditionBattle>();
+
+        [Fact]
+        public void ABattleWaitsForAUnitOnTheFieldAndOneIsPlacedByHandFromTheBench()
+        {
+            OpenExpedition(5, 0);
+            SetOff();
+            GoOn(Spec.rooms_battle[0]);
+            var unit = Battle.battleGrid.bench[0].currentUnit;
+            Press("BattleFight");
+            Assert.False(Battle.battleStarted);
+
+            Press("Bench_0");
+            Press("Tile_1_0");
+            Assert.Equal("Tile_1_0", unit.currentTile.name);
+            Assert.False(unit.IsBenched());
+            Press("BattleFight");
+            Assert.True(Battle.battleStarted);
+        }
+
+        [Fact]
+        public void EachWorkerTakesTheHighestLevelInStockAndAutoPlaceSetsBowsAndSwordsOnTheirRows()
+        {
+            var w = Hub.weaponSpecs;
+            OpenExpedition(5, 0, w.sword_1, w.sword_3, w.bow_2);
+            SetOff();
+            Assert.Equal(new[] { w.sword_3, w.bow_2, w.sword_1 }, Map.expeditionWorkers.Select(x => x.weaponSpec));
+
+            GoOn(Spec.rooms_battle[0]);
+            Press("BattleAutoPlace");
+            var grid = Battle.battleGrid;
+            Assert.All(Battle.GetComponentsInChildren<ExpeditionBattleUnit>().Where(u => u.battleUnitSpec.friendly),
+                u => Assert.Contains(u.currentTile, u.unitData.weaponSpec == w.bow_2 ? grid.autoPlaceBowTiles : grid.autoPlaceSwordTiles));
+        }
+
+        [Fact]
+        public void TheRiskRoomsSliderSweepsThroughItsWindowAndItsStopDecides()
+        {
+            OpenExpedition(5, 0);
+            SetOff();
+            GoOn(Spec.rooms_risk[0]);
+            var slider = Hub.uiLogic.activeCanvas.expeditionPanel.GetComponentInChildren<ExpeditionDesicionSlider>();
+            Assert.NotNull(slider);
+            bool inWindow = false;
+            for (int i = 0; i < 60 && !inWindow; i++)
+            {
+                Wait(0.05f);
+                inWindow = slider.GetResult();
+            }
+            Assert.True(inWindow);
+
+            Press("DecisionSlider");
+            Assert.Contains(Map.state, new[] { ExpeditionMapState.ROOM_SUCCESS, ExpeditionMapState.ROOM_FAILED });
+            Assert.Equal(Map.state == ExpeditionMapState.ROOM_SUCCESS ? 2 : 0, Map.resources.GetQuantity(Hub.resourceSpecs.scroll));
+        }
+
         [Fact]
         public void AChestOpensAStoreSellsAndTheEndBringsTheWorkersAndLootHomeAndMarksTheExpeditionExplored()
         {
