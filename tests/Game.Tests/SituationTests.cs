@@ -48,6 +48,28 @@ namespace Game.Tests
             Assert.All(hatched, r => Assert.Equal(Hub.unitSpecs.robber1, r.data.unitSpec));
         }
 
+        // The notifications before the given one are done, so that it shows.
+        static void CompleteNotificationsUpTo(NotificationSpec spec)
+        {
+            foreach (var done in Hub.notificationSpecs.GetList().TakeWhile(s => s != spec)) Hub.State.CompleteNotification(done);
+            Wait(2f);
+        }
+
+        [Fact]
+        public void TheForestsFirstRobbersAndSiegersComeWhenTheirNotificationsShow()
+        {
+            var cave = Enter(1);
+            Assert.False(Hub.State.allowHeists);
+            CompleteNotificationsUpTo(Hub.notificationSpecs.forest_robbers);
+            Assert.True(Hub.State.allowHeists);
+            Assert.True(Hub.situationsLogic.IsUnderSituation(Hub.situationSpecs.miniHeist, cave));
+
+            Assert.False(Hub.State.allowSiegers);
+            CompleteNotificationsUpTo(Hub.notificationSpecs.forest_siegers);
+            Assert.True(Hub.State.allowSiegers);
+            Assert.True(Hub.situationsLogic.IsUnderSituation(Hub.situationSpecs.miniSiege, cave));
+        }
+
         [Fact]
         public void ASiegeSendsSiegersFromItsSpawnIntoTheReactor()
         {
