@@ -89,6 +89,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ABoostedAreaShowsTheMinutesLeft()
+        {
+            Play();
+            Wall(8, 3);
+            Wall(8, 5);
+            Wall(6, 5);
+            Press("AreaMarker(Clone)");
+            Press("AreaTaskPanelBoost");
+            Assert.True(Cave1.data.areas.Single().boostedTime > 0f);
+            Press("AreaMarker(Clone)");
+            var time = Hub.uiLogic.activeCanvas.areaTasksPanel.GetComponentInChildren<BoostButton>().GetComponentInChildren<TMPro.TMP_Text>();
+            Assert.Equal("02", time.text);
+        }
+
+        [Fact]
         public void BuyingAWorkerSpendsItsCost()
         {
             Play();
@@ -140,6 +155,37 @@ namespace Game.Tests
             Assert.Equal(CaveStatus.UNLOCKED, Cave2.data.status);
             Assert.Equal(CaveStatus.LOCKED, Hub.cavesLogic.caves.Single(c => c.name == "Cave_Boss").data.status);
             Assert.Equal(ExpeditionStatus.UNLOCKED, Hub.expeditionsLogic.expeditions.Single().status);
+        }
+
+        [Fact]
+        public void InTheDemoTheBeaconThatUnlocksTheFourthCaveEndsTheDemo()
+        {
+            var config = GlobalHub.Instance.configGlobal;
+            config.demoMode = true;
+            try
+            {
+                Play();
+                var errors = new System.Collections.Generic.List<System.Exception>();
+                EngineLoop.onException = errors.Add;
+                Cave1.LightBeacon(false);
+                for (int i = 0; i < 10 && Cave2.data.status == CaveStatus.LOCKED; i++) Wait(1f);
+                Assert.False(Hub.uiLogic.activeCanvas.demoEndPanel.gameObject.activeSelf);
+
+                Press("Map");
+                Wait(3f);
+                Press("Cave_2");
+                Wait(3f);
+                Cave2.LightBeacon(false);
+                for (int i = 0; i < 10 && !Hub.uiLogic.activeCanvas.demoEndPanel.gameObject.activeSelf; i++) Wait(1f);
+                Assert.Equal(CaveStatus.UNLOCKED, Hub.cavesLogic.caves.Single(c => c.name == "Cave_4").data.status);
+                Assert.True(Hub.uiLogic.activeCanvas.demoEndPanel.gameObject.activeSelf);
+                Assert.Empty(errors);
+            }
+            finally
+            {
+                config.demoMode = false;
+                EngineLoop.onException = null;
+            }
         }
 
         [Fact]
