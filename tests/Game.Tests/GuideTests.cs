@@ -25,6 +25,31 @@ namespace Game.Tests
             Wait(5f);
         }
 
+        static string ActiveAlert() => Assert.Single(Alerts(), a => a.active).text;
+
+        // With an area ringed round (7,4), the iron task points at its marker, then at the task's button, then at the accept button.
+        [Fact]
+        public void ATaskNotificationGuidesToTheAreaThenToItsTaskAndItsAccept()
+        {
+            Press("Cave_1");
+            Wait(2f);
+            foreach (var tile in new[] { "Tile_8_3", "Tile_8_5", "Tile_6_5" })
+            {
+                Press(tile);
+                Press("WallConfirm");
+            }
+            Hub.State.CompleteNotification(Hub.notificationSpecs.forest_crystalTask);
+            Hub.State.CompleteNotification(Hub.notificationSpecs.forest_stoneTask);
+            Wait(2f);
+            Assert.True(Shown("forest_ironTask"));
+            Assert.Equal("taskAlertDescriptionTran", ActiveAlert());
+
+            Press("AreaMarker(Clone)");
+            Assert.Equal("taskButtonAlertDescriptionTran", ActiveAlert());
+            Press("AreaTask_iron");
+            Assert.Equal("taskAcceptAlertDescriptionTran", ActiveAlert());
+        }
+
         [Fact]
         public void TheFirstNotificationGuidesToItsCaveItsGoEntersItAndThatReadiesTheNext()
         {
