@@ -88,7 +88,9 @@ namespace Host
 
             var pack = hub.configRegionPack;
             pack.regionSpec = Named<RegionSpec>(RegionSpecs(), region);
-            pack.allowTremors = pack.allowHeists = pack.allowSiegers = pack.allowFires = true;
+            pack.allowTremors = pack.allowFires = true;
+            // The forest's notifications open its heists and sieges (forest_robbers, forest_siegers).
+            pack.allowHeists = pack.allowSiegers = region != "forest";
             pack.startItems = Cost((hub.resourceSpecs.workerCore, 1), (hub.resourceSpecs.scroll, 2));
             pack.tilePrefab = prefabs.tile;
             pack.worldProfile = Asset<PostProcessProfile>("postProcess.world");
@@ -114,7 +116,8 @@ namespace Host
                 spec.workerJobSpec = Named<WorkerJobSpec>(hub.workerJobSpecs, name);
                 spec.upgradeSpec = Named<UpgradeSpec>(upgrades, "resource" + Upper(name));
                 spec.emojiName = name;
-                spec.level = 1;
+                // Items come in levels by the end of their name (weaponSword_2); the rest are level 1.
+                spec.level = name.EndsWith("_2") ? 2 : name.EndsWith("_3") ? 3 : 1;
                 // Mined, combined, forged and farmed resources lie on tiles and containers; workers, expedition finds, runes and items are kept in the inventory.
                 spec.countOnTiles = spec != r.worker && r.GetList().IndexOf(spec) < r.GetList().IndexOf(r.scroll);
                 spec.keepAfterExpedition = !spec.countOnTiles;
@@ -325,7 +328,7 @@ namespace Host
             var r = hub.resourceSpecs;
             var level = hub.configLevel;
             var cave = level.caveParams;
-            cave.resource_boostTime = 30f;
+            cave.resource_boostTime = 180f; // BoostButton shows the whole minutes left
             cave.turret_bigTurretsUnlocked = ValueInt(1);
             cave.turret_overchargeTime = 5f;
             cave.turret_overchargeCooldown = 30f;

@@ -1,4 +1,4 @@
-// The world map: the caves (the first, its neighbour behind its entrance and the boss cave), each with its spec, layout and small tile map, and one expedition with its spec.
+// The world map: the caves (the first, its neighbour behind its entrance, the boss cave and the fourth behind the neighbour's), each with its spec, layout and small tile map, and one expedition with its spec.
 using System.Collections.Generic;
 using System.Linq;
 using Game;
@@ -12,8 +12,11 @@ namespace Host
         const int CaveWidth = 10;
 
         // The caves' tile maps, top row first: c rock, . floor, L light (the portal), B beacon, W metal wall, C crystal, S stone, D door.
+        // Above, metal walls hold a room of three free tiles (2..4,8) that one line of walls from 5,7 to the metal wall at 0,7 closes.
         static readonly string[] CaveMap = {
-            "cccccccccc",
+            "cWWWWWcccc",
+            "cW...Wcccc",
+            "W........c",
             "c......B.c",
             "c........c",
             "c.CCCC...c",
@@ -101,7 +104,7 @@ namespace Host
                     typeof(ExpeditionSpec).GetField("rooms_" + kind.Key).SetValue(spec, new List<ExpeditionRoomSpec> { room });
                 }
                 // A battle won gives a scroll, lost costs a supply. A chest always opens on a relic; a trap always springs for a supply unless a tool disarms it;
-                // a risk costs a supply to try for two scrolls, or a supply more on failure. The store sells a healing potion for a supply. Chests, risks and the store can be left.
+                // a risk costs a supply to try, by stopping its slider, for two scrolls, or a supply more on failure. The store sells a healing potion for a supply. Chests, risks and the store can be left.
                 var battle = spec.rooms_battle[0].values;
                 battle.reward = RandomSet((r.scroll, 1));
                 battle.penalty = RandomSet((r.supply, 1));
@@ -113,6 +116,7 @@ namespace Host
                 trap.values.penalty = RandomSet((r.supply, 1));
                 trap.info.canUseTool = true;
                 trap.values.toolsNeeded = 1;
+                spec.rooms_risk[0].info.hasSlider = true;
                 var risk = spec.rooms_risk[0].values;
                 risk.price = RandomSet((r.supply, 1));
                 risk.reward = RandomSet((r.scroll, 2));
@@ -141,10 +145,14 @@ namespace Host
             {
                 string name = Short(spec);
                 spec.battleUnitSpec = Named<ExpeditionBattleUnitSpec>(hub.expeditionBattleUnitSpecs, name.StartsWith("fiend") ? name : "worker_" + name.Split('_')[0]);
+                // A weapon's type is the first part of its name (sword_1); the fiends' and the empty one's is none.
+                spec.type = System.Enum.TryParse<WeaponType>(name.Split('_')[0], out var type) ? type : WeaponType.none;
                 spec.stats = new ExpeditionBattleStats { health = 10f, power = 2f, defense = 0f, speed = 1f, range = 1 };
                 spec.maxPerBattle = 3f;
                 spec.difficulty = 1f;
             }
+            foreach (var spec in hub.armorSpecs.GetList())
+                spec.type = System.Enum.TryParse<ArmorType>(Short(spec).Split('_')[0], out var type) ? type : ArmorType.none;
         }
 
         static ResourceRandomSet RandomSet(params (ResourceSpec spec, int quantity)[] items) =>
@@ -186,7 +194,7 @@ namespace Host
             return entrance;
         }
 
-        // The map: the first cave, its neighbour and the expedition behind its entrance, the boss cave behind the neighbour's.
+        // The map: the first cave, its neighbour and the expedition behind its entrance, the boss cave and the fourth cave (where the forest's demo ends) behind the neighbour's.
         static void Map(LevelHub hub, GameObject map)
         {
             var caves = hub.cavesLogic;
@@ -194,10 +202,12 @@ namespace Host
             var first = Cave(map, c.cave_1, "Cave_1", new Vector2(-20f, 0f));
             var second = Cave(map, c.cave_2, "Cave_2", new Vector2(10f, 0f));
             var boss = Cave(map, c.cave_boss, "Cave_Boss", new Vector2(10f, 30f));
+            var fourth = Cave(map, c.cave_4, "Cave_4", new Vector2(10f, -30f));
             caves.firstCave = first;
-            caves.caves = new List<Cave> { first, second, boss };
+            caves.caves = new List<Cave> { first, second, boss, fourth };
             first.entrance.connectedCaves.Add(second);
             second.entrance.connectedCaves.Add(boss);
+            second.entrance.connectedCaves.Add(fourth);
 
             var expedition = Add<Expedition>(map, "Expedition_1");
             expedition.transform.position = new Vector2(-20f, 30f);

@@ -59,7 +59,7 @@ namespace Game.Tests
             Assert.Equal(1, Count(R.workerCore));
             Assert.Equal(2, Count(R.scroll));
             Assert.Equal(CaveStatus.EXPLORED, Cave1.data.status);
-            Assert.Equal(new Vector2Int(10, 8), Cave1.data.tileMapSize);
+            Assert.Equal(new Vector2Int(10, 10), Cave1.data.tileMapSize);
             Assert.True(Tile(4, 2).data.isPortal);
             Assert.Equal(CaveStatus.LOCKED, Cave2.data.status);
             Assert.True(Hub.State.gameStarted);
@@ -96,6 +96,21 @@ namespace Game.Tests
             WaitForWalls();
             for (int i = 0; i < 30 && !Tile(7, 4).container.HasResource(R.crystal); i++) Wait(1f);
             Assert.True(Tile(7, 4).container.HasResource(R.crystal));
+        }
+
+        [Fact]
+        public void ABoostedAreaShowsTheMinutesLeft()
+        {
+            Play();
+            Wall(8, 3);
+            Wall(8, 5);
+            Wall(6, 5);
+            Press("AreaMarker(Clone)");
+            Press("AreaTaskPanelBoost");
+            Assert.True(Cave1.data.areas.Single().boostedTime > 0f);
+            Press("AreaMarker(Clone)");
+            var time = Hub.uiLogic.activeCanvas.areaTasksPanel.GetComponentInChildren<BoostButton>().GetComponentInChildren<TMPro.TMP_Text>();
+            Assert.Equal("02", time.text);
         }
 
         [Fact]
@@ -194,6 +209,37 @@ namespace Game.Tests
             Press("Action");
             Assert.True(Cave2.data.reactor.rechargeTime > 0f);
             Assert.False(Hub.uiLogic.activeCanvas.reactorPanel.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
+        public void InTheDemoTheBeaconThatUnlocksTheFourthCaveEndsTheDemo()
+        {
+            var config = GlobalHub.Instance.configGlobal;
+            config.demoMode = true;
+            try
+            {
+                Play();
+                var errors = new System.Collections.Generic.List<System.Exception>();
+                EngineLoop.onException = errors.Add;
+                Cave1.LightBeacon(false);
+                for (int i = 0; i < 10 && Cave2.data.status == CaveStatus.LOCKED; i++) Wait(1f);
+                Assert.False(Hub.uiLogic.activeCanvas.demoEndPanel.gameObject.activeSelf);
+
+                Press("Map");
+                Wait(3f);
+                Press("Cave_2");
+                Wait(3f);
+                Cave2.LightBeacon(false);
+                for (int i = 0; i < 10 && !Hub.uiLogic.activeCanvas.demoEndPanel.gameObject.activeSelf; i++) Wait(1f);
+                Assert.Equal(CaveStatus.UNLOCKED, Hub.cavesLogic.caves.Single(c => c.name == "Cave_4").data.status);
+                Assert.True(Hub.uiLogic.activeCanvas.demoEndPanel.gameObject.activeSelf);
+                Assert.Empty(errors);
+            }
+            finally
+            {
+                config.demoMode = false;
+                EngineLoop.onException = null;
+            }
         }
 
         [Fact]
