@@ -100,8 +100,9 @@ namespace Host
             pack.sieger_specs = new List<UnitSpec> { hub.unitSpecs.sieger0 };
             pack.sieger_elementalTypes = new List<ElementalTypeSpec> { hub.elementalTypeSpecs.forest };
             // Each expedition unlocks the region's postcard of its number, the gallery's own.
+            var postcards = PostcardSpecs();
             for (int p = 1; p <= 3; p++)
-                Named<ExpeditionSpec>(hub.expeditionSpecs, "expedition_" + p).postcardSpec = Named<PostcardSpec>(PostcardSpecs(), $"postcard_{System.Array.IndexOf(RegionNames, region) + 1}_{p}");
+                Named<ExpeditionSpec>(hub.expeditionSpecs, "expedition_" + p).postcardSpec = Named<PostcardSpec>(postcards, $"postcard_{System.Array.IndexOf(RegionNames, region) + 1}_{p}");
         }
 
         // Resources, area tasks, worker jobs and upgrades: a task, job or upgrade names its resource, and the resource its task, job and upgrade ("resource" + name).

@@ -128,10 +128,9 @@ namespace Host
         // show it from the tooltip prefab; caves, their shortcuts and the expedition fill tooltips of their own kinds.
         static void Tooltips(BaseTooltipVisualLabel prefab)
         {
-            var filler = typeof(BaseInputListenerAdvanced).GetField("filler", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
             foreach (var listener in Object.FindObjectsByType<BaseInputListenerAdvanced>(FindObjectsInactive.Include, FindObjectsSortMode.None))
             {
-                var go = (GameObject)filler.GetValue(listener) ?? listener.gameObject;
+                var go = Filler(listener) ?? listener.gameObject;
                 var fills = go.GetComponent<IBaseTooltipFiller>();
                 if (fills == null || fills is Cave || fills is ShortcutButton || fills is Expedition) continue;
                 Set(listener, "hasTooltip", true);

@@ -25,6 +25,16 @@ namespace Game.Tests
             Wait(5f);
         }
 
+        // Three walls ring the single tile (7,4) beside the metal wall into an area.
+        static void RingTaskArea()
+        {
+            foreach (var tile in new[] { "Tile_8_3", "Tile_8_5", "Tile_6_5" })
+            {
+                Press(tile);
+                Press("WallConfirm");
+            }
+        }
+
         static string ActiveAlert() => Assert.Single(Alerts(), a => a.active).text;
 
         // With an area ringed round (7,4), the iron task points at its marker, then at the task's button, then at the accept button.
@@ -33,11 +43,7 @@ namespace Game.Tests
         {
             Press("Cave_1");
             Wait(2f);
-            foreach (var tile in new[] { "Tile_8_3", "Tile_8_5", "Tile_6_5" })
-            {
-                Press(tile);
-                Press("WallConfirm");
-            }
+            RingTaskArea();
             Hub.State.CompleteNotification(Hub.notificationSpecs.forest_crystalTask);
             Hub.State.CompleteNotification(Hub.notificationSpecs.forest_stoneTask);
             Wait(2f);
@@ -85,11 +91,7 @@ namespace Game.Tests
             Press("Cave_1");
             Wait(2f);
             // A ring of walls with the crystal task: the first crystal refined in it completes forest_crystalTask.
-            foreach (var tile in new[] { "Tile_8_3", "Tile_8_5", "Tile_6_5" })
-            {
-                Press(tile);
-                Press("WallConfirm");
-            }
+            RingTaskArea();
             Press("AreaMarker(Clone)");
             Press("AreaTask_crystal");
             Press("AreaTaskConfirm");
