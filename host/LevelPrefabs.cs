@@ -75,6 +75,10 @@ namespace Host
             p.alert = Prefab("Alert", true).AddComponent<AlertVisual>();
             p.alert.gameObject.AddComponent<BaseTransitionUI>();
             p.alert.gameObject.AddComponent<Animator>();
+            // The description lies inside the visual group, so a hidden alert shows no text.
+            var visualGroup = Child(p.alert.gameObject, "visualGroup", true);
+            Set(p.alert, "visualGroup", visualGroup);
+            Set(p.alert, "alertDescription", Add<AlertDescription>(visualGroup, "alertDescription", true));
             Complete(p.alert);
             Set(p.alert, "startAlertPrefab", null);
             p.shortcutButton = Prefab("ShortcutButton", true);

@@ -74,6 +74,16 @@ namespace Game.Tests
             Assert.DoesNotContain(Alerts(), a => a.text == "outsideDescriptionTran");
         }
 
+        // In the cave the crystal task's step turns on the first wall's hint alone: the alerts it turns off show no text.
+        [Fact]
+        public void AGuideStepShowsOnlyTheTextOfTheAlertItTurnsOn()
+        {
+            Press("NotificationGo_forest_enterCave_1");
+            Wait(2f);
+            var texts = Hub.uiLogic.activeCanvas.alertPanel.GetComponentsInChildren<TMPro.TMP_Text>().Select(t => t.text).Where(t => t.Length > 0);
+            Assert.Equal(new[] { "build1DescriptionTran" }, texts);
+        }
+
         [Fact]
         public void BoostingTheWorkersCompletesTheConstructionBoostNotification()
         {
