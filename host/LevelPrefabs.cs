@@ -28,6 +28,8 @@ namespace Host
         public ExpeditionBattleUnit battleUnit;
         public ExpeditionBattleProjectile projectile;
         public BaseTooltipVisualLabel tooltip;
+        public TooltipVisualCave caveTooltip;
+        public TooltipVisualExpedition expeditionTooltip;
     }
 
     // The engine's event call with a bool argument, kept in the tile prefab so that each clone calls its own guide layer.
@@ -64,6 +66,10 @@ namespace Host
 
             p.particle = Prefab("Particle").AddComponent<ParticleElement>();
             p.tooltip = Complete(Prefab("Tooltip", true).AddComponent<BaseTooltipVisualLabel>());
+            p.caveTooltip = Prefab("TooltipVisualCave", true).AddComponent<TooltipVisualCave>();
+            Set(p.caveTooltip, "forgeMarkerItemPrefab", Complete(Prefab("TooltipVisualCave_Forge", true).AddComponent<TooltipVisualCave_Forge>()));
+            Complete(p.caveTooltip);
+            p.expeditionTooltip = Complete(Prefab("TooltipVisualExpedition", true).AddComponent<TooltipVisualExpedition>());
             p.listener = Prefab("Listener", true);
             Set(UIListener(p.listener), "hasEventFiller", true);
             p.boardItem = Prefab("BoardItem", true).AddComponent<ResourceBoardItem>();
@@ -128,17 +134,17 @@ namespace Host
             return p;
         }
 
-        // The listeners whose objects (their filler, or their own) fill a label tooltip, in the scene and in the prefabs,
-        // show it from the tooltip prefab; caves, their shortcuts and the expedition fill tooltips of their own kinds.
-        static void Tooltips(BaseTooltipVisualLabel prefab)
+        // The listeners whose objects (their filler, or their own) fill a tooltip, in the scene and in the prefabs, show it from its prefab:
+        // caves and their shortcuts the cave tooltip, the expedition the expedition tooltip, the others the label tooltip.
+        static void Tooltips(LevelPrefabs p)
         {
             foreach (var listener in Object.FindObjectsByType<BaseInputListenerAdvanced>(FindObjectsInactive.Include, FindObjectsSortMode.None))
             {
                 var go = Filler(listener) ?? listener.gameObject;
                 var fills = go.GetComponent<IBaseTooltipFiller>();
-                if (fills == null || fills is Cave || fills is ShortcutButton || fills is Expedition) continue;
+                if (fills == null) continue;
                 Set(listener, "hasTooltip", true);
-                Set(listener, "tooltipVisualPrefab", prefab);
+                Set(listener, "tooltipVisualPrefab", fills is Cave || fills is ShortcutButton ? p.caveTooltip : fills is Expedition ? p.expeditionTooltip : (BaseTooltipVisual)p.tooltip);
                 listener.SetFiller(go);
             }
         }

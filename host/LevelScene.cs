@@ -80,7 +80,7 @@ namespace Host
             }
             ui.activeCanvas = LevelCanvas(canvas, hub, ui, region);
             Fill(hub);
-            Tooltips(levelPrefabs.tooltip);
+            Tooltips(levelPrefabs);
         }
 
         // Tile_X_Y: the listener of the tile at X, Y of the selected cave (the tiles' clones share one name), shown or not: the click lands where the tile is and the game decides.

@@ -150,6 +150,17 @@ namespace Game.Tests
             Assert.True(Count(R.stone) < 4);
         }
 
+        // The pointer left on the entered cave's shortcut shows the cave tooltip, an item for each forge marker of the cave.
+        [Fact]
+        public void AnEnteredCavesShortcutShowsTheCaveTooltipWithAnItemPerForgeMarker()
+        {
+            Play();
+            Press("ShortcutButton(Clone)");
+            var tooltip = Hub.uiLogic.activeCanvas.tooltipsPanel.GetComponentInChildren<TooltipVisualCave>();
+            Assert.NotNull(tooltip);
+            Assert.Equal(Cave1.data.forgeMarkers.Count, tooltip.GetComponentsInChildren<TooltipVisualCave_Forge>().Length);
+        }
+
         [Fact]
         public void LightingTheBeaconUnlocksTheNeighbouringCave()
         {
