@@ -11,12 +11,12 @@ namespace Host
     {
         const int CaveWidth = 10;
 
-        // The caves' tile maps, top row first: c rock, . floor, L light (the portal), B beacon, W metal wall, C crystal, S stone, D door.
+        // The caves' tile maps, top row first: c rock, . floor, L light (the portal), B beacon, W metal wall, C crystal, S stone, D door, E egg (the first cave's alone, in reach of its Turret_1 at 8,4).
         // Above, metal walls hold a room of three free tiles (2..4,8) that one line of walls from 5,7 to the metal wall at 0,7 closes.
         static readonly string[] CaveMap = {
             "cWWWWWcccc",
             "cW...Wcccc",
-            "W........c",
+            "W.......Ec",
             "c......B.c",
             "c........c",
             "c.CCCC...c",
@@ -27,13 +27,17 @@ namespace Host
 
         static readonly Dictionary<char, TiledTileType> TileTypes = new Dictionary<char, TiledTileType> {
             { 'c', TiledTileType.cave }, { '.', TiledTileType.empty }, { 'L', TiledTileType.light }, { 'B', TiledTileType.beacon }, { 'W', TiledTileType.wall },
-            { 'C', TiledTileType.crystal }, { 'S', TiledTileType.stone }, { 'D', TiledTileType.door } };
+            { 'C', TiledTileType.crystal }, { 'S', TiledTileType.stone }, { 'D', TiledTileType.door }, { 'E', TiledTileType.egg } };
 
         static TiledMapDataLayer DataLayer(string name)
         {
             var values = new TiledTileType[CaveWidth, CaveMap.Length];
             for (int y = 0; y < CaveMap.Length; y++)
-                for (int x = 0; x < CaveWidth; x++) values[x, y] = TileTypes[CaveMap[CaveMap.Length - 1 - y][x]];
+                for (int x = 0; x < CaveWidth; x++)
+                {
+                    char tile = CaveMap[CaveMap.Length - 1 - y][x];
+                    values[x, y] = TileTypes[tile == 'E' && name != "cave_1" ? '.' : tile];
+                }
             var layer = new TiledMapDataLayer { name = name };
             layer.FromArray(values);
             return layer;

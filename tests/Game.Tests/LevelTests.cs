@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     // The level scene the start program builds, played through its buttons, tile presses and frames.
-    // Cave_1's tile map (x right, y up): portal (4,2), beacon (7,6), metal wall (6,3), door (8,1).
+    // Cave_1's tile map (x right, y up): portal (4,2), beacon (7,6), metal wall (6,3), door (8,1), egg (8,7).
     public class LevelTests : Scene
     {
         static ResourceSpecs R => Hub.resourceSpecs;

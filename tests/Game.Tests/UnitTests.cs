@@ -27,7 +27,8 @@ namespace Game.Tests
             Press("Turret_ammo");
             Press("TurretConfirm");
             var turret = cave.data.structures.OfType<Turret>().Single(t => t.name == "Turret_1");
-            // An egg laid where it steals would draw the turret's fire.
+            // An egg, the map's or one laid where it steals, would draw the turret's fire.
+            cave.data.units.OfType<UnitEgg>().Single().Kill();
             Hub.configLevel.enemyParams.robber_eggChance = 0f;
 
             // Four tiles above the crystals, so its way home outlasts the turret's two shots.
