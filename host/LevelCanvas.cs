@@ -129,7 +129,9 @@ namespace Host
                     Set(button, "startAlertPrefab", prefabs.alert);
                     var group = Child(button.gameObject, "Group", true);
                     Set(button, "group", group);
-                    Set(button, "required", buttons.Count > 0 ? new List<NotificationButton> { buttons.Last() } : new List<NotificationButton>());
+                    // forest_rememberResources is a reminder that nothing completes: it stays shown and the step after it waits for the one before it.
+                    var previous = buttons.LastOrDefault(b => b.notificationSpec != hub.notificationSpecs.forest_rememberResources);
+                    Set(button, "required", previous != null ? new List<NotificationButton> { previous } : new List<NotificationButton>());
                     At(Btn(group, "NotificationGo_" + Short(spec), button.PressGo), 1800f, 880f);
                     At(Btn(group, "NotificationHelp_" + Short(spec), button.PressHelp), 1800f, 845f);
                     Fill(button);
