@@ -1,4 +1,4 @@
-// The world map: the caves (the first, its neighbour behind its entrance, the boss cave and the fourth behind the neighbour's), each with its spec, layout and small tile map, and one expedition with its spec.
+// The world map: the caves (the first, then in the tutorial's order the second, third and fourth, each behind the one before, and the boss cave behind the fourth), each with its spec, layout and small tile map, and one expedition with its spec.
 using System.Collections.Generic;
 using System.Linq;
 using Game;
@@ -68,6 +68,8 @@ namespace Host
             // Lava flows and tremors break into the first cave, where the workers are.
             c.cave_1.hasLava = c.cave_1.damageWalls = true;
             c.cave_2.hasFriendlyReactor = c.cave_2.friendlyReactorBuilt = true;
+            // The fourth cave's reactor is there to be built.
+            c.cave_4.hasFriendlyReactor = true;
             c.cave_boss.friendly = false;
             c.cave_boss.hasDarkReactor = c.cave_boss.hasSiege = true;
             var dark = c.cave_boss.darkReactorSpec;
@@ -198,7 +200,7 @@ namespace Host
             return entrance;
         }
 
-        // The map: the first cave, its neighbour and the expedition behind its entrance, the boss cave and the fourth cave (where the forest's demo ends) behind the neighbour's.
+        // The map: the first cave, its neighbour and the expedition behind its entrance, the third cave behind the neighbour's, the fourth (where the forest's demo ends) behind the third's, the boss cave behind the fourth's.
         static void Map(LevelHub hub, GameObject map)
         {
             var caves = hub.cavesLogic;
@@ -206,12 +208,14 @@ namespace Host
             var first = Cave(map, c.cave_1, "Cave_1", new Vector2(-20f, 0f));
             var second = Cave(map, c.cave_2, "Cave_2", new Vector2(10f, 0f));
             var boss = Cave(map, c.cave_boss, "Cave_Boss", new Vector2(10f, 30f));
+            var third = Cave(map, c.cave_3, "Cave_3", new Vector2(40f, 0f));
             var fourth = Cave(map, c.cave_4, "Cave_4", new Vector2(10f, -30f));
             caves.firstCave = first;
-            caves.caves = new List<Cave> { first, second, boss, fourth };
+            caves.caves = new List<Cave> { first, second, boss, third, fourth };
             first.entrance.connectedCaves.Add(second);
-            second.entrance.connectedCaves.Add(boss);
-            second.entrance.connectedCaves.Add(fourth);
+            second.entrance.connectedCaves.Add(third);
+            third.entrance.connectedCaves.Add(fourth);
+            fourth.entrance.connectedCaves.Add(boss);
 
             var expedition = Add<Expedition>(map, "Expedition_1");
             expedition.transform.position = new Vector2(-20f, 30f);

@@ -225,13 +225,22 @@ namespace Game.Tests
                 for (int i = 0; i < 10 && Cave2.data.status == CaveStatus.LOCKED; i++) Wait(1f);
                 Assert.False(Hub.uiLogic.activeCanvas.demoEndPanel.gameObject.activeSelf);
 
-                Press("Map");
-                Wait(3f);
-                Press("Cave_2");
-                Wait(3f);
-                Cave2.LightBeacon(false);
-                for (int i = 0; i < 10 && !Hub.uiLogic.activeCanvas.demoEndPanel.gameObject.activeSelf; i++) Wait(1f);
-                Assert.Equal(CaveStatus.UNLOCKED, Hub.cavesLogic.caves.Single(c => c.name == "Cave_4").data.status);
+                // Cave_2's beacon opens Cave_3 alone, Cave_3's opens Cave_4.
+                var third = Hub.cavesLogic.caves.Single(c => c.name == "Cave_3");
+                var fourth = Hub.cavesLogic.caves.Single(c => c.name == "Cave_4");
+                foreach (var (cave, next) in new[] { (Cave2, third), (third, fourth) })
+                {
+                    Press("Map");
+                    Wait(3f);
+                    Press(cave.name);
+                    Wait(3f);
+                    Assert.False(Hub.uiLogic.activeCanvas.demoEndPanel.gameObject.activeSelf);
+                    Assert.Equal(CaveStatus.LOCKED, fourth.data.status);
+                    cave.LightBeacon(false);
+                    for (int i = 0; i < 10 && next.data.status == CaveStatus.LOCKED; i++) Wait(1f);
+                }
+                for (int i = 0; i < 5 && !Hub.uiLogic.activeCanvas.demoEndPanel.gameObject.activeSelf; i++) Wait(1f);
+                Assert.Equal(CaveStatus.UNLOCKED, fourth.data.status);
                 Assert.True(Hub.uiLogic.activeCanvas.demoEndPanel.gameObject.activeSelf);
                 Assert.Empty(errors);
             }
