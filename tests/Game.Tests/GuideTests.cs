@@ -37,6 +37,87 @@ namespace Game.Tests
 
         static string ActiveAlert() => Assert.Single(Alerts(), a => a.active).text;
 
+        // The forest's steps before the given one, completed as their jobs would complete them.
+        static void CompleteBefore(NotificationSpec step)
+        {
+            foreach (var spec in Hub.notificationSpecs.GetList().TakeWhile(s => s != step)) Hub.State.CompleteNotification(spec);
+            Wait(1f);
+        }
+
+        static bool Completed(NotificationSpec step) => Hub.State.IsNotificationCompleted(step);
+
+        static Cave Cave(string name) => Hub.cavesLogic.caves.Single(c => c.name == name);
+
+        // Turret_1 built for ammo and loaded, as the steps before forest_egg have it, shoots Cave_1's egg; its death completes the step.
+        [Fact]
+        public void TheTurretKillingTheFirstCavesEggCompletesTheEggNotification()
+        {
+            Press("Cave_1");
+            Wait(2f);
+            Press("Turret_1");
+            Press("StructureConfirm");
+            Press("Turret_ammo");
+            Press("TurretConfirm");
+            CompleteBefore(Hub.notificationSpecs.forest_egg);
+            Assert.True(Shown("forest_egg"));
+            var cave = Hub.cavesLogic.firstCave;
+            var egg = Assert.Single(cave.data.units.OfType<UnitEgg>());
+            Wait(3f);
+            Assert.False(egg.data.dead);
+
+            var turret = cave.data.structures.OfType<Turret>().Single(t => t.name == "Turret_1");
+            foreach (var container in turret.GetAllInputContainers()) container.PlaceResource(Hub.resourceSpecs.ammo);
+            for (int i = 0; i < 10 && !egg.data.dead; i++) Wait(1f);
+            Assert.True(egg.data.dead);
+            Assert.True(Completed(Hub.notificationSpecs.forest_egg));
+            Wait(1f);
+            Assert.False(Shown("forest_egg"));
+            Assert.True(Shown("forest_reachBeacon_1"));
+        }
+
+        // Nothing completes the reminder: the robbers' step waits for the energy task before it instead.
+        [Fact]
+        public void TheRobbersShowAfterTheEnergyTaskWhileTheResourcesReminderStaysOpen()
+        {
+            CompleteBefore(Hub.notificationSpecs.forest_energyTask);
+            Assert.False(Shown("forest_robbers"));
+            Hub.State.CompleteNotification(Hub.notificationSpecs.forest_energyTask);
+            Wait(1f);
+            Assert.True(Shown("forest_rememberResources"));
+            Assert.False(Completed(Hub.notificationSpecs.forest_rememberResources));
+            Assert.True(Shown("forest_robbers"));
+        }
+
+        // Cave_3, opened as Cave_2's beacon would open it.
+        [Fact]
+        public void EnteringTheThirdCaveCompletesItsEnterNotification()
+        {
+            CompleteBefore(Hub.notificationSpecs.forest_enterCave_3);
+            Assert.True(Shown("forest_enterCave_3"));
+            Cave("Cave_3").UnlockCave(true);
+            Press("Cave_3");
+            Wait(2f);
+            Assert.True(Completed(Hub.notificationSpecs.forest_enterCave_3));
+            Assert.True(Shown("forest_researchTask"));
+        }
+
+        // Cave_4, opened as Cave_3's beacon would open it, holds a reactor not built yet.
+        [Fact]
+        public void BuildingTheFourthCavesReactorCompletesTheBuildReactorNotification()
+        {
+            CompleteBefore(Hub.notificationSpecs.forest_buildReactor);
+            var cave = Cave("Cave_4");
+            cave.UnlockCave(true);
+            Press("Cave_4");
+            Wait(2f);
+            Assert.True(Shown("forest_buildReactor"));
+            Assert.False(cave.data.reactor.built);
+            Press("Reactor");
+            Press("StructureConfirm");
+            Assert.True(cave.data.reactor.built);
+            Assert.True(Completed(Hub.notificationSpecs.forest_buildReactor));
+        }
+
         // With an area ringed round (7,4), the iron task points at its marker, then at the task's button, then at the accept button.
         [Fact]
         public void ATaskNotificationGuidesToTheAreaThenToItsTaskAndItsAccept()
