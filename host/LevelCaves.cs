@@ -1,4 +1,4 @@
-// The world map: the caves (the first, its neighbour behind its entrance, the boss cave and the fourth behind the neighbour's), each with its spec, layout and small tile map, and one expedition with its spec.
+// The world map: the caves (the first, then in the tutorial's order the second, third and fourth, each behind the one before, and the boss cave behind the fourth), each with its spec, layout and small tile map, and one expedition with its spec.
 using System.Collections.Generic;
 using System.Linq;
 using Game;
@@ -11,12 +11,12 @@ namespace Host
     {
         const int CaveWidth = 10;
 
-        // The caves' tile maps, top row first: c rock, . floor, L light (the portal), B beacon, W metal wall, C crystal, S stone, D door.
+        // The caves' tile maps, top row first: c rock, . floor, L light (the portal), B beacon, W metal wall, C crystal, S stone, D door, E egg (the first cave's alone, in reach of its Turret_1 at 8,4).
         // Above, metal walls hold a room of three free tiles (2..4,8) that one line of walls from 5,7 to the metal wall at 0,7 closes.
         static readonly string[] CaveMap = {
             "cWWWWWcccc",
             "cW...Wcccc",
-            "W........c",
+            "W.......Ec",
             "c......B.c",
             "c........c",
             "c.CCCC...c",
@@ -27,13 +27,17 @@ namespace Host
 
         static readonly Dictionary<char, TiledTileType> TileTypes = new Dictionary<char, TiledTileType> {
             { 'c', TiledTileType.cave }, { '.', TiledTileType.empty }, { 'L', TiledTileType.light }, { 'B', TiledTileType.beacon }, { 'W', TiledTileType.wall },
-            { 'C', TiledTileType.crystal }, { 'S', TiledTileType.stone }, { 'D', TiledTileType.door } };
+            { 'C', TiledTileType.crystal }, { 'S', TiledTileType.stone }, { 'D', TiledTileType.door }, { 'E', TiledTileType.egg } };
 
         static TiledMapDataLayer DataLayer(string name)
         {
             var values = new TiledTileType[CaveWidth, CaveMap.Length];
             for (int y = 0; y < CaveMap.Length; y++)
-                for (int x = 0; x < CaveWidth; x++) values[x, y] = TileTypes[CaveMap[CaveMap.Length - 1 - y][x]];
+                for (int x = 0; x < CaveWidth; x++)
+                {
+                    char tile = CaveMap[CaveMap.Length - 1 - y][x];
+                    values[x, y] = TileTypes[tile == 'E' && name != "cave_1" ? '.' : tile];
+                }
             var layer = new TiledMapDataLayer { name = name };
             layer.FromArray(values);
             return layer;
@@ -64,6 +68,8 @@ namespace Host
             // Lava flows and tremors break into the first cave, where the workers are.
             c.cave_1.hasLava = c.cave_1.damageWalls = true;
             c.cave_2.hasFriendlyReactor = c.cave_2.friendlyReactorBuilt = true;
+            // The fourth cave's reactor is there to be built.
+            c.cave_4.hasFriendlyReactor = true;
             c.cave_boss.friendly = false;
             c.cave_boss.hasDarkReactor = c.cave_boss.hasSiege = true;
             var dark = c.cave_boss.darkReactorSpec;
@@ -194,7 +200,7 @@ namespace Host
             return entrance;
         }
 
-        // The map: the first cave, its neighbour and the expedition behind its entrance, the boss cave and the fourth cave (where the forest's demo ends) behind the neighbour's.
+        // The map: the first cave, its neighbour and the expedition behind its entrance, the third cave behind the neighbour's, the fourth (where the forest's demo ends) behind the third's, the boss cave behind the fourth's.
         static void Map(LevelHub hub, GameObject map)
         {
             var caves = hub.cavesLogic;
@@ -202,12 +208,14 @@ namespace Host
             var first = Cave(map, c.cave_1, "Cave_1", new Vector2(-20f, 0f));
             var second = Cave(map, c.cave_2, "Cave_2", new Vector2(10f, 0f));
             var boss = Cave(map, c.cave_boss, "Cave_Boss", new Vector2(10f, 30f));
+            var third = Cave(map, c.cave_3, "Cave_3", new Vector2(40f, 0f));
             var fourth = Cave(map, c.cave_4, "Cave_4", new Vector2(10f, -30f));
             caves.firstCave = first;
-            caves.caves = new List<Cave> { first, second, boss, fourth };
+            caves.caves = new List<Cave> { first, second, boss, third, fourth };
             first.entrance.connectedCaves.Add(second);
-            second.entrance.connectedCaves.Add(boss);
-            second.entrance.connectedCaves.Add(fourth);
+            second.entrance.connectedCaves.Add(third);
+            third.entrance.connectedCaves.Add(fourth);
+            fourth.entrance.connectedCaves.Add(boss);
 
             var expedition = Add<Expedition>(map, "Expedition_1");
             expedition.transform.position = new Vector2(-20f, 30f);
