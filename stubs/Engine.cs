@@ -269,7 +269,8 @@ namespace UnityEngine
             time += deltaTime;
             unscaledTime += dt;
         }
-        internal static void Reset() { deltaTime = unscaledDeltaTime = time = unscaledTime = 0f; timeScale = 1f; }
+        // The unscaled clock runs on, as the process's does: the assets made once keep the times they were last played at.
+        internal static void Reset() { deltaTime = unscaledDeltaTime = time = 0f; timeScale = 1f; }
     }
 
     public enum RuntimePlatform { OSXPlayer, WindowsPlayer, LinuxPlayer, IPhonePlayer, Android, Switch }

@@ -12,6 +12,8 @@ namespace Game.Tests
             var music = SoundManager.Instance.GetComponent<AudioSource>();
             Assert.True(music.isPlaying);
             Assert.Equal(0.5f, music.volume, 3);
+            // A click of the test before is past the click's half a second between plays.
+            Wait(0.6f);
             Press("Options");
             Press("MusicDown");
             Assert.Equal(0.4f, music.volume, 3);
