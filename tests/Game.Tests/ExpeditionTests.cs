@@ -19,7 +19,7 @@ namespace Game.Tests
             Wait(12f);
             Press("Cave_1");
             Wait(3f);
-            Hub.cavesLogic.caves.First(c => c.name == "Cave_1").LightBeacon(false);
+            Cave("Cave_1").LightBeacon(false);
         }
 
         // Supplies and tools lie on the cave's floor and items are in stock; then the expedition is opened on the map.

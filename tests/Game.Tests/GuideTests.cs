@@ -37,16 +37,7 @@ namespace Game.Tests
 
         static string ActiveAlert() => Assert.Single(Alerts(), a => a.active).text;
 
-        // The forest's steps before the given one, completed as their jobs would complete them.
-        static void CompleteBefore(NotificationSpec step)
-        {
-            foreach (var spec in Hub.notificationSpecs.GetList().TakeWhile(s => s != step)) Hub.State.CompleteNotification(spec);
-            Wait(1f);
-        }
-
         static bool Completed(NotificationSpec step) => Hub.State.IsNotificationCompleted(step);
-
-        static Cave Cave(string name) => Hub.cavesLogic.caves.Single(c => c.name == name);
 
         // Turret_1 built for ammo and loaded, as the steps before forest_egg have it, shoots Cave_1's egg; its death completes the step.
         [Fact]
@@ -58,7 +49,7 @@ namespace Game.Tests
             Press("StructureConfirm");
             Press("Turret_ammo");
             Press("TurretConfirm");
-            CompleteBefore(Hub.notificationSpecs.forest_egg);
+            CompleteNotificationsUpTo(Hub.notificationSpecs.forest_egg);
             Assert.True(Shown("forest_egg"));
             var cave = Hub.cavesLogic.firstCave;
             var egg = Assert.Single(cave.data.units.OfType<UnitEgg>());
@@ -79,7 +70,7 @@ namespace Game.Tests
         [Fact]
         public void TheRobbersShowAfterTheEnergyTaskWhileTheResourcesReminderStaysOpen()
         {
-            CompleteBefore(Hub.notificationSpecs.forest_energyTask);
+            CompleteNotificationsUpTo(Hub.notificationSpecs.forest_energyTask);
             Assert.False(Shown("forest_robbers"));
             Hub.State.CompleteNotification(Hub.notificationSpecs.forest_energyTask);
             Wait(1f);
@@ -92,7 +83,7 @@ namespace Game.Tests
         [Fact]
         public void EnteringTheThirdCaveCompletesItsEnterNotification()
         {
-            CompleteBefore(Hub.notificationSpecs.forest_enterCave_3);
+            CompleteNotificationsUpTo(Hub.notificationSpecs.forest_enterCave_3);
             Assert.True(Shown("forest_enterCave_3"));
             Cave("Cave_3").UnlockCave(true);
             Press("Cave_3");
@@ -105,7 +96,7 @@ namespace Game.Tests
         [Fact]
         public void BuildingTheFourthCavesReactorCompletesTheBuildReactorNotification()
         {
-            CompleteBefore(Hub.notificationSpecs.forest_buildReactor);
+            CompleteNotificationsUpTo(Hub.notificationSpecs.forest_buildReactor);
             var cave = Cave("Cave_4");
             cave.UnlockCave(true);
             Press("Cave_4");

@@ -13,7 +13,7 @@ namespace Game.Tests
     {
         static ResourceSpecs R => Hub.resourceSpecs;
         static Cave Cave1 => Hub.cavesLogic.firstCave;
-        static Cave Cave2 => Hub.cavesLogic.caves.Single(c => c.name == "Cave_2");
+        static Cave Cave2 => Cave("Cave_2");
 
         static int Count(ResourceSpec spec) => Hub.State.resourceSet.GetQuantity(spec);
         static Tile Tile(int x, int y) => Cave1.tileMap.GetTile(x, y);
@@ -174,7 +174,7 @@ namespace Game.Tests
             // The entrance is cleaned, then the neighbours unlock.
             for (int i = 0; i < 10 && Cave2.data.status == CaveStatus.LOCKED; i++) Wait(1f);
             Assert.Equal(CaveStatus.UNLOCKED, Cave2.data.status);
-            Assert.Equal(CaveStatus.LOCKED, Hub.cavesLogic.caves.Single(c => c.name == "Cave_Boss").data.status);
+            Assert.Equal(CaveStatus.LOCKED, Cave("Cave_Boss").data.status);
             Assert.Equal(ExpeditionStatus.UNLOCKED, Hub.expeditionsLogic.expeditions.Single().status);
         }
 
@@ -237,8 +237,8 @@ namespace Game.Tests
                 Assert.False(Hub.uiLogic.activeCanvas.demoEndPanel.gameObject.activeSelf);
 
                 // Cave_2's beacon opens Cave_3 alone, Cave_3's opens Cave_4.
-                var third = Hub.cavesLogic.caves.Single(c => c.name == "Cave_3");
-                var fourth = Hub.cavesLogic.caves.Single(c => c.name == "Cave_4");
+                var third = Cave("Cave_3");
+                var fourth = Cave("Cave_4");
                 foreach (var (cave, next) in new[] { (Cave2, third), (third, fourth) })
                 {
                     Press("Map");

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -31,6 +32,15 @@ namespace Game.Tests
         protected static void Press(string name) => Assert.True(Host.Program.Press(name), name);
 
         protected static void Wait(float seconds) => Host.Program.Wait(seconds);
+
+        protected static Cave Cave(string name) => Hub.cavesLogic.caves.Single(c => c.name == name);
+
+        // The notifications before the given one are done, so that it shows.
+        protected static void CompleteNotificationsUpTo(NotificationSpec spec)
+        {
+            foreach (var done in Hub.notificationSpecs.GetList().TakeWhile(s => s != spec)) Hub.State.CompleteNotification(done);
+            Wait(2f);
+        }
 
         public void Dispose()
         {

@@ -48,13 +48,6 @@ namespace Game.Tests
             Assert.All(hatched, r => Assert.Equal(Hub.unitSpecs.robber1, r.data.unitSpec));
         }
 
-        // The notifications before the given one are done, so that it shows.
-        static void CompleteNotificationsUpTo(NotificationSpec spec)
-        {
-            foreach (var done in Hub.notificationSpecs.GetList().TakeWhile(s => s != spec)) Hub.State.CompleteNotification(done);
-            Wait(2f);
-        }
-
         [Fact]
         public void TheForestsFirstRobbersAndSiegersComeWhenTheirNotificationsShow()
         {
