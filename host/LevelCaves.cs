@@ -64,10 +64,11 @@ namespace Host
             c.cave_1.newWorkers = 4;
             c.cave_2.newWorkers = 1;
             c.cave_2.hasHeist = true;
-            c.cave_2.hasSiege = true;
             // Lava flows and tremors break into the first cave, where the workers are.
             c.cave_1.hasLava = c.cave_1.damageWalls = true;
-            c.cave_2.hasFriendlyReactor = c.cave_2.friendlyReactorBuilt = true;
+            // The third cave's reactor stands built, with its big turret, and sieges come at it.
+            c.cave_3.hasSiege = true;
+            c.cave_3.hasFriendlyReactor = c.cave_3.friendlyReactorBuilt = true;
             // The fourth cave's reactor is there to be built.
             c.cave_4.hasFriendlyReactor = true;
             c.cave_boss.friendly = false;

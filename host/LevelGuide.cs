@@ -11,6 +11,21 @@ namespace Host
 {
     public static partial class Scenes
     {
+        // The caves the tasks' Go goes to (NotificationsPanel.GoButton); the other tasks are in the first cave.
+        static readonly Dictionary<string, string> TaskCaves = new Dictionary<string, string> {
+            { "energy", "Cave_2" }, { "research", "Cave_3" }, { "part", "Cave_3" }, { "bomb", "Cave_3" }, { "supply", "Cave_3" }, { "coal", "Cave_4" } };
+
+        // The upgrade whose button each notification's Go alerts (NotificationsPanel.GoButton).
+        static readonly Dictionary<string, string> NotificationUpgrades = new Dictionary<string, string> {
+            { "ice_turretOvercharge", "turretOvercharge" }, { "ice_tools", "resourceTool" }, { "ice_bullets", "resourceBullet" }, { "ice_fertilizer", "resourceFertilizer" },
+            { "ice_forgeWater", "structureWater" }, { "ice_forgeFlowers", "structureFlowers" }, { "ice_forgePotions_1", "structurePotions_1" }, { "ice_golemPotions", "golemPotions" },
+            { "ice_iceBombs", "resourceIce" }, { "ice_golemIce", "resourceGolemIce" },
+            { "desert_forgeOil", "structureOil" }, { "desert_flamethrower", "resourceFlamethrower" }, { "desert_forgeFruits", "structureFruits" }, { "desert_forgeMagicDust", "structureMagicDust" },
+            { "desert_forgeSmith_1", "structureSmith_1" }, { "desert_forgePotions_2", "structurePotions_2" }, { "desert_golemDesert", "resourceGolemDesert" },
+            { "lava_forgeUranium", "structureUranium" }, { "lava_advancedResearch", "resourceAdvancedResearch" }, { "lava_cannonBall", "resourceCannonBall" },
+            { "lava_forgeSmith_2", "structureSmith_2" }, { "lava_forgePotions_3", "structurePotions_3" }, { "lava_golemLava", "resourceGolemFire" },
+            { "dark_forgeDarkCrystal", "structureDarkCrystal" }, { "dark_laser", "resourceLaser" }, { "dark_forgeSmith_3", "structureSmith_3" }, { "dark_golemDark", "resourceGolemDark" } };
+
         // A notification's help topic is the first whose words its name holds; any other opens "resources".
         static readonly (string topic, string[] words)[] HelpTopics = {
             ("golems_assaults", new[] { "golem", "assault", "boss" }),
@@ -79,15 +94,16 @@ namespace Host
         }
 
         // The guide step of a notification whose target is on this map: entering a cave points at it on the map, reaching a beacon at the marked tiles,
-        // the first task at the walls that ring the task area and then at the area and its task, the later tasks at the area and their task,
-        // the others at their turret, shortcuts, door, HUD button or assault marker. The robbers' and siegers' notifications open the heists and sieges of the second cave.
+        // the first task at the walls that ring the task area and then at the area and its task, the later tasks at the area and their task in the cave of their Go,
+        // the others at their turret, shortcuts, door, HUD button, assault marker, reactor, forge marker, expedition, upgrade button, egg or dark reactor.
+        // The robbers' notification opens the heists of the second cave, the siegers' the sieges of the third, where the built reactor and its big turret stand.
         static void GuideStep(NotificationButton button, LevelHub hub, CanvasLogic logic)
         {
             string name = Short(button.notificationSpec);
             string suffix = name.Substring(name.LastIndexOf('_') + 1);
             var task = name.EndsWith("Task") ? Named<AreaTaskSpec>(hub.areaTaskSpecs, suffix.Substring(0, suffix.Length - "Task".Length)) : null;
             var cave = hub.cavesLogic.caves.FirstOrDefault(c => c.name == "Cave_" + Upper(suffix));
-            Cave first = hub.cavesLogic.caves[0], second = hub.cavesLogic.caves[1], boss = hub.cavesLogic.caves[2];
+            Cave first = hub.cavesLogic.caves[0], second = hub.cavesLogic.caves[1], boss = hub.cavesLogic.caves[2], third = hub.cavesLogic.caves[3], fourth = hub.cavesLogic.caves[4];
             GameObject Find(string n) => logic.GetComponentsInChildren<Transform>(true).First(t => t.name == n).gameObject;
             if (name.Contains("_enterCave_") && cave != null)
                 Step<GuideStep_OutsideAlert>(button, ("mapButton", logic.mapButton), ("outsideGameObject", cave.gameObject));
@@ -110,11 +126,40 @@ namespace Host
                 Step<GuideStep_Build>(button, ("cave", first), ("build1GuideMarkerId", "task_1"), ("build2GuideMarkerId", "task_2"), ("build3GuideMarkerId", "task_3"), ("buildButton", Find("WallConfirm")),
                     ("taskGuideMarkerId", "task"), ("taskButton", TaskButton(logic, task)), ("areaTaskSpec", task), ("taskAcceptButton", Find("AreaTaskConfirm")));
             else if (task != null)
-                Step<GuideStep_AreaTask>(button, ("cave", first), ("taskGuideMarkerId", "task"), ("taskButton", TaskButton(logic, task)), ("areaTaskSpec", task), ("taskAcceptButton", Find("AreaTaskConfirm")));
+                Step<GuideStep_AreaTask>(button, ("cave", TaskCaves.TryGetValue(Short(task), out var taskCave) ? hub.cavesLogic.caves.First(c => c.name == taskCave) : first),
+                    ("taskGuideMarkerId", "task"), ("taskButton", TaskButton(logic, task)), ("areaTaskSpec", task), ("taskAcceptButton", Find("AreaTaskConfirm")));
             else if (name == "forest_robbers")
                 Set(button, "onStartNotification", Event(() => button.notificationPanel.AllowHeist(second)));
             else if (name == "forest_siegers")
-                Set(button, "onStartNotification", Event(() => button.notificationPanel.AllowSiege(second)));
+            {
+                Step<GuideStep_Siegers>(button, ("cave", third));
+                Set(button, "onStartNotification", Event(() => button.notificationPanel.AllowSiege(third)));
+            }
+            else if (name == "forest_cannon")
+                Step<GuideStep_Cannon>(button, ("cave", third));
+            else if (name == "forest_runes")
+                Step<GuideStep_Runes>(button, ("cave", third), ("runeSlotButton", Find("TurretRuneSlot_1").GetComponent<RuneSlotButton>()),
+                    ("runePanel", Find("TurretRunePanel").GetComponent<RunePanel>()), ("runeUpgradePanel", Find("TurretRuneUpgradePanel").GetComponent<RuneUpgradePanel>()));
+            else if (name == "forest_buildReactor")
+                Step<GuideStep_Reactor>(button, ("cave", fourth));
+            else if (name == "forest_forgeSteel" || name == "forest_forgeGolems")
+                Step<GuideStep_Forge>(button, ("cave", fourth));
+            else if (name == "forest_expeditions" || name.EndsWith("_enterExpedition_1"))
+                Step<GuideStep_Expedition>(button, ("mapButton", logic.mapButton), ("expedition", hub.expeditionsLogic.expeditions[0]),
+                    ("startExpeditionButton", Find("ExpeditionStart").GetComponent<InputListener>()), ("count", 1), ("battleGroupPanel", Find("ExpeditionBattleGroup").GetComponent<ExpeditionBattleGroupPanel>()),
+                    ("benchTileAlertDescriptionsTran", new List<Translation> { Asset<Translation>(button.name + ".benchTileAlertDescriptionTran") }),
+                    ("startTileAlertDescriptionsTran", new List<Translation> { Asset<Translation>(button.name + ".startTileAlertDescriptionTran") }));
+            else if (NotificationUpgrades.TryGetValue(name, out var upgrade))
+                Step<GuideStep_Upgrade>(button, ("upgradeSpec", Named<UpgradeSpec>(hub.upgradeSpecs, upgrade)), ("openUpgradeButton", logic.openUpgradeButton.gameObject));
+            else if (name == "forest_egg" || name == "forest_destroyBoss")
+            {
+                // The egg and the dark reactor stand once their cave is explored: the step takes them when its notification starts, before it shows.
+                bool egg = name == "forest_egg";
+                Step<GuideStep_InsideAlert>(button, ("cave", egg ? first : boss));
+                var step = button.GetComponent<GuideStep_InsideAlert>();
+                Set(button, "onStartNotification", Event(() => Set(step, "insideGameObject",
+                    egg ? first.data.units.OfType<UnitEgg>().FirstOrDefault()?.gameObject : boss.data.darkReactor?.gameObject)));
+            }
         }
 
         static AreaTaskButton TaskButton(CanvasLogic logic, AreaTaskSpec task) => logic.areaTasksPanel.GetComponentsInChildren<AreaTaskButton>(true).First(b => b.areaTaskSpec == task);

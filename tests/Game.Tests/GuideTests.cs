@@ -128,6 +128,62 @@ namespace Game.Tests
             Assert.Equal("taskAcceptAlertDescriptionTran", ActiveAlert());
         }
 
+        static void EnterFromTheMap(string cave)
+        {
+            Press("Map");
+            Wait(3f);
+            Press(cave);
+            Wait(2f);
+        }
+
+        // A step points from elsewhere at the shortcut of the cave that its notification's Go goes to, then, in that cave, at its target:
+        // the energy task at Cave_2's area ringed round (7,4), the cannon at Cave_3's reactor's action button.
+        [Fact]
+        public void StepsPointAtTheShortcutOfTheCaveOfTheirGoThenAtTheirTargetInIt()
+        {
+            Cave("Cave_2").UnlockCave(true);
+            Cave("Cave_3").UnlockCave(true);
+            Press("Cave_2");
+            Wait(2f);
+            RingTaskArea();
+            EnterFromTheMap("Cave_1");
+            CompleteNotificationsUpTo(Hub.notificationSpecs.forest_energyTask);
+            Assert.True(Shown("forest_energyTask"));
+            Assert.Equal("shortcutDescriptionTran", ActiveAlert());
+            EnterFromTheMap("Cave_2");
+            Assert.Equal("taskAlertDescriptionTran", ActiveAlert());
+
+            EnterFromTheMap("Cave_3");
+            Press("Map");
+            Wait(3f);
+            CompleteNotificationsUpTo(Hub.notificationSpecs.forest_cannon);
+            Assert.True(Shown("forest_cannon"));
+            Assert.Equal("shortcutDescriptionTran", ActiveAlert());
+            Press("Cave_3");
+            Wait(2f);
+            Assert.Equal("cannonAlertDescriptionTran", ActiveAlert());
+        }
+
+        // In the ice, the turret overcharge's step points at the HUD's Upgrades button until the upgrade is bought.
+        // The host puts every upgrade in the forest's group, which the ice starts with: the overcharge is taken back, as an upgrade of the ice would be missing.
+        [Fact]
+        public void AnUpgradeStepPointsAtTheUpgradesButtonUntilItsUpgradeIsBought()
+        {
+            SceneManager.LoadNow("Level_ice");
+            Wait(5f);
+            Hub.State.upgradesUnlocked.Remove(Hub.upgradeSpecs.turretOvercharge);
+            CompleteNotificationsUpTo(Hub.notificationSpecs.ice_turretOvercharge);
+            Assert.True(Shown("ice_turretOvercharge"));
+            Assert.Equal("openUpgradeButtonDescriptionTran", ActiveAlert());
+            Press("Upgrades");
+            Press("Upgrade_turretOvercharge");
+            Press("UpgradeBuy");
+            Press("UpgradeClose");
+            Wait(1f);
+            Assert.True(Hub.upgradesLogic.IsUpgradeUnlocked(Hub.upgradeSpecs.turretOvercharge, 1));
+            Assert.DoesNotContain(Alerts(), a => a.active);
+        }
+
         [Fact]
         public void TheFirstNotificationGuidesToItsCaveItsGoEntersItAndThatReadiesTheNext()
         {

@@ -14,6 +14,7 @@ namespace Game.Tests
         static ResourceSpecs R => Hub.resourceSpecs;
         static Cave Cave1 => Hub.cavesLogic.firstCave;
         static Cave Cave2 => Cave("Cave_2");
+        static Cave Cave3 => Cave("Cave_3");
 
         static int Count(ResourceSpec spec) => Hub.State.resourceSet.GetQuantity(spec);
         static Tile Tile(int x, int y) => Cave1.tileMap.GetTile(x, y);
@@ -35,13 +36,13 @@ namespace Game.Tests
             Wait(2f);
         }
 
-        // A new match, inside the second cave (opened as its beacon would open it), whose layout shares the first's names.
-        static void PlayCave2()
+        // A new match, inside the named cave (opened as its beacon would open it), whose layout shares the first's names.
+        static void PlayCave(string name)
         {
             SceneManager.LoadNow("Level_forest");
             Wait(4f);
-            Cave2.UnlockCave(true);
-            Press("Cave_2");
+            Cave(name).UnlockCave(true);
+            Press(name);
             Wait(2f);
         }
 
@@ -189,7 +190,7 @@ namespace Game.Tests
         [Fact]
         public void ATurretPressedInTheSecondCaveIsBuiltThere()
         {
-            PlayCave2();
+            PlayCave("Cave_2");
             Press("Turret_1");
             Press("StructureConfirm");
             Assert.True(Cave2.data.structures.OfType<Turret>().Single(t => t.name == "Turret_1").built);
@@ -199,26 +200,28 @@ namespace Game.Tests
         [Fact]
         public void TheOverchargeButtonOfABigTurretWithAJobOverchargesIt()
         {
-            PlayCave2();
+            PlayCave("Cave_3");
             Hub.upgradesLogic.UnlockUpgrade(Hub.upgradeSpecs.turretOvercharge);
             Press("BigTurret_1");
             Press("StructureConfirm");
             Press("Turret_ammo");
             Press("TurretConfirm");
             Press("Overcharge");
-            Assert.True(Cave2.data.structures.OfType<Turret>().Single(t => t.name == "BigTurret_1").overchargeTime > 0f);
+            Assert.True(Cave3.data.structures.OfType<Turret>().Single(t => t.name == "BigTurret_1").overchargeTime > 0f);
             Assert.False(Hub.uiLogic.activeCanvas.turretPanel.gameObject.activeInHierarchy);
         }
 
         [Fact]
         public void TheReactorsActionButtonShootsOnceItsFuelIsChosen()
         {
-            PlayCave2();
+            PlayCave("Cave_3");
+            // Entering Cave_2 first, as the tutorial does, opens the energy.
+            Hub.upgradesLogic.UnlockUpgrade(Hub.upgradeSpecs.resourceEnergy);
             Press("Reactor");
             Press("Reactor_energy");
             Press("ReactorConfirm");
             Press("Action");
-            Assert.True(Cave2.data.reactor.rechargeTime > 0f);
+            Assert.True(Cave3.data.reactor.rechargeTime > 0f);
             Assert.False(Hub.uiLogic.activeCanvas.reactorPanel.gameObject.activeInHierarchy);
         }
 

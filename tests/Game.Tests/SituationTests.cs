@@ -10,7 +10,7 @@ namespace Game.Tests
     {
 
 
-        // A new game, entered into the given cave (the second is opened as its beacon would open it).
+        // A new game, entered into the given cave (the others are opened as their beacons would open them): the second has the heists, the third (index 3) the reactor and the sieges.
         static Cave Enter(int index)
         {
             SceneManager.LoadNow("Level_forest");
@@ -57,16 +57,23 @@ namespace Game.Tests
             Assert.True(Hub.State.allowHeists);
             Assert.True(Hub.situationsLogic.IsUnderSituation(Hub.situationSpecs.miniHeist, cave));
 
+            var third = Cave("Cave_3");
+            third.UnlockCave(true);
+            Press("Map");
+            Wait(3f);
+            Press("Cave_3");
+            Wait(2f);
             Assert.False(Hub.State.allowSiegers);
             CompleteNotificationsUpTo(Hub.notificationSpecs.forest_siegers);
             Assert.True(Hub.State.allowSiegers);
-            Assert.True(Hub.situationsLogic.IsUnderSituation(Hub.situationSpecs.miniSiege, cave));
+            Assert.True(Hub.situationsLogic.IsUnderSituation(Hub.situationSpecs.miniSiege, third));
+            Assert.False(Hub.situationsLogic.IsUnderSituation(Hub.situationSpecs.miniSiege, cave));
         }
 
         [Fact]
         public void ASiegeSendsSiegersFromItsSpawnIntoTheReactor()
         {
-            var cave = Enter(1);
+            var cave = Enter(3);
             var reactor = cave.data.reactor;
             cave.data.nextSiegeTime = 0f;
             Wait(0.5f);
