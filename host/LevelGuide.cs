@@ -11,9 +11,9 @@ namespace Host
 {
     public static partial class Scenes
     {
-        // The caves the tasks' Go goes to (NotificationsPanel.GoButton); the other tasks are in the first cave.
-        static readonly Dictionary<string, string> TaskCaves = new Dictionary<string, string> {
-            { "energy", "Cave_2" }, { "research", "Cave_3" }, { "part", "Cave_3" }, { "bomb", "Cave_3" }, { "supply", "Cave_3" }, { "coal", "Cave_4" } };
+        // The tasks of each cave in the tutorial's order, the caves that their Go goes to (NotificationsPanel.GoButton).
+        static readonly (string cave, string[] tasks)[] TaskCaves = {
+            ("Cave_1", new[] { "crystal", "stone", "iron", "wood", "ammo" }), ("Cave_2", new[] { "energy" }), ("Cave_3", new[] { "research", "part", "bomb", "supply" }), ("Cave_4", new[] { "coal" }) };
 
         // The upgrade whose button each notification's Go alerts (NotificationsPanel.GoButton).
         static readonly Dictionary<string, string> NotificationUpgrades = new Dictionary<string, string> {
@@ -94,7 +94,7 @@ namespace Host
         }
 
         // The guide step of a notification whose target is on this map: entering a cave points at it on the map, reaching a beacon at the marked tiles,
-        // the first task at the walls that ring the task area and then at the area and its task, the later tasks at the area and their task in the cave of their Go,
+        // a cave's first task at the walls that ring its task area and then at the area and its task, its later tasks at the area and their task (in the cave of their Go),
         // the others at their turret, shortcuts, door, HUD button, assault marker, reactor, forge marker, expedition, upgrade button, egg or dark reactor.
         // The robbers' notification opens the heists of the second cave, the siegers' the sieges of the third, where the built reactor and its big turret stand.
         static void GuideStep(NotificationButton button, LevelHub hub, CanvasLogic logic)
@@ -103,6 +103,7 @@ namespace Host
             string suffix = name.Substring(name.LastIndexOf('_') + 1);
             var task = name.EndsWith("Task") ? Named<AreaTaskSpec>(hub.areaTaskSpecs, suffix.Substring(0, suffix.Length - "Task".Length)) : null;
             var cave = hub.cavesLogic.caves.FirstOrDefault(c => c.name == "Cave_" + Upper(suffix));
+            var taskCave = task != null ? TaskCaves.First(t => t.tasks.Contains(Short(task))) : default;
             Cave first = hub.cavesLogic.caves[0], second = hub.cavesLogic.caves[1], boss = hub.cavesLogic.caves[2], third = hub.cavesLogic.caves[3], fourth = hub.cavesLogic.caves[4];
             GameObject Find(string n) => logic.GetComponentsInChildren<Transform>(true).First(t => t.name == n).gameObject;
             if (name.Contains("_enterCave_") && cave != null)
@@ -122,12 +123,11 @@ namespace Host
                 Step<GuideStep_HudAlert>(button, ("hudGameObject", name == "ice_inventory" ? logic.openInventoryButton.gameObject : logic.buyNewWorkerButton.gameObject));
             else if (name == "forest_assault")
                 Step<GuideStep_Assault>(button, ("cave", boss));
-            else if (name == "forest_crystalTask")
-                Step<GuideStep_Build>(button, ("cave", first), ("build1GuideMarkerId", "task_1"), ("build2GuideMarkerId", "task_2"), ("build3GuideMarkerId", "task_3"), ("buildButton", Find("WallConfirm")),
+            else if (task != null && taskCave.tasks[0] == Short(task))
+                Step<GuideStep_Build>(button, ("cave", hub.cavesLogic.caves.First(c => c.name == taskCave.cave)), ("build1GuideMarkerId", "task_1"), ("build2GuideMarkerId", "task_2"), ("build3GuideMarkerId", "task_3"), ("buildButton", Find("WallConfirm")),
                     ("taskGuideMarkerId", "task"), ("taskButton", TaskButton(logic, task)), ("areaTaskSpec", task), ("taskAcceptButton", Find("AreaTaskConfirm")));
             else if (task != null)
-                Step<GuideStep_AreaTask>(button, ("cave", TaskCaves.TryGetValue(Short(task), out var taskCave) ? hub.cavesLogic.caves.First(c => c.name == taskCave) : first),
-                    ("taskGuideMarkerId", "task"), ("taskButton", TaskButton(logic, task)), ("areaTaskSpec", task), ("taskAcceptButton", Find("AreaTaskConfirm")));
+                Step<GuideStep_AreaTask>(button, ("cave", hub.cavesLogic.caves.First(c => c.name == taskCave.cave)), ("taskGuideMarkerId", "task"), ("taskButton", TaskButton(logic, task)), ("areaTaskSpec", task), ("taskAcceptButton", Find("AreaTaskConfirm")));
             else if (name == "forest_robbers")
                 Set(button, "onStartNotification", Event(() => button.notificationPanel.AllowHeist(second)));
             else if (name == "forest_siegers")

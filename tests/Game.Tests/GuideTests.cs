@@ -137,7 +137,7 @@ namespace Game.Tests
         }
 
         // A step points from elsewhere at the shortcut of the cave that its notification's Go goes to, then, in that cave, at its target:
-        // the energy task at Cave_2's area ringed round (7,4), the cannon at Cave_3's reactor's action button.
+        // the energy task, Cave_2's first, at the walls that ring (7,4) there and then at that area; the cannon at Cave_3's reactor's action button.
         [Fact]
         public void StepsPointAtTheShortcutOfTheCaveOfTheirGoThenAtTheirTargetInIt()
         {
@@ -145,12 +145,14 @@ namespace Game.Tests
             Cave("Cave_3").UnlockCave(true);
             Press("Cave_2");
             Wait(2f);
-            RingTaskArea();
             EnterFromTheMap("Cave_1");
             CompleteNotificationsUpTo(Hub.notificationSpecs.forest_energyTask);
             Assert.True(Shown("forest_energyTask"));
             Assert.Equal("shortcutDescriptionTran", ActiveAlert());
             EnterFromTheMap("Cave_2");
+            Assert.Equal("build1DescriptionTran", ActiveAlert());
+            RingTaskArea();
+            Wait(2f);
             Assert.Equal("taskAlertDescriptionTran", ActiveAlert());
 
             EnterFromTheMap("Cave_3");
