@@ -117,6 +117,7 @@ namespace Host
                 spec.workerJobSpec = Named<WorkerJobSpec>(hub.workerJobSpecs, name);
                 spec.upgradeSpec = Named<UpgradeSpec>(upgrades, "resource" + Upper(name));
                 spec.emojiName = name;
+                spec.labelTran = Asset<Translation>("resourceLabels." + name);
                 // Items come in levels by the end of their name (weaponSword_2); the rest are level 1.
                 spec.level = name.EndsWith("_2") ? 2 : name.EndsWith("_3") ? 3 : 1;
                 // Mined, combined, forged and farmed resources lie on tiles and containers; workers, expedition finds, runes and items are kept in the inventory.

@@ -98,6 +98,14 @@ namespace Host
             return button;
         }
 
+        // A panel's button that opens the help at the panel's topic.
+        static ViewHelpButton ViewHelp(Component panel, HelpSpec topic)
+        {
+            var button = Hud<ViewHelpButton>(panel.gameObject, "ViewHelp_" + Short(topic), b => b.Press);
+            Set(button, "helpSpec", topic);
+            return button;
+        }
+
         static IEnumerable<T> Except<T>(BaseSpecList<T> list, T empty) where T : BaseSpec => list.GetList().Where(s => s != empty);
 
         static CanvasLogic LevelCanvas(GameObject canvas, LevelHub hub, UILogic ui, string region)
@@ -110,6 +118,8 @@ namespace Host
             ContextPanels(hub, canvas, logic);
             MenuPanels(hub, canvas, logic);
             ExpeditionPanel(hub, canvas, logic, ui);
+            // The gamepad's tabs: LB and RB step through the upgrade, inventory, material sheet, help and pause panels, Start or Select closes them.
+            Add<CombinedHeaderBar>(canvas, "CombinedHeaderBar", true);
             Set(logic.openUpgradeButton, "upgradePanel", logic.upgradePanel);
             Fill(logic.openUpgradeButton);
             logic.alertPanel = Panel<AlertsPanel>(canvas, "AlertsPanel");
@@ -213,6 +223,7 @@ namespace Host
                 Set(wall, side + "ArrowImage", arrow.GetComponent<Image>());
             }
             Btn(wall.gameObject, "WallCancel", wall.PressCancel);
+            ViewHelp(wall, hub.helpSpecs.walls_rooms);
             Fill(wall);
 
             var structure = Panel<BuildStructurePanel>(canvas, "BuildStructurePanel");
@@ -251,6 +262,7 @@ namespace Host
             Btn(turret.gameObject, "TurretConfirm", turret.ConfirmOption);
             Btn(turret.gameObject, "TurretClose", turret.HidePanel);
             RuneSlots(hub, turret, "Turret");
+            ViewHelp(turret, hub.helpSpecs.turrets_attacks);
             Fill(turret);
 
             var forge = Panel<ForgePanel>(canvas, "ForgePanel");
@@ -266,6 +278,7 @@ namespace Host
             Btn(dialog, "ForgeDemolishConfirm", forge.ConfirmDemolishForge);
             Btn(dialog, "ForgeDemolishCancel", forge.CancelDemolishForge);
             RuneSlots(hub, forge, "Forge");
+            ViewHelp(forge, hub.helpSpecs.forges);
             Fill(forge);
 
             var reactor = Panel<ReactorPanel>(canvas, "ReactorPanel");
@@ -275,6 +288,7 @@ namespace Host
             Btn(reactor.gameObject, "ReactorConfirm", reactor.ConfirmOption);
             Btn(reactor.gameObject, "ReactorClose", reactor.HidePanel);
             RuneSlots(hub, reactor, "Reactor");
+            ViewHelp(reactor, hub.helpSpecs.reactors);
             Fill(reactor);
 
             var build = Panel<BuildForgePanel>(canvas, "BuildForgePanel");
@@ -284,6 +298,7 @@ namespace Host
             Set(build, "optionsButtons", Options<BuildForgeButton, StructureSpec>(build, "BuildForge", s.GetList().Where(x => x != s.empty && x != s.turret && x != s.reactor), "structureSpec", "buildForgePanel", (b, d) => b.Press(d)));
             Btn(build, "confirmButtonListener", "BuildForgeConfirm", build.ConfirmOption);
             Btn(build.gameObject, "BuildForgeClose", build.HidePanel);
+            ViewHelp(build, hub.helpSpecs.forges);
             Fill(build);
         }
 
@@ -357,6 +372,7 @@ namespace Host
             }
             Set(upgrades, "upgradeButtons", buttons);
             Btn(upgrades.gameObject, "UpgradeClose", upgrades.HidePanel);
+            ViewHelp(upgrades, hub.helpSpecs.upgrades);
             Fill(upgrades);
 
             var instructions = Panel<InstructionsPanel>(canvas, "InstructionsPanel");
@@ -366,7 +382,23 @@ namespace Host
 
             var sheet = Panel<MaterialSheetPanel>(canvas, "MaterialSheetPanel");
             logic.materialSheetPanel = sheet;
-            Set(sheet, "gridLayouts", new List<GridLayoutGroup> { Add<GridLayoutGroup>(sheet.gameObject, "Grid", true) });
+            var grid = Add<GridLayoutGroup>(sheet.gameObject, "Grid", true);
+            Set(sheet, "gridLayouts", new List<GridLayoutGroup> { grid });
+            // The sheet's rows: the wall's materials, then each resource's, or the expedition text where it has none; a row hides itself where the region lacks its resource.
+            foreach (var spec in hub.resourceSpecs.GetList().Prepend(null))
+            {
+                var materialRow = Add<MaterialSheetElement>(grid.gameObject, "MaterialRow_" + (spec != null ? Short(spec) : "wall"), true);
+                Set(materialRow, "isWall", spec == null);
+                Set(materialRow, "resourceSpec", spec);
+                Set(materialRow, "resourceName", Text(materialRow.gameObject, "resourceName"));
+                var expedition = Text(materialRow.gameObject, "expeditionText");
+                var label = expedition.gameObject.AddComponent<BaseTranslationLabel>();
+                label.labelText = expedition;
+                label.translationTran = hub.configText.resource_expeditionsTran;
+                Set(materialRow, "expeditionText", expedition);
+                Board(materialRow, "resourceBoard");
+                Fill(materialRow);
+            }
             Btn(sheet.gameObject, "MaterialSheetClose", sheet.HidePanel);
             Fill(sheet);
 
@@ -424,6 +456,7 @@ namespace Host
             Btn(assault, "gamepadLeftButton", "AssaultLeft", null);
             Btn(assault, "gamepadRightButton", "AssaultRight", null);
             Btn(assault.gameObject, "AssaultClose", assault.HidePanel);
+            ViewHelp(assault, hub.helpSpecs.golems_assaults);
             Fill(assault);
 
             var inventory = Panel<InventoryPanel>(canvas, "InventoryPanel");
@@ -470,6 +503,7 @@ namespace Host
             Board(panel, "resourceBoard");
             // At the right edge, clear of the map and battle images, which would take its click.
             At(Btn(panel.gameObject, "ExpeditionClose", panel.HidePanel), 1840f, 540f);
+            At(ViewHelp(panel, hub.helpSpecs.expeditions), 1840f, 505f);
 
             var end = Panel<ExpeditionEndPanel>(panel.gameObject, "ExpeditionEndPanel");
             Set(end, "expeditionPanel", panel);
