@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using Host;
+using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -327,6 +328,47 @@ namespace Game.Tests
             Assert.True(Cave1.data.hasDoorOpened);
             Assert.False(Tile(8, 1).IsBlocked());
             Assert.Equal(CaveStatus.LOCKED, Cave2.data.status);
+        }
+
+        // The material sheet: the wall's row with the wall's materials, then a row for each resource of the forest, with its materials or, for a resource
+        // that has none (an expedition's find), the expedition text.
+        [Fact]
+        public void TheMaterialSheetListsTheWallRowAndTheForestsResourceRows()
+        {
+            SceneManager.LoadNow("Level_forest");
+            Wait(4f);
+            Press("MaterialSheet");
+            var rows = Hub.uiLogic.activeCanvas.materialSheetPanel.GetComponentsInChildren<MaterialSheetElement>();
+            // A row's texts; a resource's name follows its emoji.
+            string[] Texts(string row) => rows.Single(r => r.name == "MaterialRow_" + row).GetComponentsInChildren<TMP_Text>().Select(t => t.text.Split("  ").Last()).Where(t => t.Length > 0).ToArray();
+            Assert.Equal(1 + R.GetList().Count, rows.Length);
+            Assert.Equal(new[] { "misc_wallNameTran", "stone", "1" }, Texts("wall"));
+            Assert.Equal(new[] { "part", "crystal", "1", "stone", "1" }, Texts("part"));
+            Assert.Equal(new[] { "scroll", "resource_expeditionsTran" }, Texts("scroll"));
+        }
+
+        // The upgrade panel's help button opens the help at upgrades; with a gamepad, RB steps from the upgrade panel to the inventory and Start closes it.
+        [Fact]
+        public void TheUpgradePanelsHelpButtonAndTheGamepadsTabs()
+        {
+            SceneManager.LoadNow("Level_forest");
+            Wait(4f);
+            // The upgrade button shows once the research upgrade is had.
+            Hub.upgradesLogic.UnlockUpgrade(Hub.upgradeSpecs.resourceResearch);
+            Hub.UpdateQueue.HUD = true;
+            Wait(1f);
+            var canvas = Hub.uiLogic.activeCanvas;
+            Press("Upgrades");
+            Press("ViewHelp_upgrades");
+            Assert.Equal("<b>upgrades</b>", canvas.helpPanel.GetComponentsInChildren<HelpSegment>().Single().GetComponentInChildren<TMP_Text>().text.Split('\n')[0]);
+
+            Press("Upgrades");
+            Assert.True(Program.Pad("RB"));
+            Assert.False(canvas.upgradePanel.gameObject.activeSelf);
+            Assert.True(canvas.inventoryPanel.gameObject.activeSelf);
+            Assert.True(Program.Pad("Start"));
+            Assert.False(canvas.inventoryPanel.gameObject.activeSelf);
+            Assert.False(canvas.upgradePanel.gameObject.activeSelf);
         }
 
         [Fact]
