@@ -1,4 +1,4 @@
-// Stand-in for the engine's UI (canvas, UnityEngine.UI widgets, UnityEvents, the EventSystem raycast, post-processing holders): plain holders of what is set.
+// Stand-in for the engine's UI (canvas, UnityEngine.UI widgets, UnityEvents, the EventSystem raycast and the mouse's pointer events to EventTriggers, post-processing holders): plain holders of what is set.
 using System.Collections.Generic;
 using UnityEngine.UI;
 
@@ -126,11 +126,38 @@ namespace UnityEngine.EventSystems
         public GameObject gameObject;
     }
 
-    public class PointerEventData
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { }
+    }
+
+    public class PointerEventData : BaseEventData
     {
         public enum InputButton { Left = 0, Right = 1, Middle = 2 }
         public Vector2 position;
-        public PointerEventData(EventSystem eventSystem) { }
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+    }
+
+    public enum EventTriggerType { PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4, Drag = 5, Drop = 6, BeginDrag = 13, EndDrag = 14 }
+
+    // The scene's calls for the pointer events that the event system sends to the object.
+    public class EventTrigger : MonoBehaviour
+    {
+        public class TriggerEvent : UnityEngine.Events.UnityEvent<BaseEventData> { }
+
+        public class Entry
+        {
+            public EventTriggerType eventID = EventTriggerType.PointerClick;
+            public TriggerEvent callback = new TriggerEvent();
+        }
+
+        public List<Entry> triggers = new List<Entry>();
+
+        internal static void Send(EventTrigger trigger, EventTriggerType type, PointerEventData data)
+        {
+            if (trigger == null) return;
+            foreach (var entry in trigger.triggers.ToArray()) if (entry.eventID == type) entry.callback.Invoke(data);
+        }
     }
 
     public class EventSystem : MonoBehaviour
@@ -149,20 +176,63 @@ namespace UnityEngine.EventSystems
             set => assigned = value;
         }
 
+        const float DragThreshold = 10f;
+        EventTrigger hovered, pressed;
+        Vector2 pressedAt, last;
+        bool dragging;
+
+        // The input module's part, for the mouse: the nearest EventTrigger up from the topmost UI hit gets PointerEnter and PointerExit
+        // as the pointer comes and goes and PointerDown with the left button; the one pressed gets BeginDrag once the pointer moves
+        // from where it went down, and PointerUp on release, when the one under the pointer gets Drop and the dragged one EndDrag.
+        // A still pointer with no button change sends nothing.
+        void Update()
+        {
+            var mouse = UnityEngine.InputSystem.Mouse.current;
+            var button = mouse.leftButton;
+            var data = new PointerEventData(this) { position = mouse.position.value };
+            if (data.position == last && !button.wasPressedThisFrame && !button.wasReleasedThisFrame) return;
+            last = data.position;
+            var hits = new List<RaycastResult>();
+            RaycastUI(data.position, hits);
+            var over = hits.Count > 0 ? hits[0].gameObject.GetComponentInParent<EventTrigger>() : null;
+            if (over != hovered)
+            {
+                EventTrigger.Send(hovered, EventTriggerType.PointerExit, data);
+                hovered = over;
+                EventTrigger.Send(over, EventTriggerType.PointerEnter, data);
+            }
+            if (button.wasPressedThisFrame)
+            {
+                pressed = over;
+                pressedAt = data.position;
+                dragging = false;
+                EventTrigger.Send(over, EventTriggerType.PointerDown, data);
+            }
+            if (pressed != null && button.isPressed && !dragging && (data.position - pressedAt).magnitude >= DragThreshold)
+            {
+                dragging = true;
+                EventTrigger.Send(pressed, EventTriggerType.BeginDrag, data);
+            }
+            if (button.wasReleasedThisFrame)
+            {
+                EventTrigger.Send(pressed, EventTriggerType.PointerUp, data);
+                if (dragging)
+                {
+                    EventTrigger.Send(over, EventTriggerType.Drop, data);
+                    EventTrigger.Send(pressed, EventTriggerType.EndDrag, data);
+                }
+                pressed = null;
+                dragging = false;
+            }
+        }
+
         // UI hits first (topmost first: later in hierarchy order is drawn on top), then 2D world
         // hits under Camera.main (highest SpriteRenderer sortingOrder first, ties topmost first).
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
             Vector2 pos = eventData.position;
-
-            var graphics = FindObjectsByType<Graphic>(FindObjectsSortMode.None);
-            for (int i = graphics.Length - 1; i >= 0; i--)
-            {
-                var g = graphics[i];
-                if (g.enabled && g.raycastTarget && g.gameObject.activeInHierarchy && UnderCanvas(g) && !BlockedByGroup(g) && Contains(g.GetComponent<RectTransform>(), pos))
-                    raycastResults.Add(new RaycastResult { gameObject = g.gameObject });
-            }
+            RaycastUI(pos, raycastResults);
 
             var cam = Camera.main;
             if (cam == null) return;
@@ -179,6 +249,17 @@ namespace UnityEngine.EventSystems
             }
             hits.Sort((a, b) => a.order != b.order ? b.order.CompareTo(a.order) : b.index.CompareTo(a.index));
             foreach (var h in hits) raycastResults.Add(new RaycastResult { gameObject = h.go });
+        }
+
+        static void RaycastUI(Vector2 pos, List<RaycastResult> raycastResults)
+        {
+            var graphics = FindObjectsByType<Graphic>(FindObjectsSortMode.None);
+            for (int i = graphics.Length - 1; i >= 0; i--)
+            {
+                var g = graphics[i];
+                if (g.enabled && g.raycastTarget && g.gameObject.activeInHierarchy && UnderCanvas(g) && !BlockedByGroup(g) && Contains(g.GetComponent<RectTransform>(), pos))
+                    raycastResults.Add(new RaycastResult { gameObject = g.gameObject });
+            }
         }
 
         static bool UnderCanvas(Component c)
