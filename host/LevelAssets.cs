@@ -10,7 +10,7 @@ namespace Host
 {
     public static partial class Scenes
     {
-        static string Short(BaseSpec spec) => spec.Id.Substring(spec.Id.LastIndexOf('.') + 1);
+        internal static string Short(BaseSpec spec) => spec.Id.Substring(spec.Id.LastIndexOf('.') + 1);
 
         static T Named<T>(object list, string name) where T : class => list.GetType().GetField(name)?.GetValue(list) as T;
 

@@ -5,6 +5,7 @@ using System.Linq;
 using Game;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Host.Wiring;
 
@@ -409,6 +410,10 @@ namespace Host
             logic.assaultPanel = assault;
             var queue = Panel<AssaultQueue>(assault.gameObject, "AssaultQueue");
             Set(queue, "queueUnitPrefab", prefabs.queueUnit);
+            // The queue's first unit stands at the right of the screen's bottom, the others to its left.
+            var container = Child(queue.gameObject, "container", true);
+            container.transform.position = new Vector3(1700f, 150f, 0f);
+            Set(queue, "container", container.transform);
             Fill(queue);
             Set(assault, "queue", queue);
             Set(assault, "optionsButtons", Options<AssaultButton, AssaultSpec>(assault, "Assault", hub.assaultSpecs.GetList(), "assaultSpec", "assaultPanel", (b, d) => b.Press()));
@@ -618,6 +623,8 @@ namespace Host
             var image = Panel<RenderTextureImage>(parent, name);
             image.gameObject.AddComponent<Image>();
             Set(image, "renderTextureCamera", camera);
+            Trigger(image.gameObject, EventTriggerType.PointerDown, _ => image.MouseDown());
+            Trigger(image.gameObject, EventTriggerType.PointerUp, _ => image.MouseUp());
             // The view fills the middle of the screen; the rooms, tiles and units are pressed where the camera shows them on it.
             var rect = (RectTransform)image.transform;
             rect.sizeDelta = new Vector2(1600f, 800f);

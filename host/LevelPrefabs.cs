@@ -4,6 +4,7 @@ using System.Linq;
 using Game;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Host.Wiring;
 
@@ -51,6 +52,29 @@ namespace Host
         }
     }
 
+    // The engine's layout of the assault queue and the event calls kept in the queue unit's prefab, so that each clone calls its own unit:
+    // the clones stand right to left in the queue's order (a drop on a unit's right puts the dragged one before it), each named by its golem, as its remove button.
+    public class QueueUnitPlace : MonoBehaviour
+    {
+        public GameObject remove;
+        AssaultQueueUnit Unit => GetComponent<AssaultQueueUnit>();
+
+        void Start()
+        {
+            var data = Unit.data;
+            string golem = Scenes.Short(data.elementalType) + "_" + Scenes.Short(data.unitSpec);
+            name = "QueueUnit_" + golem;
+            remove.name = "QueueRemove_" + golem;
+            transform.localPosition = new Vector3(-150f * data.index, 0f, 0f);
+        }
+
+        public void MouseEnter(BaseEventData data) => Unit.MouseEnter();
+        public void MouseExit(BaseEventData data) => Unit.MouseExit();
+        public void BeginDrag(BaseEventData data) => Unit.BeginDrag();
+        public void Drop(BaseEventData data) => Unit.Drop();
+        public void EndDrag(BaseEventData data) => Unit.EndDrag();
+    }
+
     public static partial class Scenes
     {
         static LevelPrefabs prefabs;
@@ -67,9 +91,19 @@ namespace Host
             p.particle = Prefab("Particle").AddComponent<ParticleElement>();
             p.tooltip = Complete(Prefab("Tooltip", true).AddComponent<BaseTooltipVisualLabel>());
             p.caveTooltip = Prefab("TooltipVisualCave", true).AddComponent<TooltipVisualCave>();
-            Set(p.caveTooltip, "forgeMarkerItemPrefab", Complete(Prefab("TooltipVisualCave_Forge", true).AddComponent<TooltipVisualCave_Forge>()));
+            OnPress(HoverPanel(p.caveTooltip, "TooltipCave")).AddListener(p.caveTooltip.OnPress);
+            // The forge items in a row inside the hover panel, each pressed on its own.
+            var row = Add<HorizontalLayoutGroup>(p.caveTooltip.gameObject, "horizontalGroup", true);
+            row.transform.localPosition = new Vector3(0f, -30f, 0f);
+            Set(p.caveTooltip, "horizontalGroup", row);
+            var forgeItem = Prefab("TooltipVisualCave_Forge", true).AddComponent<TooltipVisualCave_Forge>();
+            ((RectTransform)forgeItem.transform).sizeDelta = new Vector2(40f, 40f);
+            OnPress(UIListener(forgeItem.gameObject)).AddListener(forgeItem.OnPress);
+            Set(p.caveTooltip, "forgeMarkerItemPrefab", Complete(forgeItem));
             Complete(p.caveTooltip);
-            p.expeditionTooltip = Complete(Prefab("TooltipVisualExpedition", true).AddComponent<TooltipVisualExpedition>());
+            p.expeditionTooltip = Prefab("TooltipVisualExpedition", true).AddComponent<TooltipVisualExpedition>();
+            OnPress(HoverPanel(p.expeditionTooltip, "TooltipExpedition")).AddListener(p.expeditionTooltip.Press);
+            Complete(p.expeditionTooltip);
             p.listener = Prefab("Listener", true);
             Set(UIListener(p.listener), "hasEventFiller", true);
             p.boardItem = Prefab("BoardItem", true).AddComponent<ResourceBoardItem>();
@@ -95,7 +129,7 @@ namespace Host
             OnPress(UIListener(p.shortcutButton)).AddListener(shortcut.Select);
             Complete(shortcut);
             p.helpSegment = Complete(Prefab("HelpSegment", true).AddComponent<HelpSegment>()).gameObject;
-            p.queueUnit = Unset(Complete(Prefab("QueueUnit", true).AddComponent<AssaultQueueUnit>()), "assaultQueue");
+            QueueUnitPrefab(p);
             var post = Prefab("PostProcessingButton", true).AddComponent<PostProcessingButton>();
             ((RectTransform)post.transform).sizeDelta = new Vector2(140f, 28f);
             OnPress(UIListener(post.gameObject)).AddListener(post.Press);
@@ -147,6 +181,36 @@ namespace Host
                 Set(listener, "tooltipVisualPrefab", fills is Cave || fills is ShortcutButton ? p.caveTooltip : fills is Expedition ? p.expeditionTooltip : (BaseTooltipVisual)p.tooltip);
                 listener.SetFiller(go);
             }
+        }
+
+        // A tooltip's back, hanging below the pointer: the pointer moves onto it from the listener without closing the tooltip, and a press on it goes to the tooltip.
+        static InputListener HoverPanel(BaseTooltipVisual tooltip, string name)
+        {
+            var back = Child(tooltip.gameObject, name, true);
+            var rt = (RectTransform)back.transform;
+            rt.pivot = new Vector2(0.5f, 1f);
+            rt.sizeDelta = new Vector2(120f, 60f);
+            Set(tooltip, "hoverPanel", back);
+            return UIListener(back);
+        }
+
+        // A queued unit: its remove button, and the pointer events (enter, exit, drag and drop) that its EventTrigger sends to it.
+        static void QueueUnitPrefab(LevelPrefabs p)
+        {
+            var unit = Prefab("QueueUnit", true).AddComponent<AssaultQueueUnit>();
+            ((RectTransform)unit.transform).sizeDelta = new Vector2(120f, 60f);
+            unit.gameObject.AddComponent<Image>();
+            var place = unit.gameObject.AddComponent<QueueUnitPlace>();
+            place.remove = Child(unit.gameObject, "QueueRemove", true);
+            ((RectTransform)place.remove.transform).sizeDelta = new Vector2(30f, 20f);
+            place.remove.transform.localPosition = new Vector3(40f, 15f, 0f);
+            OnPress(UIListener(place.remove)).AddListener(unit.PressRemove);
+            Trigger(unit.gameObject, EventTriggerType.PointerEnter, place.MouseEnter);
+            Trigger(unit.gameObject, EventTriggerType.PointerExit, place.MouseExit);
+            Trigger(unit.gameObject, EventTriggerType.BeginDrag, place.BeginDrag);
+            Trigger(unit.gameObject, EventTriggerType.Drop, place.Drop);
+            Trigger(unit.gameObject, EventTriggerType.EndDrag, place.EndDrag);
+            p.queueUnit = Unset(Complete(unit), "assaultQueue");
         }
 
         static GameObject Prefab(string name, bool ui = false) => Child(prefabs.holder, name, ui);

@@ -75,6 +75,7 @@ namespace Host
                 container.transform.position = new Vector3(view == "Map" ? 200f : view == "Battle" ? 300f : 400f, 0f, 0f);
                 var renderCamera = Add<RenderTextureCamera>(container, "RenderCamera");
                 Set(renderCamera, "cam", renderCamera.gameObject.AddComponent<Camera>());
+                renderCamera.canDrag = view == "Map";
                 typeof(UILogic).GetField($"expedition{view}Container").SetValue(ui, container);
                 typeof(UILogic).GetField($"expedition{view}RenderCamera").SetValue(ui, renderCamera);
             }
@@ -104,6 +105,9 @@ namespace Host
             sb.AppendLine($"post-process: {(volume.gameObject.activeSelf ? volume.profile.name : "none")}");
             var cam = Camera.main;
             sb.AppendLine($"camera: position ({cam.transform.position.x:0.0}, {cam.transform.position.y:0.0}), size {cam.orthographicSize:0.0}");
+            // The expedition's views shown, each by its own camera.
+            foreach (var view in Object.FindObjectsByType<RenderTextureImage>(FindObjectsSortMode.None))
+                sb.AppendLine($"view {view.name}: camera position ({view.renderTextureCamera.transform.position.x:0.0}, {view.renderTextureCamera.transform.position.y:0.0})");
             sb.AppendLine("resources: " + string.Join(", ", state.resourceSet.GetAll().Where(e => e.Quantity > 0).Select(e => $"{Short(e.ResourceSpec)} {e.Quantity}")));
             foreach (var worker in hub.workersLogic.fieldWorkers.Concat(hub.workersLogic.expeditionWorkers))
                 sb.AppendLine($"worker {worker.name}: job {(worker.data.job != null ? Short(worker.data.job) : "-")}, action {worker.data.action}, cave {worker.data.cave?.name}");
