@@ -72,5 +72,28 @@ namespace Game.Tests
             Assert.Equal(power + Hub.potionSpecs.boostPower.stats.power, golem.data.currentStats.power);
             Assert.Equal(0, Hub.State.resourceSet.GetQuantity(Hub.resourceSpecs.potionBoostPower));
         }
+
+        // A forest and an ice golem queued: the first dropped on the second's left goes after it, and a removed unit leaves the queue.
+        [Fact]
+        public void QueuedGolemsAreReorderedByADragAndRemovedByTheirButton()
+        {
+            BossCave(1);
+            Hub.cavesLogic.firstCave.tileMap.GetTile(2, 5).container.PlaceResource(Hub.resourceSpecs.golemIce);
+            foreach (var spec in Hub.assaultSpecs.GetList().Where(s => s.upgradeSpec != null)) Hub.upgradesLogic.UnlockUpgrade(spec.upgradeSpec);
+            Press("AssaultMarker");
+            Press("Assault_forest");
+            Press("AssaultSize_golem0");
+            Press("Assault_ice");
+            Press("AssaultSize_golem0");
+            var queue = Hub.uiLogic.activeCanvas.assaultPanel.queue;
+            var forest = queue.GetUnits()[0];
+
+            Assert.True(Program.Drag("QueueUnit_forest_golem0 QueueUnit_ice_golem0"));
+            Assert.Equal(2, queue.GetUnits().Count);
+            Assert.Same(forest, queue.GetUnits()[1]);
+
+            Press("QueueRemove_ice_golem0");
+            Assert.Same(forest, Assert.Single(queue.GetUnits()));
+        }
     }
 }

@@ -161,6 +161,26 @@ namespace Game.Tests
             Assert.Equal(Cave1.data.forgeMarkers.Count, tooltip.GetComponentsInChildren<TooltipVisualCave_Forge>().Length);
         }
 
+        // A drag moves the camera against the pointer; a press on the cave tooltip's forge item moves it to the forge marker and closes the tooltip.
+        [Fact]
+        public void ADragMovesTheCameraAndTheCaveTooltipsForgeItemMovesItToItsMarker()
+        {
+            Play();
+            var cam = Hub.uiLogic.cameraLogic.cam.transform;
+            float y = cam.position.y;
+            Assert.True(Program.Drag("Tile_2_2 Tile_2_6"));
+            Assert.True(cam.position.y < y - 1f, $"{cam.position.y} from {y}");
+
+            Press("ShortcutButton(Clone)");
+            Wait(1f);
+            Vector2 marker = Cave1.data.forgeMarkers[0].transform.position;
+            float away = Vector2.Distance(cam.position, marker);
+            Press("TooltipVisualCave_Forge(Clone)");
+            Wait(2f);
+            Assert.True(Vector2.Distance(cam.position, marker) < away - 1f, $"{cam.position} from {marker}, {away} away");
+            Assert.Null(Hub.uiLogic.activeCanvas.tooltipsPanel.GetComponentInChildren<TooltipVisualCave>());
+        }
+
         [Fact]
         public void LightingTheBeaconUnlocksTheNeighbouringCave()
         {
