@@ -161,23 +161,24 @@ namespace Game.Tests
             Assert.Equal(Cave1.data.forgeMarkers.Count, tooltip.GetComponentsInChildren<TooltipVisualCave_Forge>().Length);
         }
 
-        // A drag moves the camera against the pointer; a press on the cave tooltip's forge item moves it to the forge marker and closes the tooltip.
+        // A drag up moves the camera down, off the forge marker at the top; a press on the cave tooltip's forge item brings the camera back to the marker
+        // (as far as the cave's bounds let it) and closes the tooltip.
         [Fact]
         public void ADragMovesTheCameraAndTheCaveTooltipsForgeItemMovesItToItsMarker()
         {
             Play();
-            var cam = Hub.uiLogic.cameraLogic.cam.transform;
-            float y = cam.position.y;
+            var cam = Hub.uiLogic.cameraLogic.cam;
+            float y = cam.transform.position.y;
             Assert.True(Program.Drag("Tile_2_2 Tile_2_6"));
-            Assert.True(cam.position.y < y - 1f, $"{cam.position.y} from {y}");
+            Assert.True(cam.transform.position.y < y - 1f, $"{cam.transform.position.y} from {y}");
 
             Press("ShortcutButton(Clone)");
             Wait(1f);
             Vector2 marker = Cave1.data.forgeMarkers[0].transform.position;
-            float away = Vector2.Distance(cam.position, marker);
+            Assert.False(BaseUtility.WorldPosInScreen(cam, marker));
             Press("TooltipVisualCave_Forge(Clone)");
             Wait(2f);
-            Assert.True(Vector2.Distance(cam.position, marker) < away - 1f, $"{cam.position} from {marker}, {away} away");
+            Assert.True(BaseUtility.WorldPosInScreen(cam, marker), $"{cam.transform.position} from {marker}");
             Assert.Null(Hub.uiLogic.activeCanvas.tooltipsPanel.GetComponentInChildren<TooltipVisualCave>());
         }
 
