@@ -104,6 +104,7 @@ namespace Host
             var task = name.EndsWith("Task") ? Named<AreaTaskSpec>(hub.areaTaskSpecs, suffix.Substring(0, suffix.Length - "Task".Length)) : null;
             var cave = hub.cavesLogic.caves.FirstOrDefault(c => c.name == "Cave_" + Upper(suffix));
             var taskCave = task != null ? TaskCaves.First(t => t.tasks.Contains(Short(task))) : default;
+            var caveOfTask = task != null ? hub.cavesLogic.caves.First(c => c.name == taskCave.cave) : null;
             Cave first = hub.cavesLogic.caves[0], second = hub.cavesLogic.caves[1], boss = hub.cavesLogic.caves[2], third = hub.cavesLogic.caves[3], fourth = hub.cavesLogic.caves[4];
             GameObject Find(string n) => logic.GetComponentsInChildren<Transform>(true).First(t => t.name == n).gameObject;
             if (name.Contains("_enterCave_") && cave != null)
@@ -124,10 +125,10 @@ namespace Host
             else if (name == "forest_assault")
                 Step<GuideStep_Assault>(button, ("cave", boss));
             else if (task != null && taskCave.tasks[0] == Short(task))
-                Step<GuideStep_Build>(button, ("cave", hub.cavesLogic.caves.First(c => c.name == taskCave.cave)), ("build1GuideMarkerId", "task_1"), ("build2GuideMarkerId", "task_2"), ("build3GuideMarkerId", "task_3"), ("buildButton", Find("WallConfirm")),
+                Step<GuideStep_Build>(button, ("cave", caveOfTask), ("build1GuideMarkerId", "task_1"), ("build2GuideMarkerId", "task_2"), ("build3GuideMarkerId", "task_3"), ("buildButton", Find("WallConfirm")),
                     ("taskGuideMarkerId", "task"), ("taskButton", TaskButton(logic, task)), ("areaTaskSpec", task), ("taskAcceptButton", Find("AreaTaskConfirm")));
             else if (task != null)
-                Step<GuideStep_AreaTask>(button, ("cave", hub.cavesLogic.caves.First(c => c.name == taskCave.cave)), ("taskGuideMarkerId", "task"), ("taskButton", TaskButton(logic, task)), ("areaTaskSpec", task), ("taskAcceptButton", Find("AreaTaskConfirm")));
+                Step<GuideStep_AreaTask>(button, ("cave", caveOfTask), ("taskGuideMarkerId", "task"), ("taskButton", TaskButton(logic, task)), ("areaTaskSpec", task), ("taskAcceptButton", Find("AreaTaskConfirm")));
             else if (name == "forest_robbers")
                 Set(button, "onStartNotification", Event(() => button.notificationPanel.AllowHeist(second)));
             else if (name == "forest_siegers")

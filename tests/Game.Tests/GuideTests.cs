@@ -128,14 +128,6 @@ namespace Game.Tests
             Assert.Equal("taskAcceptAlertDescriptionTran", ActiveAlert());
         }
 
-        static void EnterFromTheMap(string cave)
-        {
-            Press("Map");
-            Wait(3f);
-            Press(cave);
-            Wait(2f);
-        }
-
         // A step points from elsewhere at the shortcut of the cave that its notification's Go goes to, then, in that cave, at its target:
         // the energy task, Cave_2's first, at the walls that ring (7,4) there and then at that area; the cannon at Cave_3's reactor's action button.
         [Fact]

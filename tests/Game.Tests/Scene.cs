@@ -35,6 +35,15 @@ namespace Game.Tests
 
         protected static Cave Cave(string name) => Hub.cavesLogic.caves.Single(c => c.name == name);
 
+        // Back on the world map, then into the given cave.
+        protected static void EnterFromTheMap(string cave)
+        {
+            Press("Map");
+            Wait(3f);
+            Press(cave);
+            Wait(2f);
+        }
+
         // The notifications before the given one are done, so that it shows.
         protected static void CompleteNotificationsUpTo(NotificationSpec spec)
         {

@@ -59,10 +59,7 @@ namespace Game.Tests
 
             var third = Cave("Cave_3");
             third.UnlockCave(true);
-            Press("Map");
-            Wait(3f);
-            Press("Cave_3");
-            Wait(2f);
+            EnterFromTheMap("Cave_3");
             Assert.False(Hub.State.allowSiegers);
             CompleteNotificationsUpTo(Hub.notificationSpecs.forest_siegers);
             Assert.True(Hub.State.allowSiegers);
