@@ -130,6 +130,8 @@ namespace Host
                 spec.production = name.StartsWith("raw") ? ResourceProduction.mined : ResourceProduction.none;
                 if (name.StartsWith("raw")) spec.resourcePerMineStart = 10;
             }
+            // The ice bomb's upgrade is the ice's (ice_iceBombs).
+            r.iceBomb.upgradeSpec = upgrades.resourceIce;
             foreach (var name in new[] { "crystal", "stone", "wood", "iron", "coal" })
             {
                 var spec = Named<ResourceSpec>(r, name);
@@ -171,10 +173,10 @@ namespace Host
             foreach (var job in new[] { jobs.idle, jobs.rechargingLow, jobs.rechargingVeryLow, jobs.expedition })
                 job.isActiveWork = false;
 
-            // Each upgrade has one level, bought with a scroll.
+            // Each upgrade has one level, bought with a scroll. An upgrade of a later region's notification (ice_…, desert_…) is that region's; the others are the forest's.
             foreach (var upgrade in upgrades.GetList())
             {
-                upgrade.regionFlags = RegionFlags.forest;
+                upgrade.regionFlags = NotificationUpgrades.Where(n => n.Value == Short(upgrade)).Select(n => System.Enum.Parse<RegionFlags>(n.Key.Split('_')[0])).FirstOrDefault(RegionFlags.forest);
                 upgrade.costs = new List<ResourceSet> { Cost((r.scroll, 1)) };
             }
 
@@ -212,10 +214,11 @@ namespace Host
             {
                 string name = Short(spec);
                 spec.required = null;
-                spec.upgradeSpec = Named<UpgradeSpec>(hub.upgradeSpecs, "structure" + Upper(name));
                 spec.structureSpec = structureOf.TryGetValue(name, out var structure) ? structure
                     : name.StartsWith("golem") ? s.forgeGolem : name.StartsWith("Potion") ? s.smithPotions : name == "empty" ? null : s.smithWeapons;
                 var made = Named<ResourceSpec>(r, char.ToLower(name[0]) + name.Substring(1));
+                // A spec without a structure's upgrade has its resource's: a golem, its research.
+                spec.upgradeSpec = Named<UpgradeSpec>(hub.upgradeSpecs, "structure" + Upper(name)) ?? made?.upgradeSpec;
                 spec.resourceSpecs = made != null ? new List<ResourceSpec> { made }
                     : name == "empty" ? new List<ResourceSpec>()
                     : new[] { "Yellow", "Blue", "Orange" }.Select(c => Named<ResourceSpec>(r, name.TrimEnd('s') + c)).ToList();
@@ -268,7 +271,8 @@ namespace Host
             foreach (var spec in hub.assaultSpecs.GetList())
             {
                 spec.elementalType = Named<ElementalTypeSpec>(hub.elementalTypeSpecs, Short(spec));
-                spec.resourceSpec = Named<ResourceSpec>(r, "golem" + Upper(Short(spec)));
+                // The stone golem is the desert's.
+                spec.resourceSpec = spec == hub.assaultSpecs.stone ? r.golemDesert : Named<ResourceSpec>(r, "golem" + Upper(Short(spec)));
                 spec.upgradeSpec = spec.resourceSpec?.upgradeSpec;
             }
         }

@@ -354,17 +354,18 @@ namespace Host
             {
                 var group = Panel<UpgradeRegionGroup>(upgrades.gameObject, "UpgradeGroup_" + name);
                 group.regionFlags = (RegionFlags)(1 << i);
-                Fill(group);
                 return group;
             }).ToList();
             Set(upgrades, "regionGroups", groups);
             var buttons = new List<UpgradeButton>();
-            foreach (var spec in hub.upgradeSpecs.GetList())
+            // Each upgrade's button is in its region's group, placed in the groups' order.
+            foreach (var spec in hub.upgradeSpecs.GetList().OrderBy(s => s.regionFlags))
             {
-                var button = Option<UpgradeButton>(groups[0].gameObject, "Upgrade_" + Short(spec), (b, d) => b.Press());
+                var group = groups.First(g => g.regionFlags == spec.regionFlags);
+                var button = Option<UpgradeButton>(group.gameObject, "Upgrade_" + Short(spec), (b, d) => b.Press());
                 button.upgradeSpec = spec;
                 button.level = 1;
-                button.upgradeRegionGroupPanel = groups[0];
+                button.upgradeRegionGroupPanel = group;
                 Set(button, "upgradePanel", upgrades);
                 Set(button, "requiredUpgrades", new List<UpgradeButton>());
                 Board(button, "priceBoardPanel");
@@ -372,6 +373,19 @@ namespace Host
                 buttons.Add(button);
             }
             Set(upgrades, "upgradeButtons", buttons);
+            // A group's regionUnavalible, made after its buttons, stands over each of them.
+            foreach (var group in groups)
+            {
+                var cover = Child(group.gameObject, "regionUnavalible", true);
+                foreach (var button in buttons.Where(b => b.upgradeRegionGroupPanel == group))
+                {
+                    var rt = (RectTransform)Add<Image>(cover, "Cover_" + button.name, true).transform;
+                    rt.position = button.transform.position;
+                    rt.sizeDelta = ((RectTransform)button.transform).sizeDelta;
+                }
+                Set(group, "regionUnavalible", cover);
+                Fill(group);
+            }
             Btn(upgrades.gameObject, "UpgradeClose", upgrades.HidePanel);
             ViewHelp(upgrades, hub.helpSpecs.upgrades);
             Fill(upgrades);

@@ -12,10 +12,10 @@ namespace Game.Tests
 
         static UnitSieger[] Golems(Cave cave) => cave.data.units.OfType<UnitSieger>().Where(u => u.data.unitSpec.friendly).ToArray();
 
-        // A new game with forest golems forged (lying on tiles of the first cave), entered into the boss cave once it is open.
-        static Cave BossCave(int golems)
+        // A new game in the region's level with forest golems forged (lying on tiles of the first cave), entered into the boss cave once it is open.
+        static Cave BossCave(int golems, string level = "Level_forest")
         {
-            SceneManager.LoadNow("Level_forest");
+            SceneManager.LoadNow(level);
             Wait(5f);
             var first = Hub.cavesLogic.firstCave;
             for (int x = 1; x <= golems; x++) first.tileMap.GetTile(x, 5).container.PlaceResource(Hub.resourceSpecs.golemForest);
@@ -53,10 +53,11 @@ namespace Game.Tests
             Assert.True(reactor.health < reactor.GetMaxHealth());
         }
 
+        // Golem potions are an upgrade of the ice.
         [Fact]
         public void APotionUsedOnAGolemChangesItsStatsAndIsSpent()
         {
-            var boss = BossCave(1);
+            var boss = BossCave(1, "Level_ice");
             Hub.upgradesLogic.UnlockUpgrade(Hub.upgradeSpecs.golemPotions);
             Hub.State.resourceSet.Add(Hub.resourceSpecs.potionBoostPower, 1);
             Hub.UpdateQueue.HUD = true;
@@ -73,13 +74,13 @@ namespace Game.Tests
             Assert.Equal(0, Hub.State.resourceSet.GetQuantity(Hub.resourceSpecs.potionBoostPower));
         }
 
-        // A forest and an ice golem queued: the first dropped on the second's left goes after it, and a removed unit leaves the queue.
+        // In the ice, a forest and an ice golem queued: the first dropped on the second's left goes after it, and a removed unit leaves the queue.
         [Fact]
         public void QueuedGolemsAreReorderedByADragAndRemovedByTheirButton()
         {
-            BossCave(1);
+            BossCave(1, "Level_ice");
             Hub.cavesLogic.firstCave.tileMap.GetTile(2, 5).container.PlaceResource(Hub.resourceSpecs.golemIce);
-            foreach (var spec in Hub.assaultSpecs.GetList().Where(s => s.upgradeSpec != null)) Hub.upgradesLogic.UnlockUpgrade(spec.upgradeSpec);
+            Hub.upgradesLogic.UnlockUpgrade(Hub.upgradeSpecs.resourceGolemIce);
             Press("AssaultMarker");
             Press("Assault_forest");
             Press("AssaultSize_golem0");

@@ -158,14 +158,12 @@ namespace Game.Tests
             Assert.Equal("cannonAlertDescriptionTran", ActiveAlert());
         }
 
-        // In the ice, the turret overcharge's step points at the HUD's Upgrades button until the upgrade is bought.
-        // The host puts every upgrade in the forest's group, which the ice starts with: the overcharge is taken back, as an upgrade of the ice would be missing.
+        // In the ice, the turret overcharge's step points at the HUD's Upgrades button until the upgrade is bought; then the next, the fertilizer's, shows.
         [Fact]
         public void AnUpgradeStepPointsAtTheUpgradesButtonUntilItsUpgradeIsBought()
         {
             SceneManager.LoadNow("Level_ice");
             Wait(5f);
-            Hub.State.upgradesUnlocked.Remove(Hub.upgradeSpecs.turretOvercharge);
             CompleteNotificationsUpTo(Hub.notificationSpecs.ice_turretOvercharge);
             Assert.True(Shown("ice_turretOvercharge"));
             Assert.Equal("openUpgradeButtonDescriptionTran", ActiveAlert());
@@ -175,7 +173,8 @@ namespace Game.Tests
             Press("UpgradeClose");
             Wait(1f);
             Assert.True(Hub.upgradesLogic.IsUpgradeUnlocked(Hub.upgradeSpecs.turretOvercharge, 1));
-            Assert.DoesNotContain(Alerts(), a => a.active);
+            Assert.False(Shown("ice_turretOvercharge"));
+            Assert.True(Shown("ice_fertilizer"));
         }
 
         [Fact]

@@ -37,10 +37,10 @@ namespace Game.Tests
             Wait(2f);
         }
 
-        // A new match, inside the named cave (opened as its beacon would open it), whose layout shares the first's names.
-        static void PlayCave(string name)
+        // A new match in the region's level, inside the named cave (opened as its beacon would open it), whose layout shares the first's names.
+        static void PlayCave(string name, string level = "Level_forest")
         {
-            SceneManager.LoadNow("Level_forest");
+            SceneManager.LoadNow(level);
             Wait(4f);
             Cave(name).UnlockCave(true);
             Press(name);
@@ -219,10 +219,11 @@ namespace Game.Tests
             Assert.False(Cave1.data.structures.OfType<Turret>().Single(t => t.name == "Turret_1").built);
         }
 
+        // The overcharge is an upgrade of the ice.
         [Fact]
         public void TheOverchargeButtonOfABigTurretWithAJobOverchargesIt()
         {
-            PlayCave("Cave_3");
+            PlayCave("Cave_3", "Level_ice");
             Hub.upgradesLogic.UnlockUpgrade(Hub.upgradeSpecs.turretOvercharge);
             Press("BigTurret_1");
             Press("StructureConfirm");
@@ -308,6 +309,29 @@ namespace Game.Tests
             Assert.Equal(Hub.turretSpecs.bomb, turret.turretSpec);
         }
 
+        // Each region offers its own upgrades: in the forest the turret offers the forest's ammo alone and the ice's upgrades can't be pressed;
+        // the ice starts with the forest's upgrades had and its own not.
+        [Fact]
+        public void ARegionOffersItsOwnUpgradesAndStartsWithThoseOfTheRegionsBefore()
+        {
+            Play();
+            Press("Turret_1");
+            Press("StructureConfirm");
+            var canvas = Hub.uiLogic.activeCanvas;
+            Assert.Equal(new[] { "Turret_ammo", "Turret_bomb" }, canvas.turretPanel.GetComponentsInChildren<InputListener>().Select(l => l.name).Where(n => n.StartsWith("Turret_")));
+            Press("Turret_bomb");
+            Press("TurretConfirm");
+            Press("Upgrade_turretOvercharge");
+            Assert.NotEqual(Hub.upgradeSpecs.turretOvercharge, canvas.upgradePanel.selectedButton?.upgradeSpec);
+            Press("Upgrade_resourceBomb");
+            Assert.Equal(Hub.upgradeSpecs.resourceBomb, canvas.upgradePanel.selectedButton.upgradeSpec);
+
+            SceneManager.LoadNow("Level_ice");
+            Wait(4f);
+            Assert.True(Hub.upgradesLogic.IsUpgradeUnlocked(Hub.upgradeSpecs.resourceBomb));
+            Assert.False(Hub.upgradesLogic.IsUpgradeUnlocked(Hub.upgradeSpecs.turretOvercharge));
+        }
+
         [Fact]
         public void ADoorOpenedForItsCostFreesItsTile()
         {
@@ -354,8 +378,8 @@ namespace Game.Tests
             Assert.Equal(CaveStatus.LOCKED, Cave2.data.status);
         }
 
-        // The material sheet: the wall's row with the wall's materials, then a row for each resource of the forest, with its materials or, for a resource
-        // that has none (an expedition's find), the expedition text.
+        // The material sheet: the wall's row with the wall's materials, then a row for each resource of the forest (none for a later region's, as the ice bomb),
+        // with its materials or, for a resource that has none (an expedition's find), the expedition text.
         [Fact]
         public void TheMaterialSheetListsTheWallRowAndTheForestsResourceRows()
         {
@@ -365,7 +389,8 @@ namespace Game.Tests
             var rows = Hub.uiLogic.activeCanvas.materialSheetPanel.GetComponentsInChildren<MaterialSheetElement>();
             // A row's texts; a resource's name follows its emoji.
             string[] Texts(string row) => rows.Single(r => r.name == "MaterialRow_" + row).GetComponentsInChildren<TMP_Text>().Select(t => t.text.Split("  ").Last()).Where(t => t.Length > 0).ToArray();
-            Assert.Equal(1 + R.GetList().Count, rows.Length);
+            Assert.Equal(1 + R.GetList().Count(s => s.upgradeSpec == null || s.upgradeSpec.regionFlags == RegionFlags.forest), rows.Length);
+            Assert.DoesNotContain(rows, r => r.name == "MaterialRow_iceBomb");
             Assert.Equal(new[] { "misc_wallNameTran", "stone", "1" }, Texts("wall"));
             Assert.Equal(new[] { "part", "crystal", "1", "stone", "1" }, Texts("part"));
             Assert.Equal(new[] { "scroll", "resource_expeditionsTran" }, Texts("scroll"));
