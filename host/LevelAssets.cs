@@ -120,6 +120,9 @@ namespace Host
                 spec.labelTran = Asset<Translation>("resourceLabels." + name);
                 // Items come in levels by the end of their name (weaponSword_2); the rest are level 1.
                 spec.level = name.EndsWith("_2") ? 2 : name.EndsWith("_3") ? 3 : 1;
+                // A potion is its potion forge's research of its level; a smith product (level 2 and 3) the smith's one below, its first being what lets it forge.
+                if (name.StartsWith("potion")) spec.upgradeSpec = Named<UpgradeSpec>(upgrades, "structurePotions_" + spec.level);
+                else if (spec.level > 1) spec.upgradeSpec = Named<UpgradeSpec>(upgrades, "structureSmith_" + (spec.level - 1));
                 // Mined, combined, forged and farmed resources lie on tiles and containers; workers, expedition finds, runes and items are kept in the inventory.
                 spec.countOnTiles = spec != r.worker && r.GetList().IndexOf(spec) < r.GetList().IndexOf(r.scroll);
                 spec.keepAfterExpedition = !spec.countOnTiles;
@@ -205,6 +208,13 @@ namespace Host
             s.reactor.buildCost = Cost((r.crystal, 2));
             s.reactor.defaultSpec = hub.reactorSpecs.energy;
             s.empty.buildCost = new ResourceSet();
+            // Each forge structure is built after its research.
+            var u = hub.upgradeSpecs;
+            var research = new Dictionary<StructureSpec, UpgradeSpec> {
+                { s.forgeSteel, u.structureSteel }, { s.forgeGolem, u.structureGolems }, { s.forgeWater, u.structureWater }, { s.forgeOil, u.structureOil },
+                { s.forgeUranium, u.structureUranium }, { s.forgeDarkCrystal, u.structureDarkCrystal }, { s.farmFlower, u.structureFlowers }, { s.farmFruit, u.structureFruits },
+                { s.farmMagicDust, u.structureMagicDust }, { s.smithPotions, u.structurePotions_1 }, { s.smithWeapons, u.structureSmith_1 } };
+            foreach (var pair in research) pair.Key.upgradeSpec = pair.Value;
 
             // A forge spec makes its resources (by name) on its structure.
             var structureOf = new Dictionary<string, StructureSpec> {

@@ -152,6 +152,38 @@ namespace Game.Tests
             Assert.True(Count(R.stone) < 4);
         }
 
+        // A forge is offered in its research's region and built once that is bought: the forest offers the steel and golem forges, and the steel
+        // forge's confirm opens its research; in the ice, the first healing potion forged after the potion forge's research ends ice_forgePotions_1.
+        [Fact]
+        public void AForgeIsOfferedInItsRegionAndBuiltAfterItsResearch()
+        {
+            Play();
+            Press("ForgeMarker_1");
+            var canvas = Hub.uiLogic.activeCanvas;
+            Assert.Equal(new[] { "BuildForge_forgeSteel", "BuildForge_forgeGolem" }, canvas.buildForgePanel.GetComponentsInChildren<InputListener>().Select(l => l.name).Where(n => n.StartsWith("BuildForge_")));
+            Press("BuildForge_forgeSteel");
+            Press("BuildForgeConfirm");
+            Assert.Equal(Hub.upgradeSpecs.structureSteel, canvas.upgradePanel.selectedButton.upgradeSpec);
+            Assert.Null(Cave1.data.forgeMarkers.Single().builtForge);
+            Assert.Equal(4, Count(R.crystal));
+
+            PlayCave("Cave_1", "Level_ice");
+            Press("ForgeMarker_1");
+            Press("BuildForge_smithPotions");
+            Press("BuildForgeConfirm");
+            Press("Upgrade_structurePotions_1");
+            Press("UpgradeBuy");
+            Press("UpgradeClose");
+            Press("ForgeMarker_1");
+            Press("BuildForge_smithPotions");
+            Press("BuildForgeConfirm");
+            Press("Forge_PotionReplenishHealth_1");
+            Press("ForgeConfirm");
+            Wait(3f);
+            Assert.True(Count(R.potionReplenishHealth_1) > 0);
+            Assert.True(Hub.State.IsNotificationCompleted(Hub.notificationSpecs.ice_forgePotions_1));
+        }
+
         // The pointer left on the entered cave's shortcut shows the cave tooltip, an item for each forge marker of the cave.
         [Fact]
         public void AnEnteredCavesShortcutShowsTheCaveTooltipWithAnItemPerForgeMarker()

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // A steel forge built on the first cave's marker through its panel, which stays open on the new forge.
+    // A steel forge, its research had, built on the first cave's marker through its panel, which stays open on the new forge.
     public class StructureTests : Scene
     {
 
@@ -18,6 +18,7 @@ namespace Game.Tests
             Wait(12f);
             Press("Cave_1");
             Wait(3f);
+            Hub.upgradesLogic.UnlockUpgrade(Hub.upgradeSpecs.structureSteel, 1);
             Press("ForgeMarker_1");
             Press("BuildForge_forgeSteel");
             Press("BuildForgeConfirm");
@@ -28,7 +29,6 @@ namespace Game.Tests
         public void AForgeWithItsInputFilledProducesIntoItsOutput()
         {
             var r = Hub.resourceSpecs;
-            Hub.upgradesLogic.UnlockUpgrade(Hub.upgradeSpecs.structureSteel, 1);
             Press("ForgeConfirm");
             var input = forge.inputGroups[0];
             var output = forge.outputGroups[0];
