@@ -258,7 +258,7 @@ namespace Game
                     alphaChange = true;
                     remainingTime = time;
                     // A fade-in starts from fully transparent. The original alpha saved just
-                    // before this is the target it climbs back to.
+                    // before this is restored if the fade is stopped early.
                     gameObject.SetMeshColorAlpha(0);
                     break;
                 case EffectType.fadeout:
@@ -320,9 +320,9 @@ namespace Game
                     case EffectType.fadein:
                         if (this.remainingTime > 0)
                         {
-                            // Alpha rises linearly, originalAlpha / time per second, so it reaches
-                            // the saved alpha when the timer runs out.
-                            this.gameObject.SetMeshColorAlpha(this.gameObject.GetMeshColor().a + (dt * (this.originalAlpha / this.time)));
+                            // Alpha rises linearly, 1 / time per second, so it reaches full
+                            // opacity when the timer runs out.
+                            this.gameObject.SetMeshColorAlpha(this.gameObject.GetMeshColor().a + (dt * (1f / this.time)));
                         }
                         else 
                         {
@@ -680,7 +680,7 @@ namespace Game
                     case EffectType.fadein:
                         if (this.remainingTime > 0)
                         {
-                            if (spriteRenderer != null) this.spriteRenderer.color = this.spriteRenderer.color.ColorSwapA(this.spriteRenderer.color.a + (dt * (this.originalAlpha / this.time)));
+                            if (spriteRenderer != null) this.spriteRenderer.color = this.spriteRenderer.color.ColorSwapA(this.spriteRenderer.color.a + (dt * (1f / this.time)));
                         }
                         else
                         {
