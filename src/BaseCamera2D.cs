@@ -641,7 +641,7 @@ namespace Game
             Vector2 a = this.cam.ScreenToWorldPoint(middle);
             this.ZoomCamera(this.cam.orthographicSize + value / this.cam.pixelHeight * this.pinchStep, 0f, true);
             Vector2 b = this.cam.ScreenToWorldPoint(middle);
-            this.MoveCamera((Vector2)base.transform.position + (a - b), 0f, true);
+            this.MoveCamera((Vector2)this.cam.transform.position + (a - b), 0f, true);
         }
 
         protected virtual void Wheel(float value)
