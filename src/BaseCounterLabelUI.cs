@@ -16,6 +16,8 @@ namespace Game
         protected int showCount;
         protected TextMeshProUGUI text;
 
+        private float showValue;
+
         protected virtual void Awake()
         {
             text = GetComponent<TextMeshProUGUI>();
@@ -25,9 +27,12 @@ namespace Game
         {
             if (count != showCount)
             {
-                // The rounded value is stored back, so a step per frame under 0.5 rounds to no
-                // change and the label stalls.
-                showCount = Mathf.RoundToInt(Mathf.MoveTowards(showCount, count, step * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime)));
+                // The unrounded value is kept between frames, so a small step per frame still
+                // adds up and the label reaches count.
+                if (Mathf.RoundToInt(showValue) != showCount)
+                    showValue = showCount;
+                showValue = Mathf.MoveTowards(showValue, count, step * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime));
+                showCount = Mathf.RoundToInt(showValue);
                 text.text = showCount.ToString();
             }
         }
@@ -37,6 +42,7 @@ namespace Game
             // Enabling snaps straight to count so no old roll plays out; text is set in Awake,
             // which runs first.
             showCount = count;
+            showValue = count;
             text.text = showCount.ToString();
         }
     }
