@@ -253,13 +253,13 @@ namespace Game
         }
         public static bool IsDown(this Vector2 v, float threshold)
         {
-            // This checks y <= threshold, not y <= -threshold, so any small y passes. Example,
-            // threshold 0.5: (0, 0.3) counts as down.
-            return v.normalized.magnitude >= threshold && Mathf.Abs(v.x) < threshold && v.y <= threshold;
+            // This checks y <= -threshold, so a small y does not pass. Example,
+            // threshold 0.5: (0, 0.3) does not count as down.
+            return v.normalized.magnitude >= threshold && Mathf.Abs(v.x) < threshold && v.y <= -threshold;
         }
         public static bool IsLeft(this Vector2 v, float threshold)
         {
-            return v.normalized.magnitude >= threshold && Mathf.Abs(v.y) < threshold && v.x <= threshold;
+            return v.normalized.magnitude >= threshold && Mathf.Abs(v.y) < threshold && v.x <= -threshold;
         }
         public static bool IsRight(this Vector2 v, float threshold)
         {
