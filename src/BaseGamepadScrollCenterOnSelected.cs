@@ -86,9 +86,9 @@ namespace Game
 
                             // X range is from -(content width - viewport width) to 0 and Y from 0
                             // to content height - viewport height; if content is smaller than the
-                            // viewport, Clamp's min exceeds its max.
-                            pos.x = Mathf.Clamp(pos.x, -(contentRect.sizeDelta.x - viewPortTransform.sizeDelta.x), 0);
-                            pos.y = Mathf.Clamp(pos.y, 0, contentRect.sizeDelta.y - viewPortTransform.sizeDelta.y);
+                            // viewport, the range collapses to 0.
+                            pos.x = Mathf.Clamp(pos.x, Mathf.Min(0, -(contentRect.sizeDelta.x - viewPortTransform.sizeDelta.x)), 0);
+                            pos.y = Mathf.Clamp(pos.y, 0, Mathf.Max(0, contentRect.sizeDelta.y - viewPortTransform.sizeDelta.y));
 
                             if (Vector2.Distance(contentRect.anchoredPosition, pos) > 0)
                             {
@@ -116,8 +116,8 @@ namespace Game
                             pos.y -= rightJoystickValue.y * (Time.unscaledDeltaTime * viewPortTransform.sizeDelta.y);
                         }
 
-                        pos.x = Mathf.Clamp(pos.x, -(contentRect.sizeDelta.x - viewPortTransform.sizeDelta.x), 0);
-                        pos.y = Mathf.Clamp(pos.y, 0, contentRect.sizeDelta.y - viewPortTransform.sizeDelta.y);
+                        pos.x = Mathf.Clamp(pos.x, Mathf.Min(0, -(contentRect.sizeDelta.x - viewPortTransform.sizeDelta.x)), 0);
+                        pos.y = Mathf.Clamp(pos.y, 0, Mathf.Max(0, contentRect.sizeDelta.y - viewPortTransform.sizeDelta.y));
 
                         if (Vector2.Distance(contentRect.anchoredPosition, pos) > 0)
                         {
@@ -149,8 +149,8 @@ namespace Game
                                 pos.y -= scroll * viewPortTransform.sizeDelta.y / 5;
                             }
                             
-                            pos.x = Mathf.Clamp(pos.x, -(contentRect.sizeDelta.x - viewPortTransform.sizeDelta.x), 0);
-                            pos.y = Mathf.Clamp(pos.y, 0, contentRect.sizeDelta.y - viewPortTransform.sizeDelta.y);
+                            pos.x = Mathf.Clamp(pos.x, Mathf.Min(0, -(contentRect.sizeDelta.x - viewPortTransform.sizeDelta.x)), 0);
+                            pos.y = Mathf.Clamp(pos.y, 0, Mathf.Max(0, contentRect.sizeDelta.y - viewPortTransform.sizeDelta.y));
 
                             if (Vector2.Distance(contentRect.anchoredPosition, pos) > 0)
                             {
@@ -202,8 +202,8 @@ namespace Game
                                 pos.y += delta.y / transform.lossyScale.y;
                             }
 
-                            pos.x = Mathf.Clamp(pos.x, -(contentRect.sizeDelta.x - viewPortTransform.sizeDelta.x), 0);
-                            pos.y = Mathf.Clamp(pos.y, 0, contentRect.sizeDelta.y - viewPortTransform.sizeDelta.y);
+                            pos.x = Mathf.Clamp(pos.x, Mathf.Min(0, -(contentRect.sizeDelta.x - viewPortTransform.sizeDelta.x)), 0);
+                            pos.y = Mathf.Clamp(pos.y, 0, Mathf.Max(0, contentRect.sizeDelta.y - viewPortTransform.sizeDelta.y));
 
                             if (Vector2.Distance(contentRect.anchoredPosition, pos) > 0)
                             {
