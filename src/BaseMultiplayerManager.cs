@@ -64,11 +64,11 @@ namespace Game
                 packs.Add(tmpPack);
             }
 
-            if (allowKeyboard)
+            if (allowKeyboard && Keyboard.current != null)
             {
                 var tmpPack = new GamepadStatePack();
-                // Keyboard.current is read without a null check, so this step needs a keyboard to
-                // exist whenever allowKeyboard is true.
+                // This step is skipped while no keyboard is attached, even when allowKeyboard is
+                // true.
                 tmpPack.deviceId = Keyboard.current.deviceId;
                 tmpPack.gamepadState = new BaseMultiplayerGamepadState();
                 tmpPack.gamepadState.FillWithMouseAndKeyboard();
