@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml.Serialization;
 using UnityEngine;
@@ -153,6 +154,7 @@ namespace Game
                         try
                         {
                             BinaryFormatter bf = new BinaryFormatter();
+                            bf.Binder = new SaveDataBinder();
                             file = File.Open(Path.Combine(Application.persistentDataPath, "Common.dat"), FileMode.Open);
                             Dictionary<string, string> d = (Dictionary<string, string>)bf.Deserialize(file);
                             data = d;
@@ -185,6 +187,27 @@ namespace Game
             if (!success)
             {
                 data = new Dictionary<string, string>();
+            }
+        }
+
+        private sealed class SaveDataBinder : SerializationBinder
+        {
+            private static readonly Type[] allowed =
+            {
+                typeof(Dictionary<string, string>),
+                typeof(KeyValuePair<string, string>),
+                typeof(KeyValuePair<string, string>[]),
+                typeof(string)
+            };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                // Names are resolved, not compared, as they carry the writing runtime's assembly
+                // names; the dictionary's comparer may be any string comparer.
+                Type type = Type.GetType(typeName);
+                if (Array.IndexOf(allowed, type) >= 0 || typeof(IEqualityComparer<string>).IsAssignableFrom(type))
+                    return type;
+                throw new SerializationException("Unexpected type in save data: " + typeName);
             }
         }
     }
