@@ -82,15 +82,15 @@ namespace Game
             return t;
         }
         /// <summary>
-        /// The guard checks onTransitionIn, not onTransitionOut, so a running transition in leaves
-        /// the out settings and the out transition untouched.
+        /// The guard checks onTransitionOut, so a running transition out keeps its settings and is
+        /// not restarted.
         /// </summary>
         public static BaseTransition StartTransitionOutCustom(GameObject g, TransitionOutType type, float wait, float time, bool destroy)
         {
             BaseTransition t = null;
             if (!g.TryGetComponent(out t))
             { t = g.AddComponent<BaseTransition>(); }
-            if (!t.onTransitionIn)
+            if (!t.onTransitionOut)
             {
                 t.transitionOutTime = time;
                 t.transitionOutType = type;
