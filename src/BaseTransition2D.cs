@@ -79,15 +79,15 @@ namespace Game
             return t;
         }
         /// <summary>
-        /// The guard checks onTransitionIn, so a running transition in leaves the out settings and
-        /// the out transition untouched.
+        /// Reuses an existing BaseTransition2D on g or adds one, and only overrides its out settings
+        /// when no transition out is running.
         /// </summary>
         public static BaseTransition2D StartTransitionOutCustom(GameObject g, Transition2DOutType type, float wait, float time, bool destroy)
         {
             BaseTransition2D t = null;
             if (!g.TryGetComponent(out t))
             { t = g.AddComponent<BaseTransition2D>(); }
-            if (!t.onTransitionIn)
+            if (!t.onTransitionOut)
             {
                 t.transitionOutTime = time;
                 t.transitionOutType = type;
