@@ -26,7 +26,12 @@ namespace Game
                         // A row missing the ID column throws KeyNotFoundException.
                         if (tran != null && tran.name == line["ID"])
                         {
-                            FillTranslation(tran, line);
+                            if (FillTranslation(tran, line))
+                            {
+#if UNITY_EDITOR
+                                UnityEditor.EditorUtility.SetDirty(tran);
+#endif
+                            }
                         }
                     }
                 }
