@@ -57,9 +57,10 @@ namespace Game
                     if (totalTime == 0)
                     {
                         //Desplazamiento directo con velocidad, se define en cada frame por la distancia al objeto
-                        transform.SetPos(transform.position.x + speed * dir.normalized.x * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime),
-                            transform.position.y + speed * dir.normalized.y * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime),
-                            transform.position.z + speed * dir.normalized.z * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime));
+                        float step = Mathf.Min(speed * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime), dir.magnitude);
+                        transform.SetPos(transform.position.x + step * dir.normalized.x,
+                            transform.position.y + step * dir.normalized.y,
+                            transform.position.z + step * dir.normalized.z);
 
                         //Termina al llegar al objetivo
                         if (Vector3.Distance(transform.position, target.transform.position) < 0.1f)
@@ -71,9 +72,10 @@ namespace Game
                     else
                     {
                         //Actualiza las velocidades en cada eje por la distancia y el tiempo de desplazamiento
-                        speedX = dir.x / (totalTime - currentTime);
-                        speedY = dir.y / (totalTime - currentTime);
-                        speedZ = dir.z / (totalTime - currentTime);
+                        float remaining = Mathf.Max(totalTime - currentTime, useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime);
+                        speedX = dir.x / remaining;
+                        speedY = dir.y / remaining;
+                        speedZ = dir.z / remaining;
 
                         //Desplazamiento
                         transform.SetPos(transform.position.x + speedX * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime),
@@ -111,15 +113,16 @@ namespace Game
         /// </summary>
         protected virtual void EndTravel()
         {
-            // The callback runs before the fields reset, so a callback that starts a new travel
-            // has its target, callback and times cleared by the lines after it.
+            // The fields reset before the callback runs, so a callback that starts a new travel
+            // keeps its target, callback and times.
+            System.Action callback = endFunc;
             onTheMove = false;
-            endFunc?.Invoke();
             target = null;
             endFunc = null;
             totalTime = 0;
             currentTime = 0;
             speed = 0;
+            callback?.Invoke();
         }
 
         /// <summary>
@@ -163,8 +166,9 @@ namespace Game
             speedX = speed * dirAux.normalized.x;
             speedY = speed * dirAux.normalized.y;
             speedZ = speed * dirAux.normalized.z;
-            this.totalTime = totalTime;
+            this.totalTime = Mathf.Max(totalTime, Mathf.Epsilon);
             currentTime = 0;
+            target = null;
 
             endFunc = endFunction;
         }
@@ -209,6 +213,7 @@ namespace Game
             speedY = speed * dirAux.normalized.y;
             speedZ = speed * dirAux.normalized.z;
             totalTime = time;
+            target = null;
             currentTime = 0;
 
             endFunc = endFunction;
@@ -246,6 +251,8 @@ namespace Game
         public virtual void WithSpeedInTime(Vector3 dir, float speed, float time, System.Action endFunction = null)
         {
             onTheMove = true;
+
+            target = null;
 
             // Only the direction of dir counts, its length does not; the zero vector normalizes to
             // zero, so the object does not move.
@@ -294,6 +301,7 @@ namespace Game
             speedY = speed * dir.normalized.y;
             speedZ = speed * dir.normalized.z;
             totalTime = 0;
+            target = null;
             currentTime = 0;
 
             endFunc = endFunction;
