@@ -40,7 +40,8 @@ namespace Game
             if (onTheMove)
             {
                 //Actualiza valores
-                currentTime += Time.deltaTime;
+                float dt = useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime;
+                currentTime += dt;
 
                 //Si se desplaza hacia un objeto
                 if (target != null)
@@ -55,8 +56,9 @@ namespace Game
                     if (totalTime == 0)
                     {
                         //Desplazamiento directo con velocidad, se define en cada frame por la distancia al objeto
-                        transform.SetPosXY(transform.position.x + speed * dir.normalized.x * Time.deltaTime,
-                            transform.position.y + speed * dir.normalized.y * Time.deltaTime);
+                        float step = Mathf.Min(speed * dt, dir.magnitude);
+                        transform.SetPosXY(transform.position.x + dir.normalized.x * step,
+                            transform.position.y + dir.normalized.y * step);
 
                         //Termina al llegar al objetivo
                         if (Vector2.Distance(transform.position, target.transform.position) < 0.1f)
@@ -68,12 +70,13 @@ namespace Game
                     else
                     {
                         //Actualiza las velocidades en cada eje por la distancia y el tiempo de desplazamiento
-                        speedX = dir.x / (totalTime - currentTime);
-                        speedY = dir.y / (totalTime - currentTime);
+                        float timeLeft = Mathf.Max(totalTime - currentTime, dt);
+                        speedX = dir.x / timeLeft;
+                        speedY = dir.y / timeLeft;
 
                         //Desplazamiento
-                        transform.SetPosXY(transform.position.x + speedX * Time.deltaTime,
-                            transform.position.y + speedY * Time.deltaTime);
+                        transform.SetPosXY(transform.position.x + speedX * dt,
+                            transform.position.y + speedY * dt);
 
                         //Termina al acabar el tiempo en que el objeto lo lleva al destino
                         if (currentTime >= totalTime)
@@ -88,8 +91,8 @@ namespace Game
                     //Desplazamiento sin tiempo definido, hasta completar un destino que se define en cada frame por la velocidad
                     if (totalTime == 0 || currentTime < totalTime)
                     {
-                        transform.SetPosXY(transform.position.x + speedX * Time.deltaTime,
-                            transform.position.y + speedY * Time.deltaTime);
+                        transform.SetPosXY(transform.position.x + speedX * dt,
+                            transform.position.y + speedY * dt);
                     }
                     //Termina cuando se completa el tiempo del desplazamiento
                     else
@@ -105,15 +108,16 @@ namespace Game
         /// </summary>
         protected virtual void EndTravel()
         {
-            // The callback runs before the reset, so a travel started inside the callback has its
-            // target, callback and times cleared right after.
+            // The callback runs after the reset, so a travel started inside the callback keeps its
+            // target, callback and times.
+            System.Action callback = endFunc;
             onTheMove = false;
-            endFunc?.Invoke();
             target = null;
             endFunc = null;
             totalTime = 0;
             currentTime = 0;
             speed = 0;
+            callback?.Invoke();
         }
 
         /// <summary>
@@ -153,9 +157,10 @@ namespace Game
             // 10 units at speed 5 gives 2 seconds of movement before the travel ends.
             float totalTime = dirAux.magnitude / speed;
 
+            target = null;
             speedX = speed * dirAux.normalized.x;
             speedY = speed * dirAux.normalized.y;
-            this.totalTime = totalTime;
+            this.totalTime = Mathf.Max(totalTime, Mathf.Epsilon);
             currentTime = 0;
 
             endFunc = endFunction;
@@ -197,6 +202,7 @@ namespace Game
             // Distance over time; 6 units in 3 seconds gives speed 2 along the normalized
             // direction.
             float speed = dirAux.magnitude / time;
+            target = null;
 
             speedX = speed * dirAux.normalized.x;
             speedY = speed * dirAux.normalized.y;
@@ -239,6 +245,7 @@ namespace Game
         {
             onTheMove = true;
 
+            target = null;
             // Only the direction counts; a zero dir leaves the object still until the time runs
             // out.
             speedX = speed * dir.normalized.x;
@@ -280,6 +287,7 @@ namespace Game
         {
             onTheMove = true;
 
+            target = null;
             speedX = speed * dir.normalized.x;
             speedY = speed * dir.normalized.y;
             totalTime = 0;
