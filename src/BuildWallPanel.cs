@@ -41,6 +41,7 @@ namespace Game {
             if (show && tile != null) {
                 activeTile = tile;
                 InitPanel();
+                if (activeTile == null) return;
                 UpdatePanel();
                 // Auto-build or a double press confirms right away, so the panel never transitions
                 // in.
@@ -87,7 +88,7 @@ namespace Game {
         private void InitPanel() {
             if (activeTile != null) {
                 UpdatePosition(true);
-
+                if (activeTile == null) return;
 
                 FillPaths();
 
