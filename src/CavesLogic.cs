@@ -446,9 +446,9 @@ namespace Game
                 // random with replacement, so a tile can be chosen twice and added twice to
                 // tilesWithDebris.
                 int tileCount = Mathf.RoundToInt(power * Hub.configLevel.tileParams.wallStrength.Get() * Hub.configLevel.difficultyParams.situation_tremorFactor.Get());
-                for (int i = 0; i < tileCount; i++)
+                for (int i = 0; i < tileCount && tiles.Count > 0; i++)
                 {
-                    // An empty candidate list reaches this call whenever tileCount is positive.
+                    // An empty candidate list never reaches this call.
                     Tile tile = tiles.GetRandomElement();
                     tile.data.isDebris = true;
                     Hub.particlesLogic.SpawnStaticParticle(null, Hub.configParticles.cave_debrisEffect, true, tile.transform.position);
@@ -480,7 +480,7 @@ namespace Game
             // Uses the same formula as DamageWalls but with the fire factor. Picks repeat, so
             // fewer distinct tiles than tileCount may ignite.
             int tileCount = Mathf.RoundToInt(power * Hub.configLevel.tileParams.wallStrength.Get() * Hub.configLevel.difficultyParams.situation_fireFactor.Get());
-            for (int i = 0; i < tileCount; i++)
+            for (int i = 0; i < tileCount && tiles.Count > 0; i++)
             {
                 Tile tile = tiles.GetRandomElement();
                 tile.StartLava(Hub.configLevel.lavaParams.maxExpandTimes);
