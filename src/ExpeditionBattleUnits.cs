@@ -330,10 +330,10 @@ namespace Game
 
                     if (weaponSpec != null)
                     {
-                        // This counts occurrences in the source list, not in the picks so far. If
-                        // that count is never below maxPerBattle, the loop never finishes.
+                        // This counts occurrences in the picks so far. Once no weapon is below
+                        // maxPerBattle, the team stops growing.
                         var maxAllowed = 0;
-                        foreach (var weapon in weaponSpecs)
+                        foreach (var weapon in weapons)
                         {
                             if (weaponSpec == weapon)
                                 maxAllowed++;
@@ -344,8 +344,10 @@ namespace Game
                             weapons.Add(weaponSpec);
                             finalDifficulty += weaponSpec.difficulty;
                         }
-                        else
+                        else if (CanAddAnyWeapon(weaponSpecs, weapons))
                             i--;
+                        else
+                            break;
                     }
                 }
 
@@ -357,6 +359,16 @@ namespace Game
                 }
             }
             return combination;
+        }
+
+        private bool CanAddAnyWeapon(List<WeaponSpec> weaponSpecs, List<WeaponSpec> weapons)
+        {
+            foreach (var spec in weaponSpecs)
+            {
+                if (spec != null && weapons.FindAll(w => w == spec).Count < spec.maxPerBattle)
+                    return true;
+            }
+            return false;
         }
 
         public ExpeditionBattleUnit GetUnitWithData(ExpeditionUnitData unitData)
