@@ -125,11 +125,12 @@ namespace Game
             // A lunge of 0.1 units, taking a quarter of attackTime each way.
             float speed = distance / (expeditionDuel.attackTime * 0.25f);
             float step = 0;
+            Vector2 startPosition = transform.position;
 
             // Unit forth movement
             while (step <= distance)
             {
-                transform.SetPosXY(Vector2.MoveTowards(transform.position, target.transform.position, step), false);
+                transform.SetPosXY(Vector2.MoveTowards(startPosition, target.transform.position, step), false);
                 step += Hub.DuelDeltaTime * speed;
                 yield return null;
             }
@@ -143,7 +144,7 @@ namespace Game
             // Unit back movement
             while (step >= 0)
             {
-                transform.SetPosXY(Vector2.MoveTowards(transform.position, target.transform.position, step), false);
+                transform.SetPosXY(Vector2.MoveTowards(startPosition, target.transform.position, step), false);
                 step -= Hub.DuelDeltaTime * speed;
                 yield return null;
             }
