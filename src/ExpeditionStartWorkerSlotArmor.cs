@@ -64,7 +64,7 @@ namespace Game
                 !workerSlot.selectedWorker ? Hub.configText.panels_lockedTran.GetText() :
                 armorSpec != null && armorSpec != Hub.armorSpecs.empty ?
                 "<b>" + armorSpec.GetLabel() + "</b>\n" + armorSpec.GetDescription(true) :
-                "\n<b>" + Hub.configText.expedition_workerSlotSelectArmorTran.GetText() + "</b>\n" + armorSpec.GetDescription(true);
+                "\n<b>" + Hub.configText.expedition_workerSlotSelectArmorTran.GetText() + "</b>\n" + (armorSpec != null ? armorSpec.GetDescription(true) : "");
 
             tooltipLabel.FillTooltip(description);
         }
