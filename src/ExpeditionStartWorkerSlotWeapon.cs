@@ -38,7 +38,7 @@ namespace Game
             string text =
                 !workerSlot.selectedWorker ? Hub.configText.panels_lockedTran.GetText() :
                 (weaponSpec != null && weaponSpec != Hub.weaponSpecs.empty) ? "<b>" + weaponSpec.GetLabel() + "</b>\n" + weaponSpec.GetDescription(true) :
-                "\n<b>" + Hub.configText.expedition_workerSlotSelectWeaponTran.GetText() + "</b>\n" + weaponSpec.GetDescription(true);
+                "\n<b>" + Hub.configText.expedition_workerSlotSelectWeaponTran.GetText() + "</b>\n" + (weaponSpec != null ? weaponSpec.GetDescription(true) : "");
             label.FillTooltip(text);
         }
     }
