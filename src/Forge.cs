@@ -249,6 +249,9 @@ namespace Game
                     }
                     else
                     {
+                        // The required item stays consumed once production finishes.
+                        holding = null;
+
                         // Deliver to output.
                         for (int q = 0; q < quantity; q++)
                         {
