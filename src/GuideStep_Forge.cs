@@ -61,7 +61,9 @@ public class GuideStep_Forge : GuideStep_Base {
 
 	private void ActivateAlerts(bool shortcutButton, bool forgeMarker) {
 		this.shortcutAlertInstance.isActive = shortcutButton;
-		this.forgeAlertInstance.isActive = forgeMarker;
+		if (this.forgeAlertInstance != null) {
+			this.forgeAlertInstance.isActive = forgeMarker;
+		}
 	}
 
 	public override void RemoveAlerts() {
