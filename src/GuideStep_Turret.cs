@@ -84,9 +84,9 @@ namespace Game {
 			} else if (Hub.cavesLogic.selectedCave != cave) {
 				ActivateAlerts(true, false, false, false, false);
 			} else if (Hub.uiLogic.activeCanvas.buildStructurePanel.gameObject.activeInHierarchy && Hub.uiLogic.activeCanvas.buildStructurePanel.structure == turret) {
-				// While the build panel is open for this turret, both the build button and the
-				// accept button are highlighted together.
-				ActivateAlerts(false, false, true, false, true);
+				// While the build panel is open for this turret, only the build button is
+				// highlighted.
+				ActivateAlerts(false, false, true, false, false);
 			} else if (Hub.uiLogic.activeCanvas.turretPanel.gameObject.activeInHierarchy && Hub.uiLogic.activeCanvas.turretPanel.selected == turret) {
 				// Once the target spec is chosen in the turret panel only the accept button
 				// remains; before that the turret button is highlighted.
