@@ -143,6 +143,7 @@ namespace Game
                 // The instant path sets the inner bounds before the moves, so zoom and move are
                 // clamped to the cave.
                 SetInnerValues(cave, pos);
+                UpdatePostProcess();
 
                 var newZoom = zoom > 0 ? zoom : Hub.ConfigCamera.cameraParams.inner_zoomFar;
                 ZoomCamera(newZoom, 0, true);
