@@ -59,8 +59,8 @@ namespace Game {
                     if (unit.data.cave == cave && !unit.data.dead && unit.data.unitSpec.siege && !damagedUnits.Contains(unit)) {
                         // A hit counts once the bullet crosses the unit's hit point in the
                         // direction of travel, so a fast bullet can't skip a unit between frames.
-                        if ((direction > 0 && transform.position.x > unit.hitPosition.transform.position.x) || 
-                            (direction < 0 && transform.position.x < unit.hitPosition.transform.position.x)) {
+                        if ((direction > 0 && startPos.x <= unit.hitPosition.transform.position.x && transform.position.x > unit.hitPosition.transform.position.x) || 
+                            (direction < 0 && startPos.x >= unit.hitPosition.transform.position.x && transform.position.x < unit.hitPosition.transform.position.x)) {
                             
                             damagedUnits.Add(unit);
                             Hub.particlesLogic.SpawnStaticParticle(null, hitEffectPrefab, true, transform.GetPosXY());
