@@ -98,6 +98,7 @@ namespace Game {
 							// spec's waitForFirst.
 							if (cave.data.discoveredTime > Hub.situationSpecs.heist.waitForFirst) {
 								cave.data.nextHeistTime -= deltaTime;
+								cave.data.nextMiniHeistTime -= deltaTime;
 							}
 						}
 
@@ -126,6 +127,7 @@ namespace Game {
 						if (CanPassTime && Hub.State.allowSiegers && cave.data.hasBuilt) {
 							if (cave.data.discoveredTime > Hub.situationSpecs.siege.waitForFirst) {
 								cave.data.nextSiegeTime -= deltaTime;
+								cave.data.nextMiniSiegeTime -= deltaTime;
 							}
 						}
 

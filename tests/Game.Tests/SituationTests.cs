@@ -49,6 +49,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AMiniHeistComesWhenItsCountdownRunsOut()
+        {
+            var cave = Enter(1);
+            Hub.State.allowHeists = cave.data.hasBuilt = true;
+            cave.data.discoveredTime = Hub.situationSpecs.heist.waitForFirst + 1f;
+            cave.data.nextMiniHeistTime = 0.5f;
+            Wait(1f);
+            Assert.True(Hub.situationsLogic.IsUnderSituation(Hub.situationSpecs.miniHeist, cave));
+            Assert.False(Hub.situationsLogic.IsUnderSituation(Hub.situationSpecs.heist, cave));
+        }
+
+        [Fact]
         public void TheForestsFirstRobbersAndSiegersComeWhenTheirNotificationsShow()
         {
             var cave = Enter(1);
