@@ -267,7 +267,7 @@ namespace Game
 				if (!BasePersistentSingleton<StateManager>.Instance.IsPaused() && cameraLogic.canDrag && cameraLogic.canInteractNow)
 				{
 
-					if (BaseInputWrapper.GetKey(Key.Space) || BaseInputWrapper.GetKeyDown(Key.P) || BaseInputWrapper.GetKeyDown(Key.Pause))
+					if (BaseInputWrapper.GetKeyDown(Key.Space) || BaseInputWrapper.GetKeyDown(Key.P) || BaseInputWrapper.GetKeyDown(Key.Pause))
 					{
 						// lastSpeedFactor remembers the speed before pausing, so the same key
 						// restores it.
