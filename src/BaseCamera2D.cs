@@ -223,19 +223,19 @@ namespace Game
         {
             if (this.canInteract && this.canInteractNow && this.cam != null)
             {
-                bool flag = false;
+                bool handled = false;
                 if (this.canPinch && this.canPinchNow)
                 {
-                    flag = this.CheckPinch();
+                    handled = this.CheckPinch();
                 }
-                if (!flag)
+                if (!handled)
                 {
                     if ((this.canPress && this.canPressNow) || (this.canDrag && this.canDragNow))
                     {
-                        flag = this.CheckPress();
+                        handled = this.CheckPress();
                     }
                 }
-                if (!flag && this.canWheel && this.canWheelNow)
+                if (!handled && this.canWheel && this.canWheelNow)
                 {
                     this.CheckWheel();
                 }
@@ -295,7 +295,7 @@ namespace Game
             {
                 if (this.boundZoom || this.boundX || this.boundY)
                 {
-                    Vector2 vector = new Vector2(this.cam.transform.position.x, this.cam.transform.position.y);
+                    Vector2 cameraPos = new Vector2(this.cam.transform.position.x, this.cam.transform.position.y);
                     if (this.boundZoom)
                     {
                         // Zoom is clamped before the position, because the position limits below
@@ -306,46 +306,46 @@ namespace Game
                     {
                         // Half the visible width, since orthographicSize is half the view height
                         // and aspect is width over height.
-                        float num = this.cam.orthographicSize * this.cam.aspect;
-                        float num2 = vector.x - num;
-                        float num3 = vector.x + num;
-                        float num4 = this.rightBound - this.leftBound;
+                        float halfWidth = this.cam.orthographicSize * this.cam.aspect;
+                        float viewLeft = cameraPos.x - halfWidth;
+                        float viewRight = cameraPos.x + halfWidth;
+                        float boundsWidth = this.rightBound - this.leftBound;
                         // When the view is wider than the allowed span it cannot fit, so it is
                         // centred on the span. Example: bounds 0 to 20 with size 6 and aspect 2
                         // give a half width of 12, more than 10, so x becomes 10.
-                        if (num > num4 / 2f)
+                        if (halfWidth > boundsWidth / 2f)
                         {
-                            vector.x = this.leftBound + num4 / 2f;
+                            cameraPos.x = this.leftBound + boundsWidth / 2f;
                         }
-                        else if (num2 < this.leftBound)
+                        else if (viewLeft < this.leftBound)
                         {
-                            vector.x = this.leftBound + num;
+                            cameraPos.x = this.leftBound + halfWidth;
                         }
-                        else if (num3 > this.rightBound)
+                        else if (viewRight > this.rightBound)
                         {
-                            vector.x = this.rightBound - num;
+                            cameraPos.x = this.rightBound - halfWidth;
                         }
                     }
                     if (this.boundY)
                     {
                         float orthographicSize = this.cam.orthographicSize;
-                        float num5 = vector.y + orthographicSize;
-                        float num6 = vector.y - orthographicSize;
-                        float num7 = this.topBound - this.bottomBound;
-                        if (orthographicSize > num7 / 2f)
+                        float viewTop = cameraPos.y + orthographicSize;
+                        float viewBottom = cameraPos.y - orthographicSize;
+                        float boundsHeight = this.topBound - this.bottomBound;
+                        if (orthographicSize > boundsHeight / 2f)
                         {
-                            vector.y = this.bottomBound + num7 / 2f;
+                            cameraPos.y = this.bottomBound + boundsHeight / 2f;
                         }
-                        else if (num6 < this.bottomBound)
+                        else if (viewBottom < this.bottomBound)
                         {
-                            vector.y = this.bottomBound + orthographicSize;
+                            cameraPos.y = this.bottomBound + orthographicSize;
                         }
-                        else if (num5 > this.topBound)
+                        else if (viewTop > this.topBound)
                         {
-                            vector.y = this.topBound - orthographicSize;
+                            cameraPos.y = this.topBound - orthographicSize;
                         }
                     }
-                    this.cam.transform.SetPosXY(vector);
+                    this.cam.transform.SetPosXY(cameraPos);
                 }
             }
         }
@@ -354,77 +354,77 @@ namespace Game
         {
             if (this.followX || this.followY)
             {
-                Vector2 vector = new Vector2(this.cam.transform.position.x, this.cam.transform.position.y);
-                float num = this.cam.orthographicSize;
+                Vector2 cameraPos = new Vector2(this.cam.transform.position.x, this.cam.transform.position.y);
+                float size = this.cam.orthographicSize;
                 // Margin in world units added on every side of the players' box, so nobody stands
                 // at the very edge of the view.
-                float num2 = 3f;
-                bool flag = true;
-                Vector2 b = Vector2.zero;
-                Vector2 b2 = Vector2.zero;
-                int num3 = 0;
+                float margin = 3f;
+                bool isFirst = true;
+                Vector2 maxPos = Vector2.zero;
+                Vector2 minPos = Vector2.zero;
+                int playerCount = 0;
                 for (int i = 0; i < this.players.Length; i++)
                 {
                     if (this.players[i] != null && this.players[i].playing && !this.players[i].dead)
                     {
                         Vector2 posXY = this.players[i].transform.GetPosXY();
-                        if (flag)
+                        if (isFirst)
                         {
-                            flag = false;
-                            b = new Vector2(posXY.x, posXY.y);
-                            b2 = new Vector2(posXY.x, posXY.y);
+                            isFirst = false;
+                            maxPos = new Vector2(posXY.x, posXY.y);
+                            minPos = new Vector2(posXY.x, posXY.y);
                         }
                         else
                         {
-                            if (posXY.x < b2.x)
+                            if (posXY.x < minPos.x)
                             {
-                                b2.x = posXY.x;
+                                minPos.x = posXY.x;
                             }
-                            if (posXY.y < b2.y)
+                            if (posXY.y < minPos.y)
                             {
-                                b2.y = posXY.y;
+                                minPos.y = posXY.y;
                             }
-                            if (posXY.x > b.x)
+                            if (posXY.x > maxPos.x)
                             {
-                                b.x = posXY.x;
+                                maxPos.x = posXY.x;
                             }
-                            if (posXY.y > b.y)
+                            if (posXY.y > maxPos.y)
                             {
-                                b.y = posXY.y;
+                                maxPos.y = posXY.y;
                             }
                         }
-                        num3++;
+                        playerCount++;
                     }
                 }
                 // With no living, playing players the camera is left alone rather than collapsing
                 // onto a zero-sized box.
-                if (num3 > 0)
+                if (playerCount > 0)
                 {
-                    b2.x -= num2;
-                    b2.y -= num2;
-                    b.x += num2;
-                    b.y += num2;
-                    float num4 = num;
-                    float num5 = num;
+                    minPos.x -= margin;
+                    minPos.y -= margin;
+                    maxPos.x += margin;
+                    maxPos.y += margin;
+                    float sizeForWidth = size;
+                    float sizeForHeight = size;
                     if (this.followX)
                     {
                         // Converts the padded box width into an orthographic size, which is
                         // measured as half the height. Example: players from x 0 to 10 pad out to
                         // -3 to 13, a width of 16, which gives size 4 at aspect 2.
-                        num4 = (b.x - b2.x) / this.cam.aspect / 2f;
-                        vector.x = (b.x + b2.x) / 2f;
+                        sizeForWidth = (maxPos.x - minPos.x) / this.cam.aspect / 2f;
+                        cameraPos.x = (maxPos.x + minPos.x) / 2f;
                     }
                     if (this.followY)
                     {
-                        num5 = (b.y - b2.y) / 2f;
-                        vector.y = (b.y + b2.y) / 2f;
+                        sizeForHeight = (maxPos.y - minPos.y) / 2f;
+                        cameraPos.y = (maxPos.y + minPos.y) / 2f;
                     }
                     // The larger size wins so the box fits on both axes. An axis that is not
                     // followed keeps the current size as its candidate, so its extent never
                     // shrinks the view below that size.
-                    num = Mathf.Max(num4, num5);
-                    this.cam.orthographicSize = num;
-                    this.cam.transform.SetPosXY(vector);
+                    size = Mathf.Max(sizeForWidth, sizeForHeight);
+                    this.cam.orthographicSize = size;
+                    this.cam.transform.SetPosXY(cameraPos);
                     this.BindCamera();
                 }
             }
@@ -440,10 +440,10 @@ namespace Game
             if (BaseInputWrapper.GetTouchCount() >= 2)
             {
                 this.pressed = false;
-                float num = 0f;
+                float pinchDelta = 0f;
                 BaseTouchData touch = BaseInputWrapper.GetTouch(0);
                 BaseTouchData touch2 = BaseInputWrapper.GetTouch(1);
-                Vector2 zero = Vector2.zero;
+                Vector2 middle = Vector2.zero;
                 // A finger landing resets the baseline distance, so the first moved frame measures
                 // from it instead of from an old pinch.
                 if (touch.phase == BaseTouchPhase.began || touch2.phase == BaseTouchPhase.began)
@@ -452,24 +452,24 @@ namespace Game
                 }
                 else if (touch.phase == BaseTouchPhase.moved || touch2.phase == BaseTouchPhase.moved)
                 {
-                    float num2 = Vector2.Distance(touch.position, touch2.position);
-                    float num3 = Mathf.Abs(num2 - this.pinchDistance);
-                    zero = (touch.position + touch2.position) / 2f;
+                    float distance = Vector2.Distance(touch.position, touch2.position);
+                    float distanceChange = Mathf.Abs(distance - this.pinchDistance);
+                    middle = (touch.position + touch2.position) / 2f;
                     // Spreading the fingers gives a negative value, which lowers orthographicSize
                     // and zooms in. Pinching them together zooms out.
-                    if (num2 > this.pinchDistance)
+                    if (distance > this.pinchDistance)
                     {
-                        num = -num3;
+                        pinchDelta = -distanceChange;
                     }
-                    else if (num2 < this.pinchDistance)
+                    else if (distance < this.pinchDistance)
                     {
-                        num = num3;
+                        pinchDelta = distanceChange;
                     }
-                    this.pinchDistance = num2;
+                    this.pinchDistance = distance;
                 }
-                if (num != 0f)
+                if (pinchDelta != 0f)
                 {
-                    this.Pinch(num, zero);
+                    this.Pinch(pinchDelta, middle);
                 }
                 // Any frame with two or more touches counts as handled, so press, drag and wheel
                 // are skipped and any pending press is dropped.
@@ -480,9 +480,9 @@ namespace Game
 
         protected virtual bool CheckPress()
         {
-            int num = 0;
-            int num2 = 0;
-            int num3 = 0;
+            int downButton = 0;
+            int upButton = 0;
+            int heldButton = 0;
             // The mouse is read only when there are no touches. Buttons map to -1, -2 and -3 so
             // they can never match a finger index. Left has priority over right, and right over
             // middle.
@@ -492,64 +492,64 @@ namespace Game
                 // below.
                 if (BaseInputWrapper.GetMouseButton(0) || BaseInputWrapper.GetMouseButtonUp(0))
                 {
-                    num = (BaseInputWrapper.GetMouseButtonDown(0) ? -1 : 0);
-                    num2 = (BaseInputWrapper.GetMouseButtonUp(0) ? -1 : 0);
-                    num3 = -1;
+                    downButton = (BaseInputWrapper.GetMouseButtonDown(0) ? -1 : 0);
+                    upButton = (BaseInputWrapper.GetMouseButtonUp(0) ? -1 : 0);
+                    heldButton = -1;
                 }
                 else if (BaseInputWrapper.GetMouseButton(1) || BaseInputWrapper.GetMouseButtonUp(1))
                 {
-                    num = (BaseInputWrapper.GetMouseButtonDown(1) ? -2 : 0);
-                    num2 = (BaseInputWrapper.GetMouseButtonUp(1) ? -2 : 0);
-                    num3 = -2;
+                    downButton = (BaseInputWrapper.GetMouseButtonDown(1) ? -2 : 0);
+                    upButton = (BaseInputWrapper.GetMouseButtonUp(1) ? -2 : 0);
+                    heldButton = -2;
                 }
                 else if (BaseInputWrapper.GetMouseButton(2) || BaseInputWrapper.GetMouseButtonUp(2))
                 {
-                    num = (BaseInputWrapper.GetMouseButtonDown(2) ? -3 : 0);
-                    num2 = (BaseInputWrapper.GetMouseButtonUp(2) ? -3 : 0);
-                    num3 = -3;
+                    downButton = (BaseInputWrapper.GetMouseButtonDown(2) ? -3 : 0);
+                    upButton = (BaseInputWrapper.GetMouseButtonUp(2) ? -3 : 0);
+                    heldButton = -3;
                 }
             }
             int touchCount = BaseInputWrapper.GetTouchCount();
-            if (touchCount == 1 || num3 < 0)
+            if (touchCount == 1 || heldButton < 0)
             {
                 BaseTouchData baseTouchData = null;
                 if (touchCount == 1)
                 {
                     baseTouchData = BaseInputWrapper.GetTouch(0);
                 }
-                Vector2 vector = (baseTouchData != null) ? baseTouchData.position : BaseInputWrapper.GetMousePosition();
-                bool flag = (baseTouchData != null) ? (baseTouchData.phase == BaseTouchPhase.began) : (num < 0);
-                bool flag2 = (baseTouchData != null) ? (baseTouchData.phase == BaseTouchPhase.ended) : (num2 < 0);
-                int num4 = (baseTouchData != null) ? baseTouchData.fingerIndex : num3;
-                if (flag)
+                Vector2 pointerPos = (baseTouchData != null) ? baseTouchData.position : BaseInputWrapper.GetMousePosition();
+                bool isDown = (baseTouchData != null) ? (baseTouchData.phase == BaseTouchPhase.began) : (downButton < 0);
+                bool isUp = (baseTouchData != null) ? (baseTouchData.phase == BaseTouchPhase.ended) : (upButton < 0);
+                int pointerId = (baseTouchData != null) ? baseTouchData.fingerIndex : heldButton;
+                if (isDown)
                 {
-                    this.dragFingerId = num4;
-                    this.downPos = vector;
-                    this.dragStartPos = vector;
+                    this.dragFingerId = pointerId;
+                    this.downPos = pointerPos;
+                    this.dragStartPos = pointerPos;
                     this.hasMoved = false;
                     this.hasDragged = false;
                     this.pressed = true;
                 }
                 // If a different finger or button appears mid-press, the press is cancelled
                 // instead of being continued by the new pointer.
-                if (this.pressed && this.dragFingerId != num4)
+                if (this.pressed && this.dragFingerId != pointerId)
                 {
                     this.pressed = false;
                 }
                 else if (this.pressed)
                 {
                     bool result = false;
-                    float num5 = Vector2.Distance(vector, this.dragStartPos);
+                    float dragDistance = Vector2.Distance(pointerPos, this.dragStartPos);
                     // downPos stays at the touch-down point so the tap check uses total travel.
                     // dragStartPos moves every drag frame so each drag applies only that frame's
                     // delta.
-                    if (Vector2.Distance(vector, this.downPos) >= this.pressMoveTolerance && !this.hasMoved)
+                    if (Vector2.Distance(pointerPos, this.downPos) >= this.pressMoveTolerance && !this.hasMoved)
                     {
                         this.hasMoved = true;
                     }
                     if (this.canDrag)
                     {
-                        if (num5 >= this.dragTolerance || this.hasDragged)
+                        if (dragDistance >= this.dragTolerance || this.hasDragged)
                         {
                             Vector2 value;
                             if (!this.hasDragged)
@@ -558,30 +558,30 @@ namespace Game
                                 // camera does not jump by the threshold. Example: with a tolerance
                                 // of 10 px and the pointer 30 px to the right, the camera moves by
                                 // 20 px worth.
-                                Vector2 a = (vector - this.dragStartPos).normalized * this.dragTolerance;
-                                value = this.cam.ScreenToWorldPoint(vector - a) - this.cam.ScreenToWorldPoint(this.dragStartPos);
+                                Vector2 toleranceOffset = (pointerPos - this.dragStartPos).normalized * this.dragTolerance;
+                                value = this.cam.ScreenToWorldPoint(pointerPos - toleranceOffset) - this.cam.ScreenToWorldPoint(this.dragStartPos);
                                 this.hasDragged = true;
                             }
                             else
                             {
-                                value = this.cam.ScreenToWorldPoint(vector) - this.cam.ScreenToWorldPoint(this.dragStartPos);
+                                value = this.cam.ScreenToWorldPoint(pointerPos) - this.cam.ScreenToWorldPoint(this.dragStartPos);
                             }
                             this.Drag(value);
-                            this.dragStartPos = vector;
+                            this.dragStartPos = pointerPos;
                             result = true;
                         }
                     }
-                    if (flag2)
+                    if (isUp)
                     {
                         this.pressed = false;
                         // A tap fires only when the pointer stayed within both tolerances for the
                         // whole press.
                         if (!this.hasMoved && !this.hasDragged && this.canPress && this.canPressNow && !this.IsRayBlocked())
                         {
-                            vector = ((baseTouchData != null) ? baseTouchData.position : BaseInputWrapper.GetMousePosition());
-                            Ray ray = this.cam.ScreenPointToRay(vector);
-                            RaycastHit2D[] array = Physics2D.RaycastAll(ray.origin, ray.direction);
-                            if (array != null && array.Length != 0)
+                            pointerPos = ((baseTouchData != null) ? baseTouchData.position : BaseInputWrapper.GetMousePosition());
+                            Ray ray = this.cam.ScreenPointToRay(pointerPos);
+                            RaycastHit2D[] hits = Physics2D.RaycastAll(ray.origin, ray.direction);
+                            if (hits != null && hits.Length != 0)
                             {
                                 if (this.canDoublePress)
                                 {
@@ -590,11 +590,11 @@ namespace Game
                                     // pressMoveTolerance of the first tap's down point.
                                     if (Time.unscaledTime - this.lastPressTime < this.doublePressTime && Vector2.Distance(this.downPos, this.lastPressPos) < this.pressMoveTolerance)
                                     {
-                                        this.Press(array, num4, true);
+                                        this.Press(hits, pointerId, true);
                                     }
                                     else
                                     {
-                                        this.Press(array, num4, false);
+                                        this.Press(hits, pointerId, false);
                                     }
                                     // The last press is recorded only when the ray hit something,
                                     // so taps on empty space never start a double press.
@@ -603,7 +603,7 @@ namespace Game
                                 }
                                 else
                                 {
-                                    this.Press(array, num4, false);
+                                    this.Press(hits, pointerId, false);
                                 }
                             }
                             // The release counts as handled even when nothing was hit, which keeps
@@ -623,12 +623,12 @@ namespace Game
 
         protected virtual bool CheckWheel()
         {
-            float num = BaseInputWrapper.GetMouseScrollDelta().y;
-            if (num != 0f)
+            float scrollDelta = BaseInputWrapper.GetMouseScrollDelta().y;
+            if (scrollDelta != 0f)
             {
                 // The scroll delta is clamped so one frame changes the zoom by at most one
                 // zoomStep, over 0.1 seconds.
-                this.Wheel(Mathf.Clamp(num, -1f, 1f));
+                this.Wheel(Mathf.Clamp(scrollDelta, -1f, 1f));
                 return true;
             }
             return false;
@@ -638,10 +638,10 @@ namespace Game
         {
             // The world point under the pinch midpoint is sampled before and after the zoom.
             // Moving by the difference keeps that point under the fingers.
-            Vector2 a = this.cam.ScreenToWorldPoint(middle);
+            Vector2 worldBefore = this.cam.ScreenToWorldPoint(middle);
             this.ZoomCamera(this.cam.orthographicSize + value / this.cam.pixelHeight * this.pinchStep, 0f, true);
-            Vector2 b = this.cam.ScreenToWorldPoint(middle);
-            this.MoveCamera((Vector2)this.cam.transform.position + (a - b), 0f, true);
+            Vector2 worldAfter = this.cam.ScreenToWorldPoint(middle);
+            this.MoveCamera((Vector2)this.cam.transform.position + (worldBefore - worldAfter), 0f, true);
         }
 
         protected virtual void Wheel(float value)
@@ -661,10 +661,10 @@ namespace Game
             // listeners reporting that they receive input act on it.
             foreach (RaycastHit2D raycastHit2D in hits)
             {
-                BaseInputListener component = raycastHit2D.transform.gameObject.GetComponent<BaseInputListener>();
-                if (component != null && component.IsListenerReceivingInput())
+                BaseInputListener listener = raycastHit2D.transform.gameObject.GetComponent<BaseInputListener>();
+                if (listener != null && listener.IsListenerReceivingInput())
                 {
-                    component.Press(doublePress);
+                    listener.Press(doublePress);
                 }
             }
         }
