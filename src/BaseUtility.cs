@@ -12,28 +12,28 @@ namespace Game
         /// </summary>
         public static string SecondsToTimeString(float time, bool showZeroDays = false, bool showZeroHours = false, bool showZeroMinutes = false, bool showSeconds = true, bool showMilliSeconds = false)
         {
-            float time2 = Mathf.Abs(time);
-            int num = Mathf.FloorToInt(time2 / 86400f);
-            int num2 = Mathf.FloorToInt((time2 - (float)num * 86400f) / 3600f);
-            int num3 = Mathf.FloorToInt((time2 - (float)num * 86400f - (float)num2 * 3600f) / 60f);
-            int num4 = Mathf.FloorToInt(time2 - (float)num * 86400f - (float)num2 * 3600f - (float)num3 * 60f);
+            float absTime = Mathf.Abs(time);
+            int days = Mathf.FloorToInt(absTime / 86400f);
+            int hours = Mathf.FloorToInt((absTime - (float)days * 86400f) / 3600f);
+            int minutes = Mathf.FloorToInt((absTime - (float)days * 86400f - (float)hours * 3600f) / 60f);
+            int seconds = Mathf.FloorToInt(absTime - (float)days * 86400f - (float)hours * 3600f - (float)minutes * 60f);
             // Milliseconds come from the fraction of the absolute time, so -1.25 gives "-01" plus
             // ".250".
-            int num5 = Mathf.FloorToInt((time2 - (float)Mathf.FloorToInt(time2)) * 1000f);
+            int milliseconds = Mathf.FloorToInt((absTime - (float)Mathf.FloorToInt(absTime)) * 1000f);
             string text = ((time < 0f) ? "-" : "");
-            if (num > 0 || showZeroDays)
+            if (days > 0 || showZeroDays)
             {
-                text = text + num.ToString().PadLeft(2, '0') + ":";
+                text = text + days.ToString().PadLeft(2, '0') + ":";
             }
             // A larger unit shown forces smaller ones to show too, so 90061 s yields 01:01:01:01
             // with no gap.
-            if (num > 0 || showZeroDays || num2 > 0 || showZeroHours)
+            if (days > 0 || showZeroDays || hours > 0 || showZeroHours)
             {
-                text = text + num2.ToString().PadLeft(2, '0') + ":";
+                text = text + hours.ToString().PadLeft(2, '0') + ":";
             }
-            if (num > 0 || showZeroDays || num2 > 0 || showZeroHours || num3 > 0 || showZeroMinutes)
+            if (days > 0 || showZeroDays || hours > 0 || showZeroHours || minutes > 0 || showZeroMinutes)
             {
-                text += num3.ToString().PadLeft(2, '0');
+                text += minutes.ToString().PadLeft(2, '0');
                 if (showSeconds)
                 {
                     text += ":";
@@ -43,11 +43,11 @@ namespace Game
             // an empty string for 30 s.
             if (showSeconds)
             {
-                text += num4.ToString().PadLeft(2, '0');
+                text += seconds.ToString().PadLeft(2, '0');
             }
             if (showMilliSeconds)
             {
-                text = text + "." + num5.ToString().PadLeft(3, '0');
+                text = text + "." + milliseconds.ToString().PadLeft(3, '0');
             }
             return text;
         }
@@ -173,14 +173,14 @@ namespace Game
             {
                 Rect rect = GetAdjustedSafeArea(isPhone);
                 // A zero canvas scale is treated as 1 to avoid dividing by zero.
-                Vector2 vector = new Vector2((canvas.transform.localScale.x != 0) ? canvas.transform.localScale.x : 1f, (canvas.transform.localScale.y != 0) ? canvas.transform.localScale.y : 1f);
+                Vector2 canvasScale = new Vector2((canvas.transform.localScale.x != 0) ? canvas.transform.localScale.x : 1f, (canvas.transform.localScale.y != 0) ? canvas.transform.localScale.y : 1f);
                 // Scale shrinks further by the share of screen height the safe area keeps, e.g.
                 // 0.75 with a 1000 of 1080 px area gives about 0.694.
                 scale *= rect.height / (float)Screen.height;
-                wrapperRect.anchoredPosition = new Vector2(rect.x / vector.x, rect.y / vector.y);
+                wrapperRect.anchoredPosition = new Vector2(rect.x / canvasScale.x, rect.y / canvasScale.y);
                 // Size is divided by scale so that after localScale the wrapper still covers the
                 // whole safe area.
-                wrapperRect.sizeDelta = new Vector2(rect.width / vector.x / scale, rect.height / vector.y / scale);
+                wrapperRect.sizeDelta = new Vector2(rect.width / canvasScale.x / scale, rect.height / canvasScale.y / scale);
                 wrapperRect.localScale = new Vector3(scale, scale, 1f);
             }
         }
