@@ -130,9 +130,9 @@ namespace Game {
             } else {
                 //About producing
                 int interaction = Hub.cavesLogic.IsProducingResource(currentSetElement.ResourceSpec, checkCave);
-                string text2 = Hub.textLogic.GetResourceProducingText(currentSetElement.ResourceSpec, checkProducing, interaction, checkCave);
-                if(text2.Length > 0) {
-                    text += "\n" + text2;
+                string producingText = Hub.textLogic.GetResourceProducingText(currentSetElement.ResourceSpec, checkProducing, interaction, checkCave);
+                if(producingText.Length > 0) {
+                    text += "\n" + producingText;
                 }
 
                 //About space
