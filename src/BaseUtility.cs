@@ -14,12 +14,12 @@ namespace Game
         {
             float absTime = Mathf.Abs(time);
             int days = Mathf.FloorToInt(absTime / 86400f);
-            int hours = Mathf.FloorToInt((absTime - (float)days * 86400f) / 3600f);
-            int minutes = Mathf.FloorToInt((absTime - (float)days * 86400f - (float)hours * 3600f) / 60f);
-            int seconds = Mathf.FloorToInt(absTime - (float)days * 86400f - (float)hours * 3600f - (float)minutes * 60f);
+            int hours = Mathf.FloorToInt((absTime - days * 86400f) / 3600f);
+            int minutes = Mathf.FloorToInt((absTime - days * 86400f - hours * 3600f) / 60f);
+            int seconds = Mathf.FloorToInt(absTime - days * 86400f - hours * 3600f - minutes * 60f);
             // Milliseconds come from the fraction of the absolute time, so -1.25 gives "-01" plus
             // ".250".
-            int milliseconds = Mathf.FloorToInt((absTime - (float)Mathf.FloorToInt(absTime)) * 1000f);
+            int milliseconds = Mathf.FloorToInt((absTime - Mathf.FloorToInt(absTime)) * 1000f);
             string text = ((time < 0f) ? "-" : "");
             if (days > 0 || showZeroDays)
             {
