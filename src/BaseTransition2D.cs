@@ -362,9 +362,9 @@ namespace Game
         /// </summary>
         protected virtual void EndTransitionOut()
         {
+            onTransitionOut = false;
             gameObject.SetActive(false);
             RestoreOriginalData();
-            onTransitionOut = false;
             if (transitionOutDestroy)
             { Destroy(gameObject); }
         }

@@ -456,10 +456,11 @@ namespace Game
 		protected virtual void EndTransitionOut()
 		{
 			// Deactivating happens before restoring, so the panel is reset to its resting pose
-			// while hidden and is ready for the next transition in.
+			// while hidden and is ready for the next transition in. The out flag is cleared first,
+			// so OnDisable does not end the transition a second time.
+			onTransitionOut = false;
 			gameObject.SetActive(false);
 			RestoreOriginalData();
-			onTransitionOut = false;
 			if (transitionOutDestroy)
 			{
 				Destroy(gameObject);
