@@ -151,14 +151,14 @@ namespace Game
         }
 
         /// <summary>
-        /// Attack is private and started by name, so nothing shown here calls it.
+        /// Attack is private, so nothing shown here calls it.
         /// </summary>
-        private void Attack(ExpeditionDuelUnit target)
+        private void Attack(ExpeditionDuelUnit target, ExpeditionDuelActionSpec actionSpec)
         {
             if (target != null)
             {
                 // Start coroutine that will do the projectile and animation part
-                StartCoroutine("DoDamageCoroutine", target);
+                StartCoroutine(DoDamageCoroutine(target, actionSpec));
             }
         }
 
